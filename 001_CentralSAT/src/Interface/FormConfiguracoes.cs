@@ -1,0 +1,149 @@
+using System;
+using System.Windows.Forms;
+using CentralSAT.Suporte;
+
+namespace CentralSAT.Interface
+{
+    public partial class FormConfiguracoes : Form
+    {
+        public FormConfiguracoes()
+        {
+            InitializeComponent();
+        }
+
+        private void FormConfiguracoes_Load(object sender, EventArgs e)
+        {
+            // TipoSistema is stored 1-based and the list is 0-based, so stored 1 selects "Ixvinia
+            // 2003" and 2 selects "Ixvinia Web".
+            CbTipoSistema.SelectedIndex = Parametros.TipoSistema - 1;
+            MtxtEmpresa.Text = Convert.ToString(Parametros.IdEmpresa);
+
+            TxtNumEquipamento.Text = Parametros.NumEquipamento;
+            cbVersaoLayoutSat.Text = Parametros.VersaoLayoutSat;
+
+            TxtEnderecoBanco.Text = Parametros.EnderecoBanco;
+            TxtUsuarioBanco.Text = Parametros.UsuarioBanco;
+            txtSenhaBanco.Text = Parametros.SenhaBanco;
+            TxtNomeBanco.Text = Parametros.InicialBanco;
+            // Unlike TipoSistema, TipoBanco maps straight to the list index: 0 is SQL Server, 1 is
+            // Firebird.
+            CbTipoBanco.SelectedIndex = Parametros.TipoBanco;
+
+            TxtTokenIxviniaWeb.Text = Parametros.TokenAcessoSAT;
+            TxtEnderecoWeb.Text = Parametros.EnderecoAPI;
+            CkDetalheCliente.Checked = Parametros.DetalheCliente;
+            CkDetalheCondPagamento.Checked = Parametros.DetalheCondPagamento;
+
+            TxtModeloImpressao.Text = Parametros.ModeloImpressao;
+            TxtObservacaoFixa.Text = Parametros.ObservacaoFixa;
+
+            // Same rule as the selection handler: index 0 uses the database fields, any other
+            // index uses the web address.
+            if (CbTipoSistema.SelectedIndex == 0)
+            {
+                TxtEnderecoWeb.Enabled = false;
+
+                CbTipoBanco.Enabled = true;
+                TxtEnderecoBanco.Enabled = true;
+                TxtUsuarioBanco.Enabled = true;
+                txtSenhaBanco.Enabled = true;
+                TxtNomeBanco.Enabled = true;
+            }
+            else
+            {
+                TxtEnderecoWeb.Enabled = true;
+
+                CbTipoBanco.Enabled = false;
+                TxtEnderecoBanco.Enabled = false;
+                TxtUsuarioBanco.Enabled = false;
+                txtSenhaBanco.Enabled = false;
+                TxtNomeBanco.Enabled = false;
+            }
+        }
+
+        private void CbTipoSistema_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (CbTipoSistema.SelectedIndex == 0)
+            {
+                TxtEnderecoWeb.Enabled = false;
+
+                CbTipoBanco.Enabled = true;
+                TxtEnderecoBanco.Enabled = true;
+                TxtUsuarioBanco.Enabled = true;
+                txtSenhaBanco.Enabled = true;
+                TxtNomeBanco.Enabled = true;
+            }
+            else
+            {
+                TxtEnderecoWeb.Enabled = true;
+
+                CbTipoBanco.Enabled = false;
+                TxtEnderecoBanco.Enabled = false;
+                TxtUsuarioBanco.Enabled = false;
+                txtSenhaBanco.Enabled = false;
+                TxtNomeBanco.Enabled = false;
+            }
+        }
+
+        private void BtnSalvar_Click(object sender, EventArgs e)
+        {
+            // Mirrors the load mapping, so index 1 ("Ixvinia Web") is saved as 2.
+            Parametros.TipoSistema = CbTipoSistema.SelectedIndex + 1;
+            // These two are written to Parametros before the checks below, so a save those checks
+            // reject still leaves them changed in memory.
+            Parametros.IdEmpresa = Convert.ToInt32(MtxtEmpresa.Text);
+
+            // Trim makes whitespace-only input count as empty, but the untrimmed text is what gets
+            // stored.
+            if (string.IsNullOrEmpty(TxtNumEquipamento.Text.Trim()))
+            {
+                MessageBox.Show("É obrigatório informar o Número do Equipamento!", "Atenção!", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+
+            if (string.IsNullOrEmpty(cbVersaoLayoutSat.Text.Trim()))
+            {
+                MessageBox.Show("É obrigatório informar a versão do Layout do Equipamento!", "Atenção!", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+
+            Parametros.NumEquipamento = TxtNumEquipamento.Text;
+            Parametros.VersaoLayoutSat = cbVersaoLayoutSat.Text;
+
+            Parametros.EnderecoBanco = TxtEnderecoBanco.Text;
+            Parametros.UsuarioBanco = TxtUsuarioBanco.Text;
+            Parametros.SenhaBanco = txtSenhaBanco.Text;
+            Parametros.InicialBanco = TxtNomeBanco.Text;
+            Parametros.TipoBanco = CbTipoBanco.SelectedIndex;
+
+            // The token box is read-only, so this writes back the value loaded at startup.
+            Parametros.TokenAcessoSAT = TxtTokenIxviniaWeb.Text;
+            Parametros.EnderecoAPI = TxtEnderecoWeb.Text;
+            Parametros.DetalheCliente = CkDetalheCliente.Checked;
+            Parametros.DetalheCondPagamento = CkDetalheCondPagamento.Checked;
+
+            Parametros.ModeloImpressao = TxtModeloImpressao.Text;
+            Parametros.ObservacaoFixa = TxtObservacaoFixa.Text;
+
+            // The restart happens only when saving succeeds; otherwise the form stays open without
+            // a message.
+            if (Parametros.SalvarParametros())
+            {
+                var resultado = MessageBox.Show("A gravação dos parâmetros foi realizada com sucesso! \r\n\r\nO sistema irá se reiniciar automáticamente para efetivar a atualização dos parametros", "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Information);
+
+                if (resultado == DialogResult.OK)
+                {
+                    Application.Restart();
+                    // Ends this process at once, leaving only the instance Restart launched, which
+                    // reads the saved settings.
+                    Environment.Exit(0);
+                }
+            }
+        }
+
+        private void BtnCancelar_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+    }
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+
+    namespace CentralSAT.Interface
+    {
+        /// <summary>
+        /// Static fields are the mailbox between callers and the alert loop: callers write mensagem
+        /// and etapa, the loop drains them every 50 ms.
+        /// </summary>
+        public class WDAlert
+        {
+            public static string mensagem      = "";
+            public static int    etapa         = 0;
+            public static bool   ligado        = false;
+
+            public static bool   ignoreShowing = false;
+
+            /// <summary>
+            /// Resets the mailbox and starts the alert loop once, 1 ms later on a thread-pool timer
+            /// with period 0, so the caller is not blocked.
+            /// </summary>
+            public static void Iniciar()
+            {
+                mensagem        = "";
+                etapa           = 0;
+                ligado          = true;
+
+                WDAlert alertaExec      = new WDAlert();
+                AutoResetEvent autoEvent;
+                TimerCallback tcb;
+                autoEvent     = new AutoResetEvent(false);
+                tcb           = alertaExec.ComecaMensagem;
+                System.Threading.Timer stateTimer = new System.Threading.Timer(tcb, autoEvent, 1, 0);
+
+            }
+
+            /// <summary>
+            /// Runs until some caller puts "[FIM]" into mensagem; a message written between the
+            /// read and the reset in one pass is lost.
+            /// </summary>
+            public void ComecaMensagem(Object stateInfo)
+            {
+                ligado = true;
+                FormAlertaExec alertaExec = new FormAlertaExec();
+
+                if (!ignoreShowing)
+                    alertaExec.Show();
+
+                // DoEvents pumps this thread's messages for the form, since the thread has no
+                // message loop of its own.
+                while (!mensagem.Contains("[FIM]"))
+                {
+                    string men = mensagem;
+                    mensagem   = "";
+                    int     et = etapa;
+                    etapa      = 0;
+
+
+                    // A message holding "[tit]" changes the title instead of the text; the marker
+                    // is removed first.
+                    if (men.Contains("[tit]"))
+                    {
+                        men = men.Replace("[tit]", "");
+                        alertaExec.MudaTitulo(men);
+                    }
+                    else
+                    {
+                        if(men.Length > 0)
+                        {
+                            alertaExec.SetMensagemAlerta(men, et);
+                        }
+                    }
+
+                    Thread.Sleep(50);
+                    System.Windows.Forms.Application.DoEvents();
+                }
+
+                // ligado goes false only after the form is closed, so it reads as "window still
+                // running".
+                alertaExec.Hide();
+                alertaExec.Close();
+                alertaExec = null;
+                ligado     = false;
+            }
+        }
+    }

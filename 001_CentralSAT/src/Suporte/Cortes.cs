@@ -1,0 +1,113 @@
+using System;
+using System.Resources;
+
+namespace CentralSAT.Suporte
+{
+    /// <summary>
+    /// Stateful text cutter: each call consumes _pagina, so the next call searches only what is
+    /// left.
+    /// </summary>
+    public class Cortes
+    {
+
+        public String _pagina;
+        public Cortes(String pagina)
+        {
+            _pagina = pagina;
+
+        }
+
+        /// <summary>
+        /// Percurso completo entre chaves iniciais e finais
+        /// </summary>
+        public String ExtraiDado(String tk0, String tkI, String tkF)
+        {
+
+            String vk0 = tk0;
+            String vkI = tkI;
+            String vkF = tkF;
+            String dado = "";
+            String tmp = "";
+            try
+            {
+                // A missing start key gives IndexOf -1, so the search starts near the top of the
+                // page instead of failing.
+                tmp = _pagina.Substring(_pagina.IndexOf(vk0) + vk0.Length);
+
+                if (tmp.Length > 0)
+                {
+                    _pagina = tmp;
+                    int dadoI = _pagina.IndexOf(tkI) + tkI.Length;
+                    int dadoF = _pagina.IndexOf(tkF);
+
+
+                    // Any failure here, such as a missing end key, is swallowed and returns "".
+                    dado = _pagina.Substring(dadoI, dadoF - dadoI).Trim();
+
+                    // Drops only the first character of the end key; the rest of a longer key
+                    // stays in the remaining text.
+                    _pagina = _pagina.Substring(dadoF + 1).Trim();
+                    
+                    return dado;
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return "";
+        }
+
+        /// <summary>
+        /// Percurso entre chaves iniciais e finais
+        /// </summary>
+        public String ExtraiDado2(String tkI, String tkF, bool mantemPosicao = false)
+        {
+            String vkI = tkI;
+            String vkF = tkF;
+            String dado = "";
+            String tmp = "";
+            
+            try
+            {
+                int pos = _pagina.IndexOf(vkI);
+
+
+                if (pos != -1)
+                {
+
+                    tmp = _pagina.Substring(_pagina.IndexOf(vkI) + vkI.Length);
+
+
+
+                    if (tmp.Length > 0)
+                    {
+                        // The text up to and including tkI is consumed even when mantemPosicao is
+                        // true; only the skip past tkF is left out.
+                        _pagina = tmp;
+                        int dadoF = _pagina.IndexOf(tkF);
+
+
+                        // If tkF is missing, dadoF is -1 and Substring throws; the catch returns
+                        // "" after the cut has already been made.
+                        dado = _pagina.Substring(0, dadoF).Trim();
+
+
+                        if (!mantemPosicao)
+                            _pagina = _pagina.Substring(dadoF + 1).Trim();
+
+
+
+                        return dado.Replace("&nbsp;","");
+                    }
+                }
+
+
+
+            }
+            catch (Exception)
+            {
+            }
+            return "";
+        }
+    }
+}
