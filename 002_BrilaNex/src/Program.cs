@@ -23,7 +23,7 @@ namespace BrilaNex
 
             // Test state starts inactive and unblocked before the form opens.
             TesteFimAFim.IdTeste = 0;
-            TesteFimAFim.Status = EnumStatusTeste.Inativo;
+            TesteFimAFim.Status = EnumStatusTeste.NaoExiste;
             TesteFimAFim.SatBloqueado = false;
             
             Application.EnableVisualStyles();

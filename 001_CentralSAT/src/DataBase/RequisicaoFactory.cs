@@ -52,7 +52,7 @@ namespace CentralSAT.DataBase
             {
                 // MSSQL accepts CAST to varchar with no length; the other engine gets an explicit
                 // length of 50.
-                string tipoConv = Parametros.TipoBanco == (int) EnumTipoBanco.MSSQL ? "varchar" : "varchar(50)";
+                string tipoConv = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "varchar" : "varchar(50)";
 
                 StringBuilder query = new StringBuilder();
 
@@ -175,7 +175,7 @@ namespace CentralSAT.DataBase
                     gestor.obRequisicao.XmlResposta = gestor.obRequisicao.XmlResposta.Replace("'", "\"");
 
                 // Both branches give the database's current time, in MSSQL and Firebird syntax.
-                string getDate = Parametros.TipoBanco == (int) EnumTipoBanco.MSSQL ? "getDate()" : "Cast('Now' as timestamp)";
+                string getDate = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "getDate()" : "Cast('Now' as timestamp)";
 
                 StringBuilder query = new StringBuilder();
                 query.AppendLine("UPDATE SatTransacoes ");
@@ -229,11 +229,11 @@ namespace CentralSAT.DataBase
                 StringBuilder query = new StringBuilder();
                 Dictionary<string, object> param = new Dictionary<string, object>();
                 // MSSQL uses TOP n and Firebird uses FIRST n for the same row limit.
-                string campoTop = Parametros.TipoBanco == (int)EnumTipoBanco.MSSQL ? "Top" : "First";
-                string campoDataH = Parametros.TipoBanco == (int)EnumTipoBanco.MSSQL ? "DataHoraCadastro " : "CAST(DataHoraCadastro as TIMESTAMP)";
+                string campoTop = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "Top" : "First";
+                string campoDataH = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "DataHoraCadastro " : "CAST(DataHoraCadastro as TIMESTAMP)";
                 // On Firebird CURRENT_DATE is midnight today, so rows created later today are left
                 // out; on MSSQL getDate() includes them.
-                string campoCurrentDate = Parametros.TipoBanco == (int)EnumTipoBanco.MSSQL ? "getDate()" : "Cast(CURRENT_DATE as TIMESTAMP)";
+                string campoCurrentDate = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "getDate()" : "Cast(CURRENT_DATE as TIMESTAMP)";
 
                 query.AppendLine("Select " + campoTop + " 1 Identificador, XmlRequisicao, Operacao,");
                 query.AppendLine(" Status, DataHoraCadastro, NumeroSessao, NumEquipamento");
@@ -320,7 +320,7 @@ namespace CentralSAT.DataBase
             {
                 // Both forms go back two days: MSSQL from the current time, Firebird from midnight
                 // today.
-                string campodata = Parametros.TipoBanco == (int)EnumTipoBanco.MSSQL ? "(getDate() - 2)" : "DATEADD (- 2 DAY TO CURRENT_DATE)";                
+                string campodata = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "(getDate() - 2)" : "DATEADD (- 2 DAY TO CURRENT_DATE)";                
                 Dictionary<string, object> param = new Dictionary<string, object>();
                 StringBuilder query = new StringBuilder();
 

@@ -2,9 +2,7 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using CentralSAT.Services;
 using CentralSAT.Properties;
-using CentralSAT.DTO;
 
 namespace CentralSAT.Interface
 {

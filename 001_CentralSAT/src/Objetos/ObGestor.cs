@@ -44,13 +44,13 @@ namespace CentralSAT.Objetos
             {
                 // A TipoSistema that is neither value also leaves falhou true, and initialization
                 // fails.
-                if (Parametros.TipoSistema == (int)TipoSistema.Quamera2003)
+                if (Parametros.TipoSistema == (int)Parametros.EnumTipoSistema.SISTEMA_IXVINIA2003)
                 {
                     IsWebApi = false;
                     gerDB = FactoryDAO.GetInstancia(Parametros.TipoBanco, log);
                     falhou = gerDB.falhou;
                 }
-                else if (Parametros.TipoSistema == (int)TipoSistema.QuameraWeb)
+                else if (Parametros.TipoSistema == (int)Parametros.EnumTipoSistema.SISTEMA_RSYSWEB)
                 {
                     IsWebApi = true;
                     gerAPI = new FactoryAPI(log);
@@ -99,13 +99,13 @@ namespace CentralSAT.Objetos
             log = new LogFile(Parametros.EnderecoLog);
             if(!Parametros.FalhaConexaoWebApi)
             {
-                if (Parametros.TipoSistema == (int) TipoSistema.Quamera2003)
+                if (Parametros.TipoSistema == (int) Parametros.EnumTipoSistema.SISTEMA_IXVINIA2003)
                 {
                     IsWebApi = false;
                     gerDB = FactoryDAO.GetInstancia(Parametros.TipoBanco, log);
                     falhou = gerDB.falhou;
                 }
-                else if (Parametros.TipoSistema == (int) TipoSistema.QuameraWeb)
+                else if (Parametros.TipoSistema == (int) Parametros.EnumTipoSistema.SISTEMA_RSYSWEB)
                 {
                     IsWebApi = true;
                     gerAPI = new FactoryAPI(log);
@@ -486,7 +486,7 @@ namespace CentralSAT.Objetos
             {
                 // Firebird databases are skipped and reported as ready, because the T-SQL below is
                 // specific to SQL Server.
-                if (Parametros.TipoBanco == (int)TipoBd.Firebird) return true;
+                if (Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.FIREBIRD) return true;
                 StringBuilder sqlVerificar = new StringBuilder();
 
                 #region CRIAÇÃO DE TABELAS DE CONTROLE
@@ -640,7 +640,7 @@ namespace CentralSAT.Objetos
             {
                 // SQL Server takes getDate(). The other engine uses the cast form for the current
                 // timestamp.
-                var sql = Parametros.TipoBanco == (int)TipoBd.SqlServer ? "getDate()" : "Cast('Now' as timestamp)";
+                var sql = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "getDate()" : "Cast('Now' as timestamp)";
                 string strInsere = "Insert Into SatTransacoes(XmlRequisicao, Operacao, DataHoraCadastro, Status, IdEmpresa";
                 // NumEquipamento is added to the column list and the parameters together, and only
                 // when it is set, so the two stay aligned.
@@ -707,7 +707,7 @@ namespace CentralSAT.Objetos
             bool ret = false;
             try
             {
-                string strComSQL = Parametros.TipoBanco == (int)TipoBd.SqlServer ? "getDate()" : "Cast('Now' as timestamp)";
+                string strComSQL = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "getDate()" : "Cast('Now' as timestamp)";
                 StringBuilder strSql = new StringBuilder();
                 Dictionary<string, object> par = new Dictionary<string, object>();
                 strSql.AppendLine("Insert into SatTransacaoLog(IdEmpresa, CodControle, DataHoraRegistro, NumEquipamento,");

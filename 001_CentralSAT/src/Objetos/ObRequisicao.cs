@@ -7,6 +7,28 @@ namespace CentralSAT.Objetos
     /// </summary>
     public class ObRequisicao
     {
+        /// <summary>
+        /// Operation written to SatTransacoes.Operacao by the ERP side; each value is a code of
+        /// Operacoes.CodOp, so the main screen can name every row.
+        /// </summary>
+        public enum enumRetornoSAT
+        {
+            Emissao = 1,
+            AquisicaoDadosWS = 1,
+            AquisicaoDadosCancelamento = 2,
+        }
+
+        /// <summary>
+        /// Values of SatTransacoes.Status: 0 waiting for the SAT, 2 answered and recorded in the
+        /// ERP, 4 issued by the SAT and not yet recorded in the ERP.
+        /// </summary>
+        public enum enumInterStatusRequisicao
+        {
+            Enviado = 0,
+            Respondido = 2,
+            CupomEmitidoComSucesso = 4,
+        }
+
         public String Identificador;
         public String XmlRequisicao;
         public String XmlResposta;

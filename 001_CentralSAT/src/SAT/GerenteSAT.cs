@@ -1,7 +1,7 @@
 using System;
 using CentralSAT.SAT.Comunicadores;
 using CentralSAT.Objetos;
-using CentralSAT.Suporte.Parametros;
+using static CentralSAT.Suporte.Parametros;
 using CentralSAT.Suporte;
 using CentralSAT.SAT.Operacoes;
 
@@ -35,83 +35,83 @@ namespace CentralSAT.SAT
                 // and is reported as an internal failure.
                 switch (Convert.ToInt32(gestor.obRequisicao.Operacao))
                 {
-                    case (Int32)Operacao.ENVIA_CUPOM:
+                    case (Int32)Operacoes.Operacoes.CodOp.ENVIO_CUPOM:
                         gestor.SetMensagemAlert("OPERACAO: ENVIO CUPOM", 5, false);
                         gestor.log.Write("OPERACAO: ENVIO CUPOM");
                         gestor.RegistraLogTransacao("[EnvioCupom]");
                         OpEnvioCupom oEnvioCupom = new OpEnvioCupom(gestor);
                         retorno = oEnvioCupom.Executar();
                         break;
-                    case (Int32)Operacao.CANCELAR_CUPOM:
+                    case (Int32)Operacoes.Operacoes.CodOp.CANCELA_CUPOM:
                         gestor.SetMensagemAlert("OPERACAO: CANCELA CUPOM", 5, false);
                         gestor.log.Write("OPERACAO: CANCELA CUPOM");
                         gestor.RegistraLogTransacao("[CancelaCupom]");
                         OpCancelaCupom oCancelaCupom = new OpCancelaCupom(gestor);
                         retorno = oCancelaCupom.Executar();
                         break;
-                    case (Int32)Operacao.VERIFICAR_STATUS:
+                    case (Int32)Operacoes.Operacoes.CodOp.VERIFICA_STATUS:
                         gestor.SetMensagemAlert("OPERACAO: VERIFICA STATUS", 5, false);
                         gestor.log.Write("OPERACAO: VERIFICA STATUS");
                         OpVerificaStatus oVerificaStatus = new OpVerificaStatus(gestor);
                         retorno = oVerificaStatus.Executar();
                         break;
-                    case (Int32)Operacao.CONFIGURAR_REDE:
+                    case (Int32)Operacoes.Operacoes.CodOp.CONFIGURA_REDE:
                       
                         gestor.SetMensagemAlert("OPERACAO: CONFIGURA REDE", 5, false);
                         gestor.log.Write("OPERACAO: CONFIGURA REDE");
                         OpConfiguraRede oConfiguraRede = new OpConfiguraRede(gestor);
                         retorno = oConfiguraRede.Executar();
                         break;
-                    case (Int32)Operacao.ATIVAR_SAT:
+                    case (Int32)Operacoes.Operacoes.CodOp.ATIVA_SAT:
                         gestor.SetMensagemAlert("OPERACAO: ATIVA SAT", 5, false);
                         gestor.log.Write("OPERACAO: ATIVA SAT");
                         OpAtivaSAT oAtivaSAT = new OpAtivaSAT(gestor);
                         retorno = oAtivaSAT.Executar();
                         break;
-                    case (Int32)Operacao.ASSOCIAR_ASSINATURA_SAT:
+                    case (Int32)Operacoes.Operacoes.CodOp.ASSOCIAR_ASSINATURA:
                         gestor.SetMensagemAlert("OPERACAO: ASSOCIAR ASSINATURA", 5, false);
                         gestor.log.Write("OPERACAO: ASSOCIAR ASSINATURA");
                         OpAssociarAssinaturaSAT oAssociarAssinaturaSAT = new OpAssociarAssinaturaSAT(gestor);
                         retorno = oAssociarAssinaturaSAT.Executar();
                         break;
-                    case (Int32)Operacao.CONSULTAR_NUMERO_SESSAO:
+                    case (Int32)Operacoes.Operacoes.CodOp.CONSULTAR_NUMERO_SESSAO:
                         gestor.SetMensagemAlert("OPERACAO: CONSULTAR NUMERO SESSAO", 5, false);
                         gestor.log.Write("OPERACAO: CONSULTAR NUMERO SESSAO");
                         gestor.RegistraLogTransacao("CONSULTAR NUMERO SESSAO");
                         OpConsultarNumeroSessao oConsultarNumeroSessao = new OpConsultarNumeroSessao(gestor);
                         retorno = oConsultarNumeroSessao.Executar();
                         break;
-                    case (Int32)Operacao.BLOQUEAR_SAT:
+                    case (Int32)Operacoes.Operacoes.CodOp.BLOQUEAR_SAT:
                         gestor.SetMensagemAlert("OPERACAO: BLOQUEAR SAT", 5, false);
                         gestor.log.Write("OPERACAO: BLOQUEAR SAT");
                         OpBloquearSAT oBloquearSAT = new OpBloquearSAT(gestor);
                         retorno = oBloquearSAT.Executar();
                         break;
-                    case (Int32)Operacao.DESBLOQUEAR_SAT:
+                    case (Int32)Operacoes.Operacoes.CodOp.DESBLOQUEAR_SAT:
                         gestor.SetMensagemAlert("OPERACAO: DESBLOQUEAR SAT", 5, false);
                         gestor.log.Write("OPERACAO: DESBLOQUEAR SAT");
                         OpDesbloquearSAT oDesbloquearSAT = new OpDesbloquearSAT(gestor);
                         retorno = oDesbloquearSAT.Executar();
                         break;
-                    case (Int32)Operacao.ATUALIZAR_SOFTWARE_SAT:
+                    case (Int32)Operacoes.Operacoes.CodOp.ATUALIZAR_SOFTWARE_SAT:
                         gestor.SetMensagemAlert("OPERACAO: ATUALIZAR SOFTWARE SAT", 5, false);
                         gestor.log.Write("OPERACAO: ATUALIZAR SOFTWARE SAT");
                         OpAtualizarSoftwareSAT oAtualizarSoftwareSAT = new OpAtualizarSoftwareSAT(gestor);
                         retorno = oAtualizarSoftwareSAT.Executar();
                         break;
-                    case (Int32)Operacao.EXTRAIR_LOG:
+                    case (Int32)Operacoes.Operacoes.CodOp.EXTRAIR_LOG:
                         gestor.SetMensagemAlert("OPERACAO: EXTRAIR LOG", 5, false);
                         gestor.log.Write("OPERACAO: EXTRAIR LOG");
                         OpExtrairLogs oExtrairLogs = new OpExtrairLogs(gestor);
                         retorno = oExtrairLogs.Executar();
                         break;
-                    case (Int32)Operacao.TROCAR_CODIGO_ATIVACAO:
+                    case (Int32)Operacoes.Operacoes.CodOp.TROCAR_CODIGO_ATIVACAO:
                         gestor.SetMensagemAlert("OPERACAO: TROCAR CODIGO ATIVACAO", 5, false);
                         gestor.log.Write("OPERACAO: TROCAR CODIGO ATIVACAO");
                         OpTrocarCodigoDeAtivacao oTrocarCodigoDeAtivacao = new OpTrocarCodigoDeAtivacao(gestor);
                         retorno = oTrocarCodigoDeAtivacao.Executar();
                         break;
-                    case (Int32)Operacao.TESTE_FIM_A_FIM:
+                    case (Int32)Operacoes.Operacoes.CodOp.TESTE_FIM_A_FIM:
                         gestor.SetMensagemAlert("OPERACAO: TESTE FIM A FIM", 5, false);
                         gestor.log.Write("OPERACAO: TESTE FIM A FIM");
                         gestor.RegistraLogTransacao("[RealizaTesteFimAFim]");

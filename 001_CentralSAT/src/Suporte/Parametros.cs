@@ -55,7 +55,13 @@ namespace CentralSAT.Suporte
             SISTEMA_RSYSWEB = 2,
         }
 
-        public static int TipoBanco = 0;
+        public static int TipoBanco = 0; //Valores de EnumTipoBanco
+
+        public enum EnumTipoBanco
+        {
+            MSSQL = 0,
+            FIREBIRD = 1,
+        }
 
         public static string EnderecoAPI = "";
 

@@ -200,7 +200,7 @@ namespace BrilaNex.Interface
 
             String xml = GerenteXML.GeraXML(rSAT, typeof(ObConfiguracaoRedeSAT), gestor.log);
 
-            ObRequisicao req_xml = new ObRequisicao() { XmlRequisicao = xml, Operacao = Convert.ToInt32(Operacoes.CodOp.CONFIGURAR_INTERFACE_DE_REDE).ToString() };
+            ObRequisicao req_xml = new ObRequisicao() { XmlRequisicao = xml, Operacao = Convert.ToInt32(Operacoes.CodOp.CONFIGURA_REDE).ToString() };
 
             //gravar requisicao
             RequisicaoFactory RequisicaoDatabase = RequisicaoFactory.GetInstancia(gestor);

@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using CentralSAT.Objetos;
 using CentralSAT.Relatorio;
 using CentralSAT.Suporte;
-using CentralSAT.WebApi;
 using BrilaNex.Properties;
 
 #endregion

@@ -66,7 +66,7 @@ namespace BrilaNex.Interface
 
             ucPrincipal.BackColor = Parametros.IsWebApi() ? SystemColors.ActiveCaption : SystemColors.GradientActiveCaption;
             ucPrincipal.LblTituloLog.Text = "Log de Execução: " + 
-                (Parametros.IsWebApi() ? "Ixvinia Web" : Parametros.TipoBanco == (int)Parametros.eTipoBanco.BASE_2003 ? "Ixvinia 2003" : "Ixvinia 2003 Fb");
+                (Parametros.IsWebApi() ? "Ixvinia Web" : Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "Ixvinia 2003" : "Ixvinia 2003 Fb");
             ucPrincipal.Show();
 
             formPrincipal.Width = ucPrincipal.Width + 15;

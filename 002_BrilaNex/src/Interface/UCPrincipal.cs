@@ -9,7 +9,6 @@ using CentralSAT.Objetos;
 using CentralSAT.SAT;
 using CentralSAT.Suporte;
 using CentralSAT.SAT.Operacoes;
-using CentralSAT.SAT.CFe;
 
 namespace BrilaNex.Interface
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BrilaNex.SatFrame.Enumeradores;
 
 namespace BrilaNex.SatFrame
 {

@@ -1,4 +1,4 @@
-using CentralSAT.Suporte.Parametros;
+using static CentralSAT.Suporte.Parametros;
 
 namespace CentralSAT.SAT.Comunicadores
 {

@@ -1,6 +1,6 @@
 using CentralSAT.Objetos;
 using CentralSAT.Suporte;
-using CentralSAT.Suporte.Parametros;
+using static CentralSAT.Suporte.Parametros;
 using System;
 
 namespace CentralSAT.SAT.Operacoes

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using CentralSAT.Suporte;
-using CentralSAT.Suporte.Parametros;
+using static CentralSAT.Suporte.Parametros;
 using CentralSAT.Objetos;
 
 

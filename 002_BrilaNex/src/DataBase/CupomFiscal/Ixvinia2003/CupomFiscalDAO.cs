@@ -28,13 +28,13 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
             Boolean ret = true;
             try
             {
-                string NumeroScript = (Parametros.TipoBanco == (int)TIPO_BANCO.IXVINIA) ? "SCRIPT 105" : "SCRIPT 105";
+                string NumeroScript = (Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL) ? "SCRIPT 105" : "SCRIPT 105";
 
                 string Comandos = "";
 
                 // MONIT databases return before every check, so the SatTransacoes index below is
                 // never created for them.
-                if (Parametros.TipoBanco == (int) TIPO_BANCO.MONIT)
+                if (Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.FIREBIRD)
                     return true;
 
                 StringBuilder sql = new StringBuilder();
@@ -114,7 +114,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
             {
                 // SQL Server takes "top 1" and the other database dialect takes "first 1". Both
                 // appear right after SELECT.
-                var top = Parametros.TipoBanco == (int)TIPO_BANCO.IXVINIA ? "top" : "first";
+                var top = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "top" : "first";
                 obNotaFiscal.TipoControle = "2";
                 StringBuilder sql = new StringBuilder();
                 // A missing device number becomes '-1'. The '-' in that default makes the device
@@ -129,7 +129,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                 // Substituição da regra de CNPJ/CPF em consumidores
                 sql.AppendLine(", COALESCE(NF.NumCnpj, 0) as NumCnpjNota ");
                 sql.AppendLine("FROM NotasFiscais as NF ");
-                if (Parametros.TipoBanco == (int)TIPO_BANCO.IXVINIA) { //Se Sql Server, informa o Index.
+                if (Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL) { //Se Sql Server, informa o Index.
                     sql.AppendLine("with (index(notasfiscais8))  ");
                 }
                 sql.AppendLine("LEFT JOIN EquipamentoECF as eq ON eq.Empresa = NF.Empresa and eq.NumSerieECF = NF.NumEquipamentoCF ");
@@ -193,7 +193,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                         // the request history as well as on screen.
                         gestor.obRequisicao = new ObRequisicao()
                         {
-                            Operacao = ((int)TIPO_OPERACAO_SATWEB.OP_ENVIO_ENVIAR_DADOS).ToString(),
+                            Operacao = ((int)CentralSAT.SAT.Operacoes.Operacoes.CodOp.ENVIO_CUPOM).ToString(),
                             CodControle = obNotaFiscal.CodControle,
                             Status = "3",
                         };
@@ -231,7 +231,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                     // A SAT transaction was already answered for this control. Issuing again would
                     // produce a second fiscal receipt, so the control is updated from the existing
                     // issue and processing stops.
-                    if(idIdentificaSat > 0 && satStatus == (int)TIPO_STATUS_REQUISICAO.RESPONDIDO)
+                    if(idIdentificaSat > 0 && satStatus == (int)ObRequisicao.enumInterStatusRequisicao.Respondido)
                     {
                         StringBuilder mensagem = new StringBuilder();
                         mensagem.Append("Foi encontrado um Cupom Fiscal para processamento já emitido anteriormente em ").Append(satDataEmissao.ToShortDateString()).Append(" às ").Append(satDataEmissao.ToLongTimeString());
@@ -244,7 +244,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
 
                         ObRequisicao objReq = new ObRequisicao()
                         {
-                            Operacao = ((int)TIPO_OPERACAO_SATWEB.OP_ENVIO_ENVIAR_DADOS).ToString(),
+                            Operacao = ((int)CentralSAT.SAT.Operacoes.Operacoes.CodOp.ENVIO_CUPOM).ToString(),
                             CodControle = obNotaFiscal.CodControle,
                             Status = "1",
                             Identificador = Convert.ToString(idIdentificaSat)
@@ -255,7 +255,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                         return false;
 
                     }
-                    else if (idIdentificaSat > 0 && satStatus == (int)TIPO_STATUS_REQUISICAO.ENVIADO)
+                    else if (idIdentificaSat > 0 && satStatus == (int)ObRequisicao.enumInterStatusRequisicao.Enviado)
                     {
                         StringBuilder mensagem = new StringBuilder();
                         mensagem.Append("Foi encontrado um Cupom Fiscal para processamento já requerido anteriormente em ");
@@ -266,7 +266,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                         gestor.DisparaWarning(mensagem.ToString());
                         gestor.log.Write("[GetDadosNotaFiscal] " + mensagem.ToString());
 
-                        AtualizaStatusNotaFiscal((int)TIPO_STATUS_IMPCUPOM.NaoImpresso);
+                        AtualizaStatusNotaFiscal((int)ObInterErp.enumInterStatusCFeNF.CFeNFNaoImpresso);
 
                         return false;
 
@@ -300,12 +300,12 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
             bool ret = false;
             try
             {
-                var top = Parametros.TipoBanco == (int)TIPO_BANCO.IXVINIA ? "top" : "first";
+                var top = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "top" : "first";
                 obNotaFiscal.TipoControle = "2";
                 StringBuilder sql = new StringBuilder();
                 sql.AppendLine($"SELECT {top} 1 NF.Empresa, NF.CodControle, NF.NumCupom, NF.CodEntidade");
                 sql.AppendLine("  FROM NotasFiscais as NF  ");
-                if (Parametros.TipoBanco == (int)TIPO_BANCO.IXVINIA) { //Se Sql Server, informa o Index.
+                if (Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL) { //Se Sql Server, informa o Index.
                     sql.AppendLine("with (index(notasfiscais8))  ");
                 }
                 sql.AppendLine("Where NF.Empresa = " + idEmpresa);
@@ -352,7 +352,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
             bool ret = false;
             try
             {
-                var top = Parametros.TipoBanco == (int)TIPO_BANCO.IXVINIA ? "top" : "first";
+                var top = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "top" : "first";
                 obNotaFiscal.TipoControle = "2";
                 var strQueryBase = $"" +
                          $"SELECT {top} 1 COALESCE(ONF.Observacao, ''), COALESCE(EqECF.NumEquipamento, -1), " +

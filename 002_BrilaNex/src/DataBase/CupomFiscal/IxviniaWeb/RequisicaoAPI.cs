@@ -1,6 +1,4 @@
-using CentralSAT.Factory;
 using CentralSAT.Objetos;
-using BrilaNex.CupomFiscal.Constantes;
 using BrilaNex.DataBase.CupomFiscal;
 using BrilaNex.Objetos.CupomFiscal;
 using System;

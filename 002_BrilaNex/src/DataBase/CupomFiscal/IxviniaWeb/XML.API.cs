@@ -4,7 +4,6 @@ using System.Text;
 
 using CentralSAT.Objetos;
 using CentralSAT.Suporte;
-using CentralSAT.ComandosSAT;
 using BrilaNex.DataBase.CupomFiscal.Ixvinia2003;
 using BrilaNex.SatFrame;
 using System.IO;

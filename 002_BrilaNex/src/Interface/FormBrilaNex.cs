@@ -1,0 +1,51 @@
+using System;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+using CentralSAT;
+using CentralSAT.Suporte;
+
+namespace BrilaNex.Interface
+{
+    /// <summary>
+    /// Main window: hosts one screen at a time (each screen swaps itself through Controls) and
+    /// starts the two processing loops, the SAT queue and the ERP side, each on its own
+    /// background thread. The menu lives in Form.Menu, which the screens' Controls.Clear() keeps.
+    /// </summary>
+    public class FormBrilaNex : Form
+    {
+        public FormBrilaNex()
+        {
+            Text = "BrilaNex - Central SAT";
+            StartPosition = FormStartPosition.CenterScreen;
+            Menu = new MainMenu(new[] { new MenuItem("Configuração de Rede SAT", MenuRedeSAT_Click) });
+
+            UCPrincipal principal = new UCPrincipal();
+            Controls.Add(principal);
+            principal.BackColor = Parametros.IsWebApi() ? SystemColors.ActiveCaption : SystemColors.GradientActiveCaption;
+            principal.LblTituloLog.Text = "Log de Execução: " +
+                                          (Parametros.IsWebApi() ? "Ixvinia Web" :
+                                          (Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "Ixvinia 2003" : "Ixvinia 2003 Fb"));
+            MaximumSize = new Size(principal.Width + 15, principal.Height + 30);
+            Size = new Size(principal.Width + 15, principal.Height + 30);
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            new Thread(new GerenteEtapasSAT(1).Iniciar) { IsBackground = true, Name = "GerenteEtapasSAT" }.Start();
+            new Thread(new GerenteEtapasInter(1).Iniciar) { IsBackground = true, Name = "GerenteEtapasInter" }.Start();
+        }
+
+        private void MenuRedeSAT_Click(object sender, EventArgs e)
+        {
+            using (Form dialogo = new Form { Text = "Configuração de Rede SAT", FormBorderStyle = FormBorderStyle.FixedDialog, MaximizeBox = false, MinimizeBox = false, StartPosition = FormStartPosition.CenterParent })
+            {
+                UCConfiguracaoSAT uc = new UCConfiguracaoSAT();
+                dialogo.ClientSize = uc.Size;
+                dialogo.Controls.Add(uc);
+                dialogo.ShowDialog(this);
+            }
+        }
+    }
+}
