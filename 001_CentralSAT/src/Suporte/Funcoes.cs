@@ -25,9 +25,13 @@ namespace CentralSAT.Suporte
             return valor == null || valor == DBNull.Value ? "" : Convert.ToString(valor);
         }
 
+        /// <summary>
+        /// Text (from an XML or JSON answer) is read with a dot as decimal separator.
+        /// </summary>
         public static decimal GetValueDecimal(object valor)
         {
-            return Vazio(valor) ? 0 : Convert.ToDecimal(valor);
+            if (Vazio(valor)) return 0;
+            return valor is string ? Convert.ToDecimal(valor, CultureInfo.InvariantCulture) : Convert.ToDecimal(valor);
         }
 
         public static int GetValueInt(object valor)
