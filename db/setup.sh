@@ -24,8 +24,15 @@ GRANT CREATE DATABASE TO USER BRILANEX;
 COMMIT;
 DROP DATABASE;
 SQL
-[ -f "$DB" ] && rm -f "$DB"
-echo "CREATE DATABASE '127.0.0.1:$DB' USER 'BRILANEX' PASSWORD 'brilanex' DEFAULT CHARACTER SET NONE;" | isql-fb -q
+# The server may still hold a database that was just left; retry until it lets it go.
+for i in $(seq 1 40); do
+  if [ -f "$DB" ]; then
+    echo "DROP DATABASE;" | isql-fb -q -user BRILANEX -password brilanex "127.0.0.1:$DB" 2>/dev/null || true
+  fi
+  if [ ! -f "$DB" ] && echo "CREATE DATABASE '127.0.0.1:$DB' USER 'BRILANEX' PASSWORD 'brilanex' DEFAULT CHARACTER SET NONE;" \
+    | isql-fb -q 2>/dev/null; then break; fi
+  sleep 0.5
+done
 for f in db/schema.sql stubs/erp/erp.sql; do
   isql-fb -q -bail -user BRILANEX -password brilanex "127.0.0.1:$DB" -i "$f"
 done
