@@ -120,4 +120,14 @@ INSERT INTO MovEstoqueImposto VALUES (1, 1, 13.45, 18.00, 0, 0, 0, 0, 0, '', '00
 INSERT INTO MovEstoque VALUES (1, 2, 2, '1001', '6003', 'Refrigerante lata', '5.405', 'UN', 3, 4.50, 13.50, 2, 0, 0, NULL);
 INSERT INTO MovEstoqueImposto VALUES (1, 2, 13.45, 18.00, 0, 0, 0, 0, 0, '', '060', 0, 0, '04', 0, 0, 0, 0);
 INSERT INTO Duplicatas VALUES (1, 2, '1001', 1, 24.16);
+
+/* Invoice 1002 (one item, card, customer with CNPJ), older: issued after 1001, then to be marked
+   for cancellation (StatusImpCupom 5) by the ERP user. */
+INSERT INTO NotasFiscais (Empresa, TipoControle, CodControle, Especie, CodEntidade, CodCondPagto, CodUsuarioFat,
+    NumEquipamentoCF, NumCnpj, ValorFrete, ValorSeguro, ValorDespesas, StatusImpCupom, StatusImpNota, StatusTransacao,
+    FlagCancelada, DataMovimento)
+  VALUES (1, 2, '1002', 'CF', 'C000002', 2, 1, '900001', 12345678000195, 0, 0, 0, 0, 0, 0, 0, CURRENT_TIMESTAMP - 1);
+INSERT INTO MovEstoque VALUES (1, 3, 2, '1002', '6002', 'Parafuso sextavado', '5.102', 'PC', 10, 5.33, 53.30, 1, 18, 53.30, NULL);
+INSERT INTO MovEstoqueImposto VALUES (1, 3, 13.45, 18.00, 0, 0, 0, 0, 0, '', '000', 0, 53.30, '01', 0.65, 0.35, 3.00, 1.60);
+INSERT INTO Duplicatas VALUES (1, 2, '1002', 2, 53.30);
 COMMIT;

@@ -44,7 +44,7 @@ namespace BrilaNex.Tests
             {
                 RodaLoops(() => PastaPrograma.Consulta("select 1 from SatTransacoes where Operacao = 1 and Status = 2").Rows.Count == 1);
 
-                DataRow venda = PastaPrograma.Consulta("select Status, NumeroCupom, CodigoRetorno, XmlResposta from SatTransacoes where Operacao = 1").Rows[0];
+                DataRow venda = PastaPrograma.Consulta("select Status, NumeroCupom, CodigoRetorno, XmlResposta from SatTransacoes where Operacao = 1 and CodControle = '1001'").Rows[0];
                 Assert.Equal(2, Convert.ToInt32(venda["Status"]));
                 Assert.Equal("06000", venda["CodigoRetorno"]);
                 Assert.Equal(1, Convert.ToInt32(venda["NumeroCupom"]));
