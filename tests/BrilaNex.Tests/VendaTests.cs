@@ -85,6 +85,38 @@ namespace BrilaNex.Tests
             }
         }
 
+        [Fact]
+        public void CodigoDeAtivacaoErradoRecusaOStatusEVendaNaoESeguida()
+        {
+            using (var pasta = new PastaPrograma(instalada: true))
+            {
+                PastaPrograma.Comando("insert into SatTransacoes (XmlRequisicao, Operacao, Status, IdEmpresa, NumEquipamento, DataHoraCadastro) " +
+                                      "values ('', 13, 2, 1, '900001', current_timestamp)");
+                var sat = new GerenteEtapasSAT(1);
+                sat.AguardaTimer();
+                Assert.Equal(EnumStatusTeste.Sucesso, TesteFimAFim.Status);
+                PastaPrograma.Comando("insert into SatTransacoes (XmlRequisicao, Operacao, Status, CodControle, IdEmpresa, NumEquipamento, DataHoraCadastro) " +
+                                      "values ('<CFe/>', 1, 0, '1001', 1, '900001', current_timestamp)");
+
+                string codigo = Parametros.ConfiguracaoSAT.NumeroAtivacao;
+                Parametros.ConfiguracaoSAT.NumeroAtivacao = "00000000";
+                try
+                {
+                    using (var avisos = new Avisos())
+                    {
+                        sat.AguardaTimer();
+                        Assert.Contains(avisos.Textos, t => t.Contains("Código de ativação inválido"));
+                    }
+                }
+                finally
+                {
+                    Parametros.ConfiguracaoSAT.NumeroAtivacao = codigo;
+                }
+                Assert.Equal(0, Convert.ToInt32(PastaPrograma.Consulta("select Status from SatTransacoes where Operacao = 1").Rows[0][0]));
+                Assert.DoesNotContain("EnviarDadosVenda", System.IO.File.ReadAllText(System.IO.Path.Combine(pasta.Bin, "sat_log.txt")));
+            }
+        }
+
         private static SatModel Venda(bool comItens)
         {
             return new SatModel(EnumVersaoSat.Versao008)
