@@ -24,10 +24,12 @@ GRANT CREATE DATABASE TO USER BRILANEX;
 COMMIT;
 DROP DATABASE;
 SQL
-# The server may still hold a database that was just left; retry until it lets it go.
+# Connections still open (a program left running) are ended first; the server may still hold a
+# database that was just left, so retry until it lets it go.
 for i in $(seq 1 40); do
   if [ -f "$DB" ]; then
-    echo "DROP DATABASE;" | isql-fb -q -user BRILANEX -password brilanex "127.0.0.1:$DB" 2>/dev/null || true
+    printf 'DELETE FROM MON$ATTACHMENTS WHERE MON$ATTACHMENT_ID <> CURRENT_CONNECTION;\nCOMMIT;\nDROP DATABASE;\n' \
+      | isql-fb -q -user BRILANEX -password brilanex "127.0.0.1:$DB" 2>/dev/null || true
   fi
   if [ ! -f "$DB" ] && echo "CREATE DATABASE '127.0.0.1:$DB' USER 'BRILANEX' PASSWORD 'brilanex' DEFAULT CHARACTER SET NONE;" \
     | isql-fb -q 2>/dev/null; then break; fi

@@ -125,21 +125,23 @@ namespace CentralSAT
                         for (var i = 0; i < m.listaRequisicoes.Count; i++)
                         {
                             var oRequisicao = (ObRequisicao)m.listaRequisicoes[i];
-                            // Operation 13 is the end-to-end test; every other operation is
-                            // handled as a sale.
+                            // Operation 13 is the end-to-end test; every other operation goes
+                            // through this path, and only a sale or a cancellation (1 and 2) is
+                            // checked against its control in the management system.
                             if (Convert.ToInt32(oRequisicao.Operacao) != 13)
                             {
+                                bool cupom = Convert.ToInt32(oRequisicao.Operacao) <= 2;
                                 etapa = "[VerificaControleExistente]";
                                 gestor.RegistraLogTransacao(oRequisicao, etapa);
                                 // False means the sale record is gone from the management system;
                                 // a modal box then blocks this thread until the user closes it.
-                                if (m.VerificaControleExistente(oRequisicao))
+                                if (!cupom || m.VerificaControleExistente(oRequisicao))
                                 {
                                     etapa = "[VerificaControleJaEnviado]";
                                     gestor.RegistraLogTransacao(oRequisicao, etapa);
                                     // Already sent requests are marked as an error instead of
                                     // being sent again, so one sale is never sent twice.
-                                    if (!m.VerificaControleJaEnviado(oRequisicao))      //Valida se ja e enviado		
+                                    if (!cupom || !m.VerificaControleJaEnviado(oRequisicao))      //Valida se ja e enviado		
                                     {
                                         gestor.SetTituloAlert(string.Format("{0} de {1}", i + 1, m.listaRequisicoes.Count));
                                         gestor.SetMensagemAlert("[clear]", 0, false);

@@ -368,7 +368,7 @@ char *ConfigurarInterfaceDeRede(int sessao, const char *codigo, const char *dado
     char tipo[32] = "";
     if (!dados || !strstr(dados, "<config>") || !tag(dados, NULL, "tipoLan", tipo, sizeof tipo) || !*tipo)
         return simples(4, sessao, 12002, "Falha na configuracao: dados de rede invalidos");
-    if (!strcmp(tipo, "IPFIX")) {
+    if (strcmp(tipo, "DHCP")) {
         char ip[32] = "";
         if (!tag(dados, NULL, "lanIP", ip, sizeof ip) || !*ip) return simples(4, sessao, 12002, "Falha na configuracao: IP fixo sem endereco");
     }

@@ -54,6 +54,8 @@ namespace CentralSAT.SAT
                         gestor.log.Write("OPERACAO: VERIFICA STATUS");
                         OpVerificaStatus oVerificaStatus = new OpVerificaStatus(gestor);
                         retorno = oVerificaStatus.Executar();
+                        gestor.obRequisicao.CodigoRetorno = gestor.fcomSAT.retornoSAT.CodigoRetornoOperacao;
+                        ProximaEtapa.DefineRetorno(retorno ? ProximaEtapa.SUCESSO_EMISSAO_CUPOM : ProximaEtapa.FALHA_TENTE_NOVAMENTE, gestor);
                         break;
                     case (Int32)Operacoes.Operacoes.CodOp.CONFIGURA_REDE:
                       

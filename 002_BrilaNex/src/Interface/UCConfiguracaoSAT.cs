@@ -159,7 +159,7 @@ namespace BrilaNex.Interface
             TxtStatus.Text = "";
 
             ObConfiguracaoRedeSAT rSAT = new ObConfiguracaoRedeSAT();
-            String tlan = CbxInterface.SelectedText;
+            String tlan = CbxInterface.Text;
 
             rSAT.tipoLan = tlan;
 
@@ -236,9 +236,9 @@ namespace BrilaNex.Interface
                 else
                 {
 
-                    // Status "3" counts as failure and any other status as success. These fields
-                    // are only read after the check returned true.
-                    if (req_xml.Status == "3")
+                    // Status "3" (failed) and "5" (deleted) count as failure and any other status
+                    // as success. These fields are only read after the check returned true.
+                    if (req_xml.Status == "3" || req_xml.Status == "5")
                     {
                         MessageBox.Show(req_xml.CodigoRetorno + " - " + req_xml.MensagemRetorno, "Atenção: FALHA");
                         TxtStatus.Text += "\r\nFALHA NA OPERAÇÃO";
