@@ -20,7 +20,6 @@ static struct {
     char ultimoTotal[32];
     char ultimoCnpjDest[32];
 } est;
-static int carregado;
 
 static void registra(const char *fmt, const char *a, int b)
 {
@@ -35,10 +34,10 @@ static void registra(const char *fmt, const char *a, int b)
     fclose(f);
 }
 
+/* Read again on each call: the state belongs to the working directory, not to the process. */
 static void carrega(void)
 {
-    if (carregado) return;
-    carregado = 1;
+    memset(&est, 0, sizeof est);
     strcpy(est.codigo, "12345678");
     FILE *f = fopen("sat_estado.txt", "r");
     if (!f) return;
