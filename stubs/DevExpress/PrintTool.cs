@@ -14,7 +14,11 @@ namespace DevExpress.XtraPrinting
 
         private readonly XtraReport report;
 
-        public PrinterSettings PrinterSettings { get; } = new PrinterSettings();
+        /// <summary>
+        /// The chosen printer, by name only: Mono's PrinterSettings refuses a name CUPS does not
+        /// know, and a spool file needs no more than the name.
+        /// </summary>
+        public ConfiguracaoImpressora PrinterSettings { get; } = new ConfiguracaoImpressora { PrinterName = new PrinterSettings().PrinterName };
 
         public PrintTool(XtraReport report)
         {
@@ -34,8 +38,12 @@ namespace DevExpress.XtraPrinting
 
         public bool? PrintDialog()
         {
-            using (var dialogo = new PrintDialog { PrinterSettings = PrinterSettings, UseEXDialog = true })
-                return dialogo.ShowDialog() == DialogResult.OK;
+            using (var dialogo = new PrintDialog { PrinterSettings = new PrinterSettings(), UseEXDialog = true })
+            {
+                bool escolheu = dialogo.ShowDialog() == DialogResult.OK;
+                if (escolheu) PrinterSettings.PrinterName = dialogo.PrinterSettings.PrinterName;
+                return escolheu;
+            }
         }
 
         public void LoadPrinterSettings(string path)
@@ -61,5 +69,10 @@ namespace DevExpress.XtraPrinting
         public void Dispose()
         {
         }
+    }
+
+    public class ConfiguracaoImpressora
+    {
+        public string PrinterName { get; set; }
     }
 }

@@ -115,14 +115,14 @@ namespace CentralSAT.Relatorio
                 {
                     log.Write("IMPRESSORA NAO DEFINIDA");
 
-                    if (File.Exists(@"c:\Servicos\CentralSATConf\impConf.prt"))
+                    if (File.Exists(@"..\impConf.prt"))
                     {
                         log.Write("ARQUIVO DE CONFIGURAÇÂO DA IMPRESSORA ENCONTRADO");
 
                         using (ReportPrintTool tool = new ReportPrintTool(report))
                         {
                             // Load the previously saved print settings.
-                            tool.LoadPrinterSettings(@"c:\Servicos\CentralSATConf\impConf.prt");
+                            tool.LoadPrinterSettings(@"..\impConf.prt");
                             tool.Print();
                             if (NumeroImpressoes > 1)
                                 tool.Print();
@@ -154,8 +154,7 @@ namespace CentralSAT.Relatorio
 
         /// <summary>
         /// Prints the sample coupon through the print dialog and saves the chosen settings to a
-        /// path relative to the working directory. The print thread reads its settings from a fixed
-        /// absolute path instead.
+        /// path relative to the working directory, where the print thread reads them.
         /// </summary>
         public void ConfiguracaoPadraoImpressora(ObGestor gestor)
         {

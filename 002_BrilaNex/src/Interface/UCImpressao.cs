@@ -272,7 +272,7 @@ namespace BrilaNex.Interface
                 query.AppendLine("       End as MensagemValidacao");
                 query.AppendLine("  from SatTransacoes");
                 query.AppendLine("where IdEmpresa = " + Parametros.IdEmpresa);
-                query.AppendLine("and CodControle = " + dnDados.CodControle);
+                query.AppendLine("and CodControle = '" + dnDados.CodControle + "'");
 
                 if (!string.IsNullOrEmpty(Parametros.NumEquipamento))
                 {

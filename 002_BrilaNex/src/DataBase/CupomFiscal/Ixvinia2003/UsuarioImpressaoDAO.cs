@@ -78,7 +78,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
 
               
 
-                query = "SELECT TOP 1 1 FROM SatImpressao WHERE CodUsuario='" + obsi.CodUsuario + "' AND Empresa='" + obsi.IdEmpresa + "'";
+                query = "SELECT " + (CentralSAT.Suporte.Parametros.TipoBanco == 0 ? "TOP" : "FIRST") + " 1 1 FROM SatImpressao WHERE CodUsuario='" + obsi.CodUsuario + "' AND Empresa='" + obsi.IdEmpresa + "'";
                 Dictionary<string, object> Parametros = new Dictionary<string, object>();
                 DataTable dt = gestor.ExecuteQuery(query, Parametros);
                 if (dt.Rows.Count > 0)

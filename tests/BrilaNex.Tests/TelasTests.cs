@@ -1,0 +1,168 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using BrilaNex.Interface;
+using CentralSAT.Interface;
+using CentralSAT.Objetos;
+using CentralSAT.Suporte;
+using Xunit;
+
+namespace BrilaNex.Tests
+{
+    [Collection("Programa")]
+    public class TelasTests
+    {
+        private const BindingFlags Privado = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        private static T Campo<T>(object tela, string nome) => (T)tela.GetType().GetField(nome, Privado).GetValue(tela);
+
+        private static void Chama(object tela, string metodo) =>
+            tela.GetType().GetMethod(metodo, Privado).Invoke(tela, metodo.EndsWith("Tick") || metodo.EndsWith("Click") || metodo.EndsWith("Load") || metodo.EndsWith("Changed")
+                ? new object[] { null, EventArgs.Empty } : new object[0]);
+
+        private static int Valor(string sql) => Convert.ToInt32(PastaPrograma.Consulta(sql).Rows[0][0]);
+
+        private static UCImpressao Reimprime(string controle)
+        {
+            var tela = new UCImpressao(0, 0);
+            Chama(tela, "UCImpressao_Load");
+            Campo<MaskedTextBox>(tela, "MtxNumeroCupom").Text = controle;
+            Chama(tela, "BuscaCupom");
+            Chama(tela, "TimerImpressao_Tick");
+            return tela;
+        }
+
+        /// <summary>
+        /// The printer of a receipt: the billing user's printer, else the default saved from
+        /// UCConfiguracao (..\impConf.prt), else the system's default.
+        /// </summary>
+        [Fact]
+        public void ReimpressaoUsaImpressoraDoUsuarioDepoisAPadraoSalva()
+        {
+            using (var pasta = new PastaPrograma(instalada: true))
+            {
+                VendaTests.RodaLoops(() => Valor("select count(*) from NotasFiscais where CodControle = '1001' and StatusImpCupom = 1") == 1);
+                Assert.True(VendaTests.Espera(() => pasta.Impressao().Contains("Parafuso")));
+
+                File.WriteAllText(Path.Combine(pasta.Raiz, "impConf.prt"), "PadraoSalva");
+                var tela = Reimprime("1001");
+                Assert.Equal("Cupom Fiscal Encontrado!", Campo<Label>(tela, "LblAviso").Text);
+                Assert.True(VendaTests.Espera(() => pasta.Impressao("PadraoSalva").Contains("Parafuso")), "saved default printer not used");
+
+                PastaPrograma.Comando("insert into SatImpressao values (2, 1, 'Caixa1')");
+                Reimprime("1001");
+                Assert.True(VendaTests.Espera(() => pasta.Impressao("Caixa1").Contains("Parafuso")), "user's printer not used");
+            }
+        }
+
+        [Fact]
+        public void CupomComFalhaVoltaParaAFilaDaNota()
+        {
+            using (new PastaPrograma(instalada: true))
+            {
+                PastaPrograma.Comando("update NotasFiscais set StatusImpCupom = 2 where CodControle = '1001'");
+                PastaPrograma.Comando("insert into SatTransacoes (XmlRequisicao, Operacao, Status, CodControle, IdEmpresa, NumEquipamento, DataHoraCadastro, CodigoRetorno) " +
+                                      "values ('<CFe/>', 1, 3, '1001', 1, '900001', current_timestamp, '3')");
+                var tela = new UCImpressao(1001, 0);
+                Chama(tela, "UCImpressao_Load");
+                Assert.True(Campo<Button>(tela, "BtnReenviar").Enabled);
+
+                Chama(tela, "BtnReenviar_Click");
+                Assert.Equal(0, Valor("select StatusImpCupom from NotasFiscais where CodControle = '1001'"));
+                Assert.Equal("Este Cupom será reprocessado em breve", Campo<Label>(tela, "LblAviso").Text);
+            }
+        }
+
+        [Fact]
+        public void ConfiguracaoSatGravadaEUsadaNaProximaRequisicao()
+        {
+            using (new PastaPrograma(instalada: true))
+            {
+                var tela = new UCConfiguracao();
+                Chama(tela, "UCConfiguracao_Load");
+                Assert.Equal("12345678", Campo<MaskedTextBox>(tela, "TxtNumeroAtivacao").Text);
+                Campo<MaskedTextBox>(tela, "TxtNumeroAtivacao").Text = "87654321";
+                Campo<CheckBox>(tela, "ChkVerificaImpressao").Checked = true;
+                Chama(tela, "BtnSalvar_Click");
+
+                dynamic gravada = Funcoes.DecodeJSON((string)PastaPrograma.Consulta("select Configuracao from SatConfiguracoes where Nome = 'SAT'").Rows[0][0]);
+                Assert.Equal("87654321", (string)gravada.NumeroAtivacao);
+                Assert.True((bool)gravada.VerificaImpressao);
+                Assert.Equal("87654321", Parametros.ConfiguracaoSAT.NumeroAtivacao);
+
+                Campo<MaskedTextBox>(tela, "TxtNumeroAtivacao").Text = "12345678";
+                Campo<CheckBox>(tela, "ChkVerificaImpressao").Checked = false;
+                Chama(tela, "BtnSalvar_Click");
+            }
+        }
+
+        [Fact]
+        public void ImpressoraPorUsuarioAtribuidaERemovida()
+        {
+            using (new PastaPrograma(instalada: true))
+            {
+                var tela = new UCImpressoraUsuario();
+                Chama(tela, "UCConfiguracao_Load");
+                Campo<ComboBox>(tela, "CbxUsuario").SelectedIndex = 2;
+                Chama(tela, "CbxUsuario_SelectedIndexChanged");
+                var atual = Campo<BrilaNex.Objetos.ObSatImpressao>(tela, "objetoAtual");
+                Assert.Equal(2, Convert.ToInt32(atual.CodUsuario));
+                atual.Impressora = "Caixa1";
+                Chama(tela, "BtnSalvar_Click");
+                Assert.Equal("Caixa1", PastaPrograma.Consulta("select Impressora from SatImpressao where CodUsuario = 2").Rows[0][0]);
+                Assert.Equal(1, Campo<DataGridView>(tela, "DgvSatImpressao").RowCount - (Campo<DataGridView>(tela, "DgvSatImpressao").AllowUserToAddRows ? 1 : 0));
+
+                Campo<ComboBox>(tela, "CbxUsuario").SelectedIndex = 2;
+                Chama(tela, "CbxUsuario_SelectedIndexChanged");
+                atual = Campo<BrilaNex.Objetos.ObSatImpressao>(tela, "objetoAtual");
+                atual.Impressora = "Caixa2";
+                Chama(tela, "BtnSalvar_Click");
+                Assert.Equal("Caixa2", PastaPrograma.Consulta("select Impressora from SatImpressao where CodUsuario = 2").Rows[0][0]);
+
+                Campo<ComboBox>(tela, "CbxUsuario").SelectedIndex = 2;
+                Chama(tela, "CbxUsuario_SelectedIndexChanged");
+                Chama(tela, "BtnExcluir_Click");
+                Assert.Equal(0, Valor("select count(*) from SatImpressao"));
+            }
+        }
+
+        [Fact]
+        public void EmissorGravadoNaConfiguracao()
+        {
+            using (new PastaPrograma(instalada: true))
+            {
+                var tela = new UCEmissor();
+                Chama(tela, "UCConfiguracao_Load");
+                Assert.Equal("Empresa Teste", Campo<TextBox>(tela, "TxtRazaoSocial").Text);
+                Campo<TextBox>(tela, "TxtNomeFantasia").Text = "Loja Nova";
+                tela.GetType().GetField("enderecoLogo", Privado).SetValue(tela, "/tmp/logo.png");
+                Chama(tela, "BtnSalvar_Click");
+
+                dynamic gravada = Funcoes.DecodeJSON((string)PastaPrograma.Consulta("select Configuracao from SatConfiguracoes where Nome = 'EMITENTE'").Rows[0][0]);
+                Assert.Equal("Loja Nova", (string)gravada.NomeFantasia);
+                Assert.Equal("/tmp/logo.png", (string)gravada.Logo);
+                Assert.Equal("Loja Nova", Parametros.ConfiguracaoEmitente.NomeFantasia);
+            }
+        }
+
+        [Fact]
+        public void ParametrosSemNumeroDoEquipamentoNaoSaoGravados()
+        {
+            using (var pasta = new PastaPrograma(instalada: true))
+            {
+                string antes = File.ReadAllText(Path.Combine(pasta.Raiz, "parametros.conf"));
+                var form = new FormConfiguracoes();
+                Chama(form, "FormConfiguracoes_Load");
+                Assert.Equal("900001", Campo<TextBox>(form, "TxtNumEquipamento").Text);
+                Campo<TextBox>(form, "TxtNumEquipamento").Text = " ";
+                using (var avisos = new Avisos())
+                {
+                    Chama(form, "BtnSalvar_Click");
+                    Assert.Contains(avisos.Textos, t => t.Contains("Número do Equipamento"));
+                }
+                Assert.Equal(antes, File.ReadAllText(Path.Combine(pasta.Raiz, "parametros.conf")));
+            }
+        }
+    }
+}
