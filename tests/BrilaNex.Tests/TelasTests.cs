@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using BrilaNex.Interface;
@@ -143,6 +144,33 @@ namespace BrilaNex.Tests
                 Assert.Equal("Loja Nova", (string)gravada.NomeFantasia);
                 Assert.Equal("/tmp/logo.png", (string)gravada.Logo);
                 Assert.Equal("Loja Nova", Parametros.ConfiguracaoEmitente.NomeFantasia);
+            }
+        }
+
+        [Fact]
+        public void JanelaDeProgressoMostraCadaEtapaEFechaNoFim()
+        {
+            using (new PastaPrograma(instalada: true))
+            {
+                var gestor = new ObGestor();
+                gestor.Inicializar();
+                Parametros.ConfiguracaoSAT.AlertaExecucao = true;
+                try
+                {
+                    Form Janela() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is FormAlertaExec);
+                    gestor.SetMensagemAlert("Aguarde...", 0, false);
+                    Assert.True(VendaTests.Espera(() => Janela() != null), "progress window not shown");
+                    gestor.SetMensagemAlert("- Status [OK]", 15, false);
+                    Assert.True(VendaTests.Espera(() => Campo<TextBox>(Janela(), "TxtStatus").Text.Contains("- Status [OK]")));
+                    Assert.Equal(15, Campo<ProgressBar>(Janela(), "PbStatus").Value);
+
+                    gestor.Finalizar();
+                    Assert.True(VendaTests.Espera(() => !WDAlert.ligado), "progress window not closed");
+                }
+                finally
+                {
+                    Parametros.ConfiguracaoSAT.AlertaExecucao = false;
+                }
             }
         }
 
