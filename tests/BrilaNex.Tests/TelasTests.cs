@@ -175,6 +175,29 @@ namespace BrilaNex.Tests
         }
 
         [Fact]
+        public void BancoInacessivelOfereceAsConfiguracoes()
+        {
+            using (new PastaPrograma(instalada: true))
+            {
+                Parametros.InicialBanco = "/var/lib/firebird/3.0/data/nao-existe.fdb";
+                Parametros.MaxTentativasBanco = 1;
+                try
+                {
+                    using (var avisos = new Avisos(DialogResult.No))
+                    {
+                        Assert.False(new ObGestor().Inicializar());
+                        Assert.Contains(avisos.Textos, t => t.Contains("Deseja verificar as configurações?"));
+                    }
+                    Assert.True(Parametros.FalhaConexaoWebApi);
+                }
+                finally
+                {
+                    Parametros.FalhaConexaoWebApi = false;
+                }
+            }
+        }
+
+        [Fact]
         public void ParametrosSemNumeroDoEquipamentoNaoSaoGravados()
         {
             using (var pasta = new PastaPrograma(instalada: true))

@@ -87,12 +87,22 @@ namespace CentralSAT.DataBase.Ixvinia2003
                 var cn = Conexao();
                 cn.Open();
                 falhou = false;
+                Parametros.FalhaConexaoWebApi = false;
                 return cn;
             }
             catch (Exception exc)
             {
+                Parametros.FalhaConexaoWebApi = true;
                 log.Write("Falha na operacao [FactoryDAO.abrirConexao][" + exc.Message + "] - TENTANDO NOVAMENTE");
                 Tentativas++;
+                // As on SQL Server: the user may open the settings form instead of retrying.
+                if (System.Windows.Forms.MessageBox.Show("Não foi possivel acessar o banco de dados\r\n\r\nDeseja verificar as configurações?", "Atenção",
+                        System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.Yes)
+                {
+                    new CentralSAT.Interface.FormConfiguracoes().ShowDialog();
+                    falhou = true;
+                    return null;
+                }
                 return AbrirConexao(Tentativas);
             }
         }
