@@ -58,6 +58,46 @@ namespace BrilaNex.Tests
         }
 
         [Fact]
+        public void TelaPrincipalListaBuscaEAbreOCupom()
+        {
+            using (new PastaPrograma(instalada: true))
+            {
+                PastaPrograma.Comando("insert into SatTransacoes (XmlRequisicao, Operacao, Status, IdEmpresa, NumEquipamento, DataHoraCadastro) values ('', 13, 2, 1, '900001', current_timestamp)");
+                PastaPrograma.Comando("insert into SatTransacoes (XmlRequisicao, Operacao, Status, CodControle, NumeroCupom, IdEmpresa, NumEquipamento, DataHoraCadastro, CodigoRetorno) values ('', 1, 2, '1001', 7, 1, '900001', current_timestamp, '06000')");
+                PastaPrograma.Comando("insert into SatTransacoes (XmlRequisicao, Operacao, Status, CodControle, IdEmpresa, NumEquipamento, DataHoraCadastro, CodigoRetorno) values ('', 1, 3, '1002', 1, '900001', current_timestamp, '06010')");
+
+                var form = new FormBrilaNex();
+                var principal = (UCPrincipal)form.Controls[0];
+                Assert.Equal("Log de Execução: Ixvinia 2003 Fb", principal.LblTituloLog.Text);
+                ObLogExecucao.AddMessage("MENSAGEM DO LOOP");
+                Chama(principal, "Timer1_Tick");
+                Assert.Contains("MENSAGEM DO LOOP", principal.TxtExecucao.Text);
+                Chama(principal, "BtnPausar_Click");
+                Assert.False(Campo<Timer>(principal, "timer1").Enabled);
+                Assert.Equal("Iniciar", principal.BtnPausar.Text);
+                Chama(principal, "BtnPausar_Click");
+                Assert.True(Campo<Timer>(principal, "timer1").Enabled);
+                Chama(principal, "BtnLimpar_Click");
+                Assert.Equal("", principal.TxtExecucao.Text);
+                Assert.Equal("", ObLogExecucao.GetMessage());
+
+                var grade = Campo<DataGridView>(principal, "DgvCupons");
+                Chama(principal, "BtnAtualizar_Click");
+                Assert.Equal(3, grade.Rows.Count);
+                Assert.Equal("Envio Cupom", grade.Rows[0].Cells["Operação"].Value);
+                Assert.Equal("Teste Fim A Fim", grade.Rows[2].Cells["Operação"].Value);
+
+                principal.MtxtCodigoBusca.Text = "1001";
+                Chama(principal, "BtnAtualizar_Click");
+                Assert.Equal(1, grade.Rows.Count);
+                Assert.Equal("7", grade.Rows[0].Cells["Número Cupom"].Value);
+
+                principal.GetType().GetMethod("DgvCupons_CellDoubleClick", Privado).Invoke(principal, new object[] { null, new DataGridViewCellEventArgs(0, 0) });
+                Assert.IsType<UCImpressao>(form.Controls[0]);
+            }
+        }
+
+        [Fact]
         public void CupomComFalhaVoltaParaAFilaDaNota()
         {
             using (new PastaPrograma(instalada: true))
