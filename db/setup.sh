@@ -35,7 +35,7 @@ for i in $(seq 1 40); do
     | isql-fb -q 2>/dev/null; then break; fi
   sleep 0.5
 done
-for f in db/schema.sql stubs/erp/erp.sql; do
+for f in db/schema.sql ${BRILANEX_ERP:-stubs/erp/erp.sql}; do
   isql-fb -q -bail -user BRILANEX -password brilanex "127.0.0.1:$DB" -i "$f"
 done
 echo "Firebird: $DB ready"

@@ -20,16 +20,22 @@ namespace BrilaNex.Tests
         public readonly string Raiz = Path.Combine(Path.GetTempPath(), "brilanex-" + Guid.NewGuid().ToString("N"));
         public string Bin => Path.Combine(Raiz, "bin");
 
-        public PastaPrograma(bool instalada = false)
+        /// <summary>
+        /// The database the test reads: the ERP stand-in's, or the web stand-in's in web mode.
+        /// </summary>
+        public static string Banco = "/var/lib/firebird/3.0/data/brilanex.fdb";
+
+        public PastaPrograma(bool instalada = false, bool web = false)
         {
             Directory.CreateDirectory(Bin);
             Directory.SetCurrentDirectory(Bin);
             if (!instalada) return;
 
-            File.Copy(Path.Combine(Repositorio, "app", "parametros.conf"), Path.Combine(Raiz, "parametros.conf"));
+            File.Copy(Path.Combine(Repositorio, "app", web ? "parametros-web.conf" : "parametros.conf"), Path.Combine(Raiz, "parametros.conf"));
             Directory.CreateDirectory(Path.Combine(Raiz, "Modelos"));
             File.Copy(Path.Combine(Repositorio, "app", "Modelos", "CupomFiscal.repx"), Path.Combine(Raiz, "Modelos", "CupomFiscal.repx"));
-            Executa("bash", "db/setup.sh");
+            Banco = "/var/lib/firebird/3.0/data/brilanex" + (web ? "-web" : "") + ".fdb";
+            Executa("bash", web ? "stubs/ixviniaweb/iniciar.sh" : "db/setup.sh");
             new Parametros();
             TesteFimAFim.IdTeste = 0;
             TesteFimAFim.Status = EnumStatusTeste.NaoExiste;
@@ -53,7 +59,7 @@ namespace BrilaNex.Tests
 
         private static FbConnection Conexao()
         {
-            var cn = new FbConnection("User=BRILANEX;Password=brilanex;Database=/var/lib/firebird/3.0/data/brilanex.fdb;DataSource=127.0.0.1;Port=3050;Charset=NONE;Pooling=false");
+            var cn = new FbConnection("User=BRILANEX;Password=brilanex;Database=" + Banco + ";DataSource=127.0.0.1;Port=3050;Charset=NONE;Pooling=false");
             cn.Open();
             return cn;
         }

@@ -16,15 +16,15 @@ namespace BrilaNex.Tests
     {
         private const BindingFlags Privado = BindingFlags.Instance | BindingFlags.NonPublic;
 
-        private static T Campo<T>(object tela, string nome) => (T)tela.GetType().GetField(nome, Privado).GetValue(tela);
+        internal static T Campo<T>(object tela, string nome) => (T)tela.GetType().GetField(nome, Privado).GetValue(tela);
 
-        private static void Chama(object tela, string metodo) =>
+        internal static void Chama(object tela, string metodo) =>
             tela.GetType().GetMethod(metodo, Privado).Invoke(tela, metodo.EndsWith("Tick") || metodo.EndsWith("Click") || metodo.EndsWith("Load") || metodo.EndsWith("Changed")
                 ? new object[] { null, EventArgs.Empty } : new object[0]);
 
         private static int Valor(string sql) => Convert.ToInt32(PastaPrograma.Consulta(sql).Rows[0][0]);
 
-        private static UCImpressao Reimprime(string controle)
+        internal static UCImpressao Reimprime(string controle)
         {
             var tela = new UCImpressao(0, 0);
             Chama(tela, "UCImpressao_Load");

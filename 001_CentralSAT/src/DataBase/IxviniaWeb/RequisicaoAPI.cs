@@ -38,14 +38,15 @@ namespace CentralSAT.DataBase.IxviniaWeb
                     {
                         StringBuilder sql = new StringBuilder();
                         sql.AppendLine("SELECT Impressora");
-                        sql.AppendLine("  FROM SatImpressao si ");
-                        sql.AppendLine("  JOIN SatTransacoes st ON st.CodControle = nf.IdNotaFiscal");
+                        sql.AppendLine("  FROM SatTransacoes st ");
+                        sql.AppendLine("  JOIN fiNotaFiscal nf ON st.CodControle = nf.IdNotaFiscal");
                         sql.AppendLine("                       AND st.IdEmpresa = nf.IdEmpresa ");
+                        sql.AppendLine("  JOIN SatImpressao si ON si.CodUsuario = nf.IdUsuario AND si.Empresa = nf.IdEmpresa ");
                         // Quotes in the receipt number and Id are doubled so they stay inside the
                         // SQL string literals. A null value becomes an empty string, and an empty
                         // Id turns the LIKE into '%%', which matches every row.
                         sql.AppendLine("WHERE (st.NumeroCupom = '" + (numCupom ?? "").Replace("'", "''") + "' OR st.XmlResposta LIKE '%" + (oId ?? "").Replace("'", "''") +"%')");
-                        sql.AppendLine("  AND st.Empresa = " + Parametros.IdEmpresa);
+                        sql.AppendLine("  AND st.IdEmpresa = " + Parametros.IdEmpresa);
                         if (!String.IsNullOrEmpty(Parametros.NumEquipamento))
                         {
                             sql.AppendLine(" AND st.NumEquipamento = '" + Parametros.NumEquipamento.Replace("'", "''") + "'");

@@ -97,19 +97,19 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                     // Doubled quotes keep apostrophes in the printer name inside the literal. A
                     // null name becomes an empty string.
                     query = "INSERT INTO SatImpressao (CodUsuario,Empresa,Impressora) VALUES ('" + obsi.CodUsuario + "', '" + obsi.IdEmpresa + "', '" + (obsi.Impressora ?? "").Replace("'", "''") + "')";
-                    Int32 numero = gestor.gerDB.UpdateReturnAffecteds(query);
+                    gestor.ExecuteComando(query, null);
                 }
                 else if (obsi.Operacao == 1)
                 {
                     // CodUsuario and Empresa are rewritten with their own values, so only
                     // Impressora changes.
                     query = "UPDATE SatImpressao SET CodUsuario = '" + obsi.CodUsuario + "' , Empresa = '" + obsi.IdEmpresa + "' , Impressora = '" + (obsi.Impressora ?? "").Replace("'", "''") + "'  WHERE CodUsuario = '" + obsi.CodUsuario + "' AND Empresa = '" + obsi.IdEmpresa + "'";
-                    Int32 numero = gestor.gerDB.UpdateReturnAffecteds(query);
+                    gestor.ExecuteComando(query, null);
                 }
                 else if (obsi.Operacao == 2)
                 {
                     query = "DELETE FROM SatImpressao  WHERE CodUsuario = '" + obsi.CodUsuario + "' AND Empresa = '" + obsi.IdEmpresa + "'";
-                    Int32 numero = gestor.gerDB.UpdateReturnAffecteds(query);
+                    gestor.ExecuteComando(query, null);
                 }
             }
             catch (Exception ex)

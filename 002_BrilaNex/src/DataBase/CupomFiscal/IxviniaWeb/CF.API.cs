@@ -61,7 +61,7 @@ namespace BrilaNex.DataBase.CupomFiscal.IxviniaWeb
         strSQL.AppendLine("From fiNotaFiscal as NF ");
         strSQL.AppendLine("join fiCupomFiscal as CP on CP.IdNotaFiscal = NF.IdNotaFiscal ");
         strSQL.AppendLine("left join SATTransacoes as sat on sat.CodControle = NF.IdNotaFiscal ");
-        strSQL.AppendLine("                              and sat.Empresa = NF.Idempresa ");
+        strSQL.AppendLine("                              and sat.IdEmpresa = NF.Idempresa ");
         strSQL.AppendLine("                              and sat.Operacao = 1 ");
         strSQL.AppendLine("                              and sat.Status = 2 ");
         strSQL.AppendLine("Where NF.IdEmpresa = @IdEmpresa ");              // Empresa
