@@ -4,6 +4,7 @@
    from the sale XML, a cancellation a CFeCanc of the last sale. Its state (activation code, block,
    coupon counter, last sale) is kept in sat_estado.txt in the working directory, its log in
    sat_log.txt. Replies are ASCII and stay valid until the next call of the same function. */
+#include <locale.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -307,7 +308,13 @@ char *EnviarDadosVenda(int sessao, const char *codigo, const char *dadosVenda)
     registra("EnviarDadosVenda%s %d", "", sessao);
     if (!codigoOk(codigo)) { sprintf(resposta[2], SESSAO_FMT "06001|1999|Codigo de ativacao invalido|1999|Rejeitado|", sessao); return resposta[2]; }
     if (est.bloqueado) { sprintf(resposta[2], SESSAO_FMT "06006|1999|SAT bloqueado pelo contribuinte|1999|Rejeitado|", sessao); return resposta[2]; }
-    if (!montaVenda(dadosVenda ? dadosVenda : "", id, total, dest)) {
+    /* Numbers are read and written with a point whatever the process locale is (Mono sets LANG's). */
+    static locale_t numerosC;
+    if (!numerosC) numerosC = newlocale(LC_NUMERIC_MASK, "C", (locale_t)0);
+    locale_t antes = uselocale(numerosC);
+    int montou = montaVenda(dadosVenda ? dadosVenda : "", id, total, dest);
+    uselocale(antes);
+    if (!montou) {
         sprintf(resposta[2], SESSAO_FMT "06010|1999|Erro de validacao do conteudo: CF-e sem itens|1999|Rejeitado|", sessao);
         return resposta[2];
     }
