@@ -60,5 +60,25 @@ namespace BrilaNex.Tests
                 Assert.Equal(7, Convert.ToInt32(PastaPrograma.Consulta("select StatusImpCupom from NotasFiscais where CodControle = '1001'").Rows[0][0]));
             }
         }
+
+        [Fact]
+        public void CancelamentoDeNotaSemCupomGravaFalhaEVoltaParaEmitida()
+        {
+            using (new PastaPrograma(instalada: true))
+            {
+                PastaPrograma.Comando("update NotasFiscais set StatusImpCupom = 5 where CodControle = '1002'");
+
+                using (var avisos = new Avisos())
+                {
+                    new BrilaNex.GerenteEtapasInter(1).AguardaTimer();
+                    Assert.Contains(avisos.Textos, t => t.Contains("FALHA ADQUIRINDO DADOS DA NOTA PARA CANCELAMENTO"));
+                    Assert.DoesNotContain(avisos.Textos, t => t.Contains("Problemas de conex"));
+                }
+
+                Assert.Equal(1, Linhas("select 1 from SatTransacoes where Operacao = 2 and CodControle = '1002' and XmlRequisicao like '<FALHA>%'"));
+                Assert.Equal((int)CentralSAT.Objetos.ObInterErp.enumInterStatusCFeNF.CFeNFEmitida,
+                             Convert.ToInt32(PastaPrograma.Consulta("select StatusImpCupom from NotasFiscais where CodControle = '1002'").Rows[0][0]));
+            }
+        }
     }
 }
