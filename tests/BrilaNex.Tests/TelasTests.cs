@@ -28,8 +28,9 @@ namespace BrilaNex.Tests
         {
             var tela = new UCImpressao(0, 0);
             Chama(tela, "UCImpressao_Load");
-            Campo<MaskedTextBox>(tela, "MtxNumeroCupom").Text = controle;
-            Chama(tela, "BuscaCupom");
+            var caixa = Campo<MaskedTextBox>(tela, "MtxNumeroCupom");
+            caixa.Text = controle;
+            typeof(Control).GetMethod("OnKeyDown", Privado).Invoke(caixa, new object[] { new KeyEventArgs(Keys.Enter) });
             Chama(tela, "TimerImpressao_Tick");
             return tela;
         }
@@ -94,6 +95,34 @@ namespace BrilaNex.Tests
 
                 principal.GetType().GetMethod("DgvCupons_CellDoubleClick", Privado).Invoke(principal, new object[] { null, new DataGridViewCellEventArgs(0, 0) });
                 Assert.IsType<UCImpressao>(form.Controls[0]);
+            }
+        }
+
+        /// <summary>
+        /// The main window without its two loops (they would outlive the test).
+        /// </summary>
+        private sealed class JanelaSemLoops : FormBrilaNex
+        {
+            protected override void OnLoad(EventArgs e) { }
+        }
+
+        [Fact]
+        public void TelaAbertaPeloBotaoRecebeOTeclado()
+        {
+            using (new PastaPrograma(instalada: true))
+            using (var form = new JanelaSemLoops())
+            {
+                form.Show();
+                Application.DoEvents();
+                var tile = ((UCPrincipal)form.Controls[0]).BtnConfiguracao;
+                tile.Focus();
+                tile.PerformClick();
+                Application.DoEvents();
+
+                var caixa = Campo<MaskedTextBox>(Assert.IsType<UCConfiguracao>(form.Controls[0]), "TxtTempoEspera");
+                caixa.Select();
+                Application.DoEvents();
+                Assert.True(caixa.Focused, "the new screen's text box takes no focus");
             }
         }
 

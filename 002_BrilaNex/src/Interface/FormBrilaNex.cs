@@ -37,6 +37,16 @@ namespace BrilaNex.Interface
             new Thread(new GerenteEtapasInter(1).Iniciar) { IsBackground = true, Name = "GerenteEtapasInter" }.Start();
         }
 
+        /// <summary>
+        /// A screen swapped in while a control of the removed one held the focus (the clicked
+        /// tile) takes no keyboard focus from later clicks under Mono: the new screen gets it here.
+        /// </summary>
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            base.OnControlAdded(e);
+            e.Control.Focus();
+        }
+
         private void MenuRedeSAT_Click(object sender, EventArgs e)
         {
             using (Form dialogo = new Form { Text = "Configuração de Rede SAT", FormBorderStyle = FormBorderStyle.FixedDialog, MaximizeBox = false, MinimizeBox = false, StartPosition = FormStartPosition.CenterParent })

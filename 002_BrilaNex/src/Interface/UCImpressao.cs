@@ -446,10 +446,11 @@ namespace BrilaNex.Interface
         }
         #endregion
 
-        private void MtxtNumeroCupom_KeyPress(object sender, KeyPressEventArgs e)
+        private void MtxtNumeroCupom_KeyDown(object sender, KeyEventArgs e)
         {
-            // Enter starts the search. Other keys are left to the mask.
-            if (e.KeyChar == (char)Keys.Enter)
+            // Enter starts the search. Other keys are left to the mask. KeyDown, because Mono's
+            // MaskedTextBox raises no KeyPress once a mask is set.
+            if (e.KeyCode == Keys.Enter)
             {
                 BuscaCupom();
             }
@@ -667,7 +668,7 @@ namespace BrilaNex.Interface
             MtxNumeroCupom.PromptChar = ' ';
             MtxNumeroCupom.Size = new Size(100, 24);
             MtxNumeroCupom.TabIndex = 5;
-            MtxNumeroCupom.KeyPress += MtxtNumeroCupom_KeyPress;
+            MtxNumeroCupom.KeyDown += MtxtNumeroCupom_KeyDown;
             // 
             // LblAviso
             // 
