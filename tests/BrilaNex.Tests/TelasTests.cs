@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using BrilaNex.Interface;
 using CentralSAT.Interface;
@@ -216,25 +217,39 @@ namespace BrilaNex.Tests
             }
         }
 
+        /// <summary>
+        /// With AlertaExecucao on and the main window open: a SAT pass shows the progress window
+        /// with its steps and closes it at its end; a window in use is not closed by the ERP
+        /// loop's pass ending meanwhile.
+        /// </summary>
         [Fact]
-        public void JanelaDeProgressoMostraCadaEtapaEFechaNoFim()
+        public void JanelaDeProgressoMostraAsEtapasDaPassagemEFechaNoFim()
         {
             using (new PastaPrograma(instalada: true))
+            using (var principal = new JanelaSemLoops())
             {
+                principal.Show();
+                PastaPrograma.Comando("update NotasFiscais set StatusImpCupom = 2");
+                for (int i = 0; i < 5; i++)
+                    PastaPrograma.Comando("insert into SatTransacoes (XmlRequisicao, Operacao, Status, CodControle, IdEmpresa, NumEquipamento, DataHoraCadastro) values ('', 3, 0, '', 1, '900001', current_timestamp)");
                 var gestor = new ObGestor();
                 gestor.Inicializar();
                 Parametros.ConfiguracaoSAT.AlertaExecucao = true;
                 try
                 {
-                    Form Janela() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is FormAlertaExec);
-                    gestor.SetMensagemAlert("Aguarde...", 0, false);
-                    Assert.True(VendaTests.Espera(() => Janela() != null), "progress window not shown");
-                    gestor.SetMensagemAlert("- Status [OK]", 15, false);
-                    Assert.True(VendaTests.Espera(() => Campo<TextBox>(Janela(), "TxtStatus").Text.Contains("- Status [OK]")));
-                    Assert.Equal(15, Campo<ProgressBar>(Janela(), "PbStatus").Value);
+                    Form Janela() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is FormAlertaExec && f.Visible);
+                    var passagem = Task.Run(() => new CentralSAT.GerenteEtapasSAT(1).AguardaTimer());
+                    Assert.True(VendaTests.Espera(() => Janela() is Form j && Campo<TextBox>(j, "TxtStatus").Text.Contains("OPERACAO: VERIFICA STATUS")), "progress window not shown");
+                    Assert.True(VendaTests.Espera(() => passagem.IsCompleted, 60));
+                    Assert.True(VendaTests.Espera(() => !WDAlert.ligado && Janela() == null), "progress window not closed");
 
+                    gestor.SetMensagemAlert("Aguarde...", 0, false);
+                    Assert.True(VendaTests.Espera(() => Janela() != null));
+                    new BrilaNex.GerenteEtapasInter(1).AguardaTimer();
+                    System.Threading.Thread.Sleep(300);
+                    Assert.NotNull(Janela());
                     gestor.Finalizar();
-                    Assert.True(VendaTests.Espera(() => !WDAlert.ligado), "progress window not closed");
+                    Assert.True(VendaTests.Espera(() => !WDAlert.ligado));
                 }
                 finally
                 {

@@ -44,13 +44,20 @@ using System.Windows.Forms;
                 ligado = true;
                 FormAlertaExec alertaExec = new FormAlertaExec();
 
-                if (!ignoreShowing)
-                    alertaExec.Show();
+                bool mostrada = false;
 
                 // DoEvents pumps this thread's messages for the form, since the thread has no
                 // message loop of its own.
                 while (!mensagem.Contains("[FIM]"))
                 {
+                    // Shown once, by the first message that does not ignore showing: a pass
+                    // opened by the status check (ignoreShowing) shows at its next step.
+                    if (!ignoreShowing && !mostrada)
+                    {
+                        alertaExec.Show();
+                        mostrada = true;
+                    }
+
                     string men = mensagem;
                     mensagem   = "";
                     int     et = etapa;

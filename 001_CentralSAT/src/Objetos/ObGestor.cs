@@ -291,9 +291,9 @@ namespace CentralSAT.Objetos
             if(!IsWebApi) gerDB.FecharConexao();
             
             log.Fechar();
-            // "[FIM]" is the marker written to the alert window's message when the manager
-            // finishes.
-            WDAlert.mensagem = "[FIM]";
+            // "[FIM]" closes the alert window; only the manager that opened it writes it, so the
+            // other loop's or a screen's manager does not close a window in use.
+            if (FrmLigado) WDAlert.mensagem = "[FIM]";
             strConfiguracaoGeral = null;
             ConfiguracaoEmitente = null;
         }
