@@ -48,8 +48,8 @@ CREATE INDEX SatTransancao1 ON SatTransacoes (NumeroCupom)^
    as text find it; '' stays ''. */
 CREATE TRIGGER SatTransacoesNumeroCupom FOR SatTransacoes BEFORE INSERT OR UPDATE AS
 BEGIN
-    IF (TRIM(NEW.NumeroCupom) <> '') THEN
-        NEW.NumeroCupom = LPAD(TRIM(NEW.NumeroCupom), MAXVALUE(6, CHAR_LENGTH(TRIM(NEW.NumeroCupom))), '0');
+    IF (CHAR_LENGTH(TRIM(NEW.NumeroCupom)) BETWEEN 1 AND 5) THEN
+        NEW.NumeroCupom = LPAD(TRIM(NEW.NumeroCupom), 6, '0');
 END^
 
 CREATE TABLE SatTransacaoLog (
