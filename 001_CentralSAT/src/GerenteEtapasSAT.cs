@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Threading;
 using System.Windows.Forms;
+using CentralSAT.Interface;
 using CentralSAT.DataBase;
 using CentralSAT.Objetos;
 using CentralSAT.Suporte;
@@ -191,10 +192,10 @@ namespace CentralSAT
                                 }
                                 else
                                 {
-                                    MessageBox.Show(
+                                    JanelaPrincipal.Executa(() => MessageBox.Show(
                                         "O cupom referente ao Controle [" + oRequisicao.CodControle +
                                         "] não pode ser emitido. O Controle provavelmente foi excluido do sistema de gestão", "Atenção",
-                                        MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                                        MessageBoxButtons.OK, MessageBoxIcon.Warning));
                                     m.DefineStatusExcluidoGestao(gestor, oRequisicao);
                                 }
                             }

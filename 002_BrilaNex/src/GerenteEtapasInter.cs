@@ -1,4 +1,5 @@
 using System;
+using CentralSAT.Interface;
 using CentralSAT.Objetos;
 using CentralSAT.Suporte;
 using BrilaNex.DataBase.CupomFiscal;
@@ -44,7 +45,7 @@ namespace BrilaNex
             catch (Exception exc)
             {
                 // The modal box halts the loop until it is dismissed.
-                System.Windows.Forms.MessageBox.Show(exc.Message, "Atenção", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                JanelaPrincipal.Executa(() => System.Windows.Forms.MessageBox.Show(exc.Message, "Atenção", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error));
 
                 // A separate ObGestor is opened just to write the log.
                 var objGestor = new ObGestor();

@@ -14,6 +14,10 @@ namespace BrilaNex.Tests
     public sealed class Avisos : IDisposable
     {
         public readonly List<string> Textos = new List<string>();
+        /// <summary>
+        /// The thread that showed each box.
+        /// </summary>
+        public readonly List<int> Threads = new List<int>();
         private readonly Thread vigia;
         private volatile bool ativo = true;
 
@@ -34,7 +38,7 @@ namespace BrilaNex.Tests
                             {
                                 string texto = String.Join(" ", f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
                                     .Where(c => c.FieldType == typeof(string)).Select(c => c.GetValue(f)));
-                                lock (Textos) Textos.Add(f.Text + ": " + texto);
+                                lock (Textos) { Textos.Add(f.Text + ": " + texto); Threads.Add(Thread.CurrentThread.ManagedThreadId); }
                                 f.DialogResult = resposta;
                                 f.Close();
                             }));

@@ -258,6 +258,25 @@ namespace BrilaNex.Tests
             }
         }
 
+        /// <summary>
+        /// A warning raised on a loop thread while the main window is open is shown by the main
+        /// window's thread: under Mono a second thread's message loop can freeze the main one.
+        /// </summary>
+        [Fact]
+        public void AvisoDeUmLoopAbreNaThreadDaJanelaPrincipal()
+        {
+            using (new PastaPrograma(instalada: true))
+            using (var principal = new JanelaSemLoops())
+            using (var avisos = new Avisos())
+            {
+                principal.Show();
+                var loop = Task.Run(() => new ObGestor().DisparaWarning("AVISO DO LOOP"));
+                Assert.True(VendaTests.Espera(() => loop.IsCompleted));
+                Assert.Contains(avisos.Textos, t => t.Contains("AVISO DO LOOP"));
+                Assert.Equal(new[] { System.Threading.Thread.CurrentThread.ManagedThreadId }, avisos.Threads);
+            }
+        }
+
         [Fact]
         public void BancoInacessivelOfereceAsConfiguracoes()
         {

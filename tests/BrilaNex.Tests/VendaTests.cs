@@ -30,10 +30,18 @@ namespace BrilaNex.Tests
             }
         }
 
+        /// <summary>
+        /// Pumps this thread's messages while it waits: the windows that a loop opens are shown
+        /// by the main window's thread, which in a test is the test's own.
+        /// </summary>
         internal static bool Espera(Func<bool> condicao, int segundos = 20)
         {
             DateTime limite = DateTime.Now.AddSeconds(segundos);
-            while (!condicao() && DateTime.Now < limite) Thread.Sleep(200);
+            while (!condicao() && DateTime.Now < limite)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                Thread.Sleep(100);
+            }
             return condicao();
         }
 

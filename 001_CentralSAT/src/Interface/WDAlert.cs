@@ -42,19 +42,21 @@ using System.Windows.Forms;
             public void ComecaMensagem(Object stateInfo)
             {
                 ligado = true;
-                FormAlertaExec alertaExec = new FormAlertaExec();
+                // The form lives on the main window's thread when there is one (JanelaPrincipal),
+                // and this loop hands each change to it.
+                FormAlertaExec alertaExec = JanelaPrincipal.Executa(() => new FormAlertaExec());
 
                 bool mostrada = false;
 
-                // DoEvents pumps this thread's messages for the form, since the thread has no
-                // message loop of its own.
+                // Without a main window, DoEvents pumps this thread's messages for the form, since
+                // the thread has no message loop of its own.
                 while (!mensagem.Contains("[FIM]"))
                 {
                     // Shown once, by the first message that does not ignore showing: a pass
                     // opened by the status check (ignoreShowing) shows at its next step.
                     if (!ignoreShowing && !mostrada)
                     {
-                        alertaExec.Show();
+                        JanelaPrincipal.Executa(alertaExec.Show);
                         mostrada = true;
                     }
 
@@ -69,24 +71,23 @@ using System.Windows.Forms;
                     if (men.Contains("[tit]"))
                     {
                         men = men.Replace("[tit]", "");
-                        alertaExec.MudaTitulo(men);
+                        JanelaPrincipal.Executa(() => alertaExec.MudaTitulo(men));
                     }
                     else
                     {
                         if(men.Length > 0)
                         {
-                            alertaExec.SetMensagemAlerta(men, et);
+                            JanelaPrincipal.Executa(() => alertaExec.SetMensagemAlerta(men, et));
                         }
                     }
 
                     Thread.Sleep(50);
-                    System.Windows.Forms.Application.DoEvents();
+                    if (!JanelaPrincipal.ForaDaJanela) System.Windows.Forms.Application.DoEvents();
                 }
 
                 // ligado goes false only after the form is closed, so it reads as "window still
                 // running".
-                alertaExec.Hide();
-                alertaExec.Close();
+                JanelaPrincipal.Executa(() => { alertaExec.Hide(); alertaExec.Close(); });
                 alertaExec = null;
                 ligado     = false;
             }

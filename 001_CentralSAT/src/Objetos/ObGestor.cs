@@ -270,7 +270,7 @@ namespace CentralSAT.Objetos
                     };
 
                     Parametros.SetConfiguracaoEmitente(aux);
-                    MessageBox.Show("Atenção: Foi realizada a mudança da configuração do emitente!");
+                    JanelaPrincipal.Executa(() => MessageBox.Show("Atenção: Foi realizada a mudança da configuração do emitente!"));
 
                 }
             }
@@ -352,7 +352,7 @@ namespace CentralSAT.Objetos
         /// <param name="msg"></param>
         public void DisparaWarning(string msg)
         {
-            DialogResult nResult = MessageBox.Show(msg, "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            DialogResult nResult = JanelaPrincipal.Executa(() => MessageBox.Show(msg, "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning));
         }
 
         /// <summary>
@@ -362,7 +362,7 @@ namespace CentralSAT.Objetos
         /// <returns></returns>
         public bool DisparaQuestion(string msg)
         {
-            DialogResult nResult = MessageBox.Show(msg, "Atenção", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+            DialogResult nResult = JanelaPrincipal.Executa(() => MessageBox.Show(msg, "Atenção", MessageBoxButtons.YesNo, MessageBoxIcon.Warning));
             // Only an explicit Yes returns true. Closing the dialog counts as No.
             if (nResult == DialogResult.Yes) return true;
             else return false;

@@ -4,6 +4,7 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
+using CentralSAT.Interface;
 using CentralSAT.Suporte;
 using DevExpress.XtraReports.UI;
 using Utils;
@@ -84,7 +85,7 @@ namespace CentralSAT.Relatorio
             catch (Exception ex)
             {
                 gestor.log.Write("FALHA NA MONTAGEM DO RELATORIO: " + ex.Message, ex);
-                MessageBox.Show("Falha na montagem e impressão do Cupom [CUPOM EMITIDO COM SUCESSO - SEM IMPRESSÃO]: " + ex.Message, "ATENÇÃO");
+                JanelaPrincipal.Executa(() => MessageBox.Show("Falha na montagem e impressão do Cupom [CUPOM EMITIDO COM SUCESSO - SEM IMPRESSÃO]: " + ex.Message, "ATENÇÃO"));
             }
         }
 
@@ -145,7 +146,7 @@ namespace CentralSAT.Relatorio
 
                 using (ReportPrintTool tool = new ReportPrintTool(report))
                 {
-                    tool.ShowRibbonPreviewDialog();
+                    JanelaPrincipal.Executa(() => tool.ShowRibbonPreviewDialog());
                 }
                     
             }

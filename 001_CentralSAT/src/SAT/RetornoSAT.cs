@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using CentralSAT.Interface;
 using CentralSAT.Suporte;
 
 
@@ -91,7 +92,7 @@ namespace CentralSAT.SAT
                 // the user closes it.
                 if (CodigoRetornoOperacao.Equals("10001"))
                 {
-                    MessageBox.Show("Código de ativação inválido, verifique as configurações", "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    JanelaPrincipal.Executa(() => MessageBox.Show("Código de ativação inválido, verifique as configurações", "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning));
                     return false;
                 }
 

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using CentralSAT;
+using CentralSAT.Interface;
 using CentralSAT.Suporte;
 
 namespace BrilaNex.Interface
@@ -35,6 +36,21 @@ namespace BrilaNex.Interface
             base.OnLoad(e);
             new Thread(new GerenteEtapasSAT(1).Iniciar) { IsBackground = true, Name = "GerenteEtapasSAT" }.Start();
             new Thread(new GerenteEtapasInter(1).Iniciar) { IsBackground = true, Name = "GerenteEtapasInter" }.Start();
+        }
+
+        /// <summary>
+        /// The windows that the loops open are shown by this window's thread (JanelaPrincipal).
+        /// </summary>
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            JanelaPrincipal.Janela = this;
+        }
+
+        protected override void OnHandleDestroyed(EventArgs e)
+        {
+            if (JanelaPrincipal.Janela == this) JanelaPrincipal.Janela = null;
+            base.OnHandleDestroyed(e);
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
+using CentralSAT.Interface;
 using CentralSAT.Suporte;
 using FirebirdSql.Data.FirebirdClient;
 
@@ -96,10 +97,10 @@ namespace CentralSAT.DataBase.Ixvinia2003
                 log.Write("Falha na operacao [FactoryDAO.abrirConexao][" + exc.Message + "] - TENTANDO NOVAMENTE");
                 Tentativas++;
                 // As on SQL Server: the user may open the settings form instead of retrying.
-                if (System.Windows.Forms.MessageBox.Show("Não foi possivel acessar o banco de dados\r\n\r\nDeseja verificar as configurações?", "Atenção",
-                        System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.Yes)
+                if (JanelaPrincipal.Executa(() => System.Windows.Forms.MessageBox.Show("Não foi possivel acessar o banco de dados\r\n\r\nDeseja verificar as configurações?", "Atenção",
+                        System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.Yes))
                 {
-                    new CentralSAT.Interface.FormConfiguracoes().ShowDialog();
+                    JanelaPrincipal.Executa(() => new CentralSAT.Interface.FormConfiguracoes().ShowDialog());
                     falhou = true;
                     return null;
                 }
@@ -121,7 +122,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
             }
             catch (Exception exc)
             {
-                System.Windows.Forms.MessageBox.Show("Falha no fechamento do banco de dados: " + exc);
+                JanelaPrincipal.Executa(() => System.Windows.Forms.MessageBox.Show("Falha no fechamento do banco de dados: " + exc));
             }
         }
 
@@ -135,7 +136,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
             if (Tentativas >= Parametros.MaxTentativasBanco)
             {
                 log.Write("Estourou o numero de tentativas [FactoryDAO.executeQuery]: " + sql);
-                System.Windows.Forms.MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.executeQuery] - ESTOUROU NÚMERO DE TENTATIVAS: " + sql);
+                JanelaPrincipal.Executa(() => System.Windows.Forms.MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.executeQuery] - ESTOUROU NÚMERO DE TENTATIVAS: " + sql));
                 falhou = true;
                 throw new System.Exception("Estourou número de tentativas de acesso ao banco de dados [FactoryDAO.executeQuery]");
             }
@@ -196,7 +197,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
             if (Tentativas >= Parametros.MaxTentativasBanco)
             {
                 log.Write("Estourou o numero de tentativas [FactoryDAO.executeQuery1]: " + sql);
-                System.Windows.Forms.MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.executeQuery1] - ESTOUROU NÚMERO DE TENTATIVAS : " + sql);
+                JanelaPrincipal.Executa(() => System.Windows.Forms.MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.executeQuery1] - ESTOUROU NÚMERO DE TENTATIVAS : " + sql));
                 falhou = true;
                 throw new System.Exception("Estourou número de tentativas de acesso ao banco de dados [FactoryDAO.executeQuery1]");
             }
@@ -242,7 +243,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
             if (Tentativas >= Parametros.MaxTentativasBanco)
             {
                 log.Write("Estourou o numero de tentativas [FactoryDAO.executeQuery2]: " + sql);
-                System.Windows.Forms.MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.executeQuery2] - ESTOUROU NÚMERO DE TENTATIVAS: " + sql);
+                JanelaPrincipal.Executa(() => System.Windows.Forms.MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.executeQuery2] - ESTOUROU NÚMERO DE TENTATIVAS: " + sql));
                 falhou = true;
                 throw new System.Exception("Estourou número de tentativas de acesso ao banco de dados [FactoryDAO.executeQuery2]");
             }
@@ -282,7 +283,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
             if (Tentativas >= Parametros.MaxTentativasBanco)
             {
                 log.Write("Estourou o numero de tentativas [FactoryDAO.InsertReturnId]: " + sql);
-                System.Windows.Forms.MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.InsertReturnId] - ESTOUROU NÚMERO DE TENTATIVAS: " + sql);
+                JanelaPrincipal.Executa(() => System.Windows.Forms.MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.InsertReturnId] - ESTOUROU NÚMERO DE TENTATIVAS: " + sql));
                 falhou = true;
                 throw new System.Exception("Estourou número de tentativas de acesso ao banco de dados [FactoryDAO.InsertReturnId]");
             }
@@ -346,7 +347,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
             if (Tentativas >= Parametros.MaxTentativasBanco)
             {
                 log.Write("Estourou o numero de tentativas [FactoryDAO.UpdateReturnAffecteds]: " + sql);
-                System.Windows.Forms.MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.UpdateReturnAffecteds] - ESTOUROU NÚMERO DE TENTATIVAS: " + sql);
+                JanelaPrincipal.Executa(() => System.Windows.Forms.MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.UpdateReturnAffecteds] - ESTOUROU NÚMERO DE TENTATIVAS: " + sql));
                 falhou = true;
                 throw new System.Exception("Estourou número de tentativas de acesso ao banco de dados [FactoryDAO.UpdateReturnAffecteds]");
             }
@@ -393,7 +394,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
             if (Tentativas >= Parametros.MaxTentativasBanco)
             {
                 log.Write("Estourou o numero de tentativas [FactoryDAO.executeQueryComStringRetorno]: " + sql);
-                System.Windows.Forms.MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.executeQueryComStringRetorno] - ESTOUROU NÚMERO DE TENTATIVAS: " + sql);
+                JanelaPrincipal.Executa(() => System.Windows.Forms.MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.executeQueryComStringRetorno] - ESTOUROU NÚMERO DE TENTATIVAS: " + sql));
                 falhou = true;
                 throw new System.Exception("Estourou número de tentativas de acesso ao banco de dados [FactoryDAO.executeQueryComStringRetorno]");
             }
@@ -443,7 +444,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
             {
                 String mensagem = "Problemas ao tentar inserir informações no Banco [FactoryDAO.Insert] - ESTOUROU NÚMERO DE TENTATIVAS: " + sql;
                 log.Write("Estourou o número de tentativas [FactoryDAO.Insert]: " + sql);
-                System.Windows.Forms.MessageBox.Show(mensagem);
+                JanelaPrincipal.Executa(() => System.Windows.Forms.MessageBox.Show(mensagem));
                 falhou = true;
                 throw new System.Exception(mensagem);
             }

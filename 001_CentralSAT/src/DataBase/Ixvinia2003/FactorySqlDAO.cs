@@ -89,10 +89,10 @@ namespace CentralSAT.DataBase.Ixvinia2003
         log.Write("Falha na operacao [FactoryDAO.abrirConexao][" + ex.Message + "] - TENTANDO NOVAMENTE");
         Tentativas++;
 
-        if (MessageBox.Show("Não foi possivel acessar o banco de dados\r\n\r\nDeseja verificar as configurações?", "Atenção", MessageBoxButtons.YesNo, MessageBoxIcon.Warning).Equals(DialogResult.Yes))
+        if (JanelaPrincipal.Executa(() => MessageBox.Show("Não foi possivel acessar o banco de dados\r\n\r\nDeseja verificar as configurações?", "Atenção", MessageBoxButtons.YesNo, MessageBoxIcon.Warning).Equals(DialogResult.Yes)))
         {
           FormConfiguracoes fCfg = new FormConfiguracoes();
-          fCfg.ShowDialog();
+          JanelaPrincipal.Executa(() => fCfg.ShowDialog());
           // Choosing to check settings stops the retries and returns null. Callers get no open
           // connection from this call even after the settings dialog closes.
           return null;
@@ -118,7 +118,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
       }
       catch (Exception ex)
       {
-        MessageBox.Show("Falha no fechamento do banco de dados: " + ex);
+        JanelaPrincipal.Executa(() => MessageBox.Show("Falha no fechamento do banco de dados: " + ex));
       }
     }
 
@@ -129,7 +129,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
       if (Tentativas >= Parametros.MaxTentativasBanco)
       {
         log.Write("Estourou o numero de tentativas [FactoryDAO.executeQuery]: " + sql);
-        MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.executeQuery] - ESTOUROU NÚMERO DE TENTATIVAS \r\n + " +MensagemExcecao);
+        JanelaPrincipal.Executa(() => MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.executeQuery] - ESTOUROU NÚMERO DE TENTATIVAS \r\n + " +MensagemExcecao));
         falhou = true;
         throw new Exception("Estourou número de tentativas de acesso ao banco de dados [FactoryDAO.executeQuery] - " + MensagemExcecao);
       }
@@ -196,7 +196,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
       if (Tentativas >= Parametros.MaxTentativasBanco)
       {
         log.Write("Estourou o numero de tentativas [FactoryDAO.executeQuery1]: " + sql);
-        MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.executeQuery1] - ESTOUROU NÚMERO DE TENTATIVAS - " + MensagemExcecao);
+        JanelaPrincipal.Executa(() => MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.executeQuery1] - ESTOUROU NÚMERO DE TENTATIVAS - " + MensagemExcecao));
         falhou = true;
         throw new Exception("Estourou número de tentativas de acesso ao banco de dados [FactoryDAO.executeQuery1] - " + MensagemExcecao);
       }
@@ -246,7 +246,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
       if (Tentativas >= Parametros.MaxTentativasBanco)
       {
         log.Write("Estourou o numero de tentativas [FactoryDAO.executeQuery2]: " + sql);
-        MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.executeQuery2] - ESTOUROU NÚMERO DE TENTATIVAS - " + MensagemExcecao);
+        JanelaPrincipal.Executa(() => MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.executeQuery2] - ESTOUROU NÚMERO DE TENTATIVAS - " + MensagemExcecao));
         falhou = true;
         throw new Exception("Estourou número de tentativas de acesso ao banco de dados [FactoryDAO.executeQuery2] - " + MensagemExcecao);
       }
@@ -295,7 +295,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
       if (Tentativas >= Parametros.MaxTentativasBanco)
       {
         log.Write("Estourou o numero de tentativas [FactoryDAO.InsertReturnId]: " + sql);
-        MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.InsertReturnId] - ESTOUROU NÚMERO DE TENTATIVAS - " + MensagemExcecao);
+        JanelaPrincipal.Executa(() => MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.InsertReturnId] - ESTOUROU NÚMERO DE TENTATIVAS - " + MensagemExcecao));
         falhou = true;
         throw new Exception("Estourou número de tentativas de acesso ao banco de dados [FactoryDAO.InsertReturnId] - " + MensagemExcecao);
       }
@@ -357,7 +357,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
       if (Tentativas >= Parametros.MaxTentativasBanco)
       {
         log.Write("Estourou o numero de tentativas [FactoryDAO.UpdateReturnAffecteds]: " + sql);
-        MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.UpdateReturnAffecteds] - ESTOUROU NÚMERO DE TENTATIVAS - " + MensagemExcecao);
+        JanelaPrincipal.Executa(() => MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.UpdateReturnAffecteds] - ESTOUROU NÚMERO DE TENTATIVAS - " + MensagemExcecao));
         falhou = true;
         throw new Exception("Estourou número de tentativas de acesso ao banco de dados [FactoryDAO.UpdateReturnAffecteds] - " + MensagemExcecao);
       }
@@ -414,7 +414,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
       if (Tentativas >= Parametros.MaxTentativasBanco)
       {
         log.Write("Estourou o numero de tentativas [FactoryDAO.executeQueryComStringRetorno]: " + sql);
-        MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.executeQueryComStringRetorno] - ESTOUROU NÚMERO DE TENTATIVAS - " + MensagemExcecao);
+        JanelaPrincipal.Executa(() => MessageBox.Show("Problemas de conexão com o banco [FactoryDAO.executeQueryComStringRetorno] - ESTOUROU NÚMERO DE TENTATIVAS - " + MensagemExcecao));
         falhou = true;
         throw new Exception("Estourou número de tentativas de acesso ao banco de dados [FactoryDAO.executeQueryComStringRetorno] - " + MensagemExcecao);
       }
@@ -470,7 +470,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
       {
         string msg = "Problemas de conexão com o banco [FactoryDAO.Insert] - ESTOUROU NÚMERO DE TENTATIVAS - " + MensagemExcecao;
         log.Write("Estourou o numero de tentativas [FactoryDAO.Insert]: " + sql);
-        MessageBox.Show(msg);
+        JanelaPrincipal.Executa(() => MessageBox.Show(msg));
         falhou = true;
         throw new Exception(msg);
       }

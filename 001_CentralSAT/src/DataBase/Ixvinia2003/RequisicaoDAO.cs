@@ -1,3 +1,4 @@
+using CentralSAT.Interface;
 using CentralSAT.Objetos;
 using CentralSAT.Suporte;
 using System;
@@ -259,7 +260,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
                                      "]O Cupom em duplicidade não será processado, verifique se os dados estão corretos para este controle";
                         // A modal warning blocks the calling thread until the user confirms, so
                         // this must run where a UI can be shown.
-                        MessageBox.Show(strMessage, "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        JanelaPrincipal.Executa(() => MessageBox.Show(strMessage, "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning));
                         gestor.log.Write(strMessage);
                         retorno = true;
                     }
@@ -268,7 +269,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
                     {
                         strMessage = "Foi encontrado um cupom já cancelado anteriormente para o controle [" + obreq.CodControle +
                                      "] O Cupom em duplicidade não será processado, verifique se os dados estão corretos para este controle";
-                        MessageBox.Show(strMessage, "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        JanelaPrincipal.Executa(() => MessageBox.Show(strMessage, "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning));
                         gestor.log.Write(strMessage);
                         retorno = true;
                     }

@@ -77,22 +77,22 @@ namespace CentralSAT.DataBase.IxviniaWeb
                 {
                     Parametros.FalhaConexaoWebApi = true;
                     Parametros.MensagemFalhaConexaoWebApi = "O endereço de acesso ao Ixvinia Web pode não estar certo!\r\nVerifique: " + Parametros.EnderecoAPI + "\r\n\r\nApós alterar o endereço no arquivo de parametros, reinicie o CentralSAT";
-                    DialogResult msgOK = MessageBox.Show(Parametros.MensagemFalhaConexaoWebApi, "Atenção - Ixvinia WEB", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    DialogResult msgOK = JanelaPrincipal.Executa(() => MessageBox.Show(Parametros.MensagemFalhaConexaoWebApi, "Atenção - Ixvinia WEB", MessageBoxButtons.OK, MessageBoxIcon.Hand));
                     if (msgOK == DialogResult.OK)
                     {
                         FormConfiguracoes config = new Interface.FormConfiguracoes();
-                        config.ShowDialog();
+                        JanelaPrincipal.Executa(() => config.ShowDialog());
                     }
                 }
                 else if (response.StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
                 {
                     Parametros.FalhaConexaoWebApi = true;
                     Parametros.MensagemFalhaConexaoWebApi = "Você não possui autorização para acessar o IXVINIA Web\r\n\r\nVerifique o Token de acesso e atualize nas configuraçãos do IXVINIA WEB\r\n\r\nToken: " + Parametros.TokenAcessoSAT + "\r\n\r\nApós Cadastrar o Token correto no Ixvinia WEB, reinicie o CentralSAT";
-                    DialogResult msgOK = MessageBox.Show(Parametros.MensagemFalhaConexaoWebApi, "Atenção - Ixvinia WEB", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    DialogResult msgOK = JanelaPrincipal.Executa(() => MessageBox.Show(Parametros.MensagemFalhaConexaoWebApi, "Atenção - Ixvinia WEB", MessageBoxButtons.OK, MessageBoxIcon.Hand));
                     if (msgOK == DialogResult.OK)
                     {
                         FormConfiguracoes config = new Interface.FormConfiguracoes();
-                        config.ShowDialog();
+                        JanelaPrincipal.Executa(() => config.ShowDialog());
                     }
                 }
                 else if (response.StatusCode == HttpStatusCode.InternalServerError)
@@ -100,7 +100,7 @@ namespace CentralSAT.DataBase.IxviniaWeb
                     // A 500 body is read as T and must expose Retorno.Mensagem at run time, or the
                     // dynamic call throws and falls into the catch.
                     Envio = response.Content.ReadAsAsync<T>().Result;
-                    MessageBox.Show(((dynamic)Envio).Retorno.Mensagem, "Atenção - Ixvinia WEB", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    JanelaPrincipal.Executa(() => MessageBox.Show(((dynamic)Envio).Retorno.Mensagem, "Atenção - Ixvinia WEB", MessageBoxButtons.OK, MessageBoxIcon.Hand));
                     // Always throws here, because the status is 500. The error text reaches the
                     // user in the message box before the generic exception replaces it.
                     response.EnsureSuccessStatusCode();

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using CentralSAT.Interface;
 using CentralSAT.Objetos;
 using CentralSAT.Suporte;
 using System.Web;
@@ -222,12 +223,12 @@ namespace CentralSAT.DataBase.IxviniaWeb
 
                     if (operacao == 1 && (idControleSATRetorno > 0 || chaveSAT.Length > 0) )
                     {
-                        MessageBox.Show("Foi encontrado um cupom já emitido anteriormente para o controle [" + obreq.CodControle + "] O Cupom em duplicidade não será processado, verifique se os dados estão corretos para este controle", "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        JanelaPrincipal.Executa(() => MessageBox.Show("Foi encontrado um cupom já emitido anteriormente para o controle [" + obreq.CodControle + "] O Cupom em duplicidade não será processado, verifique se os dados estão corretos para este controle", "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning));
                         controleDuplicado = true;
                     }
                     else if (operacao == 2 && (idControleSATRetorno > 0 || flagCancelada == 1))
                     {
-                        MessageBox.Show("Foi encontrado um cupom já cancelado anteriormente para o controle [" + obreq.CodControle + "] O Cupom em duplicidade não será processado, verifique se os dados estão corretos para este controle", "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        JanelaPrincipal.Executa(() => MessageBox.Show("Foi encontrado um cupom já cancelado anteriormente para o controle [" + obreq.CodControle + "] O Cupom em duplicidade não será processado, verifique se os dados estão corretos para este controle", "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning));
                         controleDuplicado = true;
                     }
                 }

@@ -1,3 +1,4 @@
+using CentralSAT.Interface;
 using CentralSAT.Objetos;
 using CentralSAT.Suporte;
 using CentralSAT.SAT.Comunicadores;
@@ -66,8 +67,8 @@ namespace CentralSAT.SAT.Operacoes
             {
                 if (!somenteTeste)
                 {
-                    MessageBox.Show("Falha de comunicação com o SAT, reinicie o dispositivo e tente novamente", "Falha na comunicação com o SAT",
-                                        MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    JanelaPrincipal.Executa(() => MessageBox.Show("Falha de comunicação com o SAT, reinicie o dispositivo e tente novamente", "Falha na comunicação com o SAT",
+                                        MessageBoxButtons.OK, MessageBoxIcon.Warning));
                     gestor.log.Write("Estou Tentativas no verificaStatus [TENTATIVAS: " + tentativa + "]");
                     ProximaEtapa.DefineRetorno(ProximaEtapa.FALHA_TENTE_NOVAMENTE, gestor);
                 }
@@ -182,8 +183,8 @@ namespace CentralSAT.SAT.Operacoes
             gestor.log.Write("FALHA: [" + gestor.obRequisicao.CodigoRetorno + "][" + gestor.obRequisicao.MensagemRetorno + "]");
             string aux = "Código: " + gestor.obRequisicao.CodigoRetorno + "\r\nMensagem: " + gestor.obRequisicao.MensagemRetorno + "\r\n";
 
-            MessageBox.Show(aux, "Falha no Processamento da Operação",
-                                        MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            JanelaPrincipal.Executa(() => MessageBox.Show(aux, "Falha no Processamento da Operação",
+                                        MessageBoxButtons.OK, MessageBoxIcon.Warning));
         }
 
         protected virtual void DefineRetornoFalhaXSD(string titulo, string codigo, string falha)
@@ -198,8 +199,8 @@ namespace CentralSAT.SAT.Operacoes
             // keeps only the generic XSD message.
             gestor.obRequisicao.MensagemRetorno = "Falha na estrutura do XSD";
 
-            MessageBox.Show(aux, "Falha no Processamento da Operação",
-                                        MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            JanelaPrincipal.Executa(() => MessageBox.Show(aux, "Falha no Processamento da Operação",
+                                        MessageBoxButtons.OK, MessageBoxIcon.Warning));
         }
     }
 }
