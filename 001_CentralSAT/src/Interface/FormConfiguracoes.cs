@@ -6,13 +6,22 @@ namespace CentralSAT.Interface
 {
     public partial class FormConfiguracoes : Form
     {
+        /// <summary>
+        /// The designed client area. Under Mono a form without a control box is sized without its
+        /// caption before its window exists, and the caption then takes the bottom of the form
+        /// (the Salvar and Cancelar buttons); Load sets the designed area again.
+        /// </summary>
+        private readonly System.Drawing.Size areaProjetada;
+
         public FormConfiguracoes()
         {
             InitializeComponent();
+            areaProjetada = ClientSize;
         }
 
         private void FormConfiguracoes_Load(object sender, EventArgs e)
         {
+            ClientSize = areaProjetada;
             // TipoSistema is stored 1-based and the list is 0-based, so stored 1 selects "Ixvinia
             // 2003" and 2 selects "Ixvinia Web".
             CbTipoSistema.SelectedIndex = Parametros.TipoSistema - 1;
