@@ -21,14 +21,11 @@ CREATE TABLE fiEquipamentoCF (Empresa INTEGER, NumSerie VARCHAR(20))^
 CREATE TABLE fiCupomFiscal (
     IdNotaFiscal INTEGER NOT NULL PRIMARY KEY, StatusImpCupom INTEGER, NumCupom VARCHAR(20), NumEquipamento VARCHAR(20),
     DataHoraEmissao TIMESTAMP, Modelo VARCHAR(5), Especie VARCHAR(5), ChaveAcesso VARCHAR(50), CampoChave VARCHAR(20), Mensagem VARCHAR(200))^
-/* The invoice's coupon status is its coupon's. */
 CREATE TABLE fiNotaFiscal (
     IdNotaFiscal INTEGER NOT NULL PRIMARY KEY, IdEmpresa INTEGER, TipoMovimento INTEGER, TipoNotaCupom INTEGER, IdEntidade VARCHAR(10),
     IdCondPagto INTEGER, IdUsuario INTEGER, ValorFrete NUMERIC(15,2), ValorSeguro NUMERIC(15,2), ValorDespesas NUMERIC(15,2),
     NFeCampoChave VARCHAR(20), NFeChaveAcesso VARCHAR(50), NFEStatusNota INTEGER, Especie VARCHAR(5), Modelo VARCHAR(5),
-    NumeroDocumento VARCHAR(20), DataMovimento TIMESTAMP,
-    Empresa COMPUTED BY (IdEmpresa),
-    StatusImpCupom COMPUTED BY ((SELECT c.StatusImpCupom FROM fiCupomFiscal c WHERE c.IdNotaFiscal = fiNotaFiscal.IdNotaFiscal)))^
+    NumeroDocumento VARCHAR(20), DataMovimento TIMESTAMP)^
 CREATE TABLE fiNotaFiscalObservacao (IdNotaFiscal INTEGER, IdTipoObs INTEGER, Observacao VARCHAR(200))^
 CREATE TABLE fiNotaFiscalItem (
     IdNotaFiscalItem INTEGER NOT NULL PRIMARY KEY, IdEmpresa INTEGER, IdNotaFiscal INTEGER, IdProduto VARCHAR(20), Descricao VARCHAR(120),

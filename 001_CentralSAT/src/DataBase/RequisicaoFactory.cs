@@ -170,10 +170,7 @@ namespace CentralSAT.DataBase
             bool blnRetorno = false;
             try
             {
-                // Single quotes in the response XML become double quotes before it is stored.
-                if (gestor.obRequisicao.XmlResposta != null && gestor.obRequisicao.XmlResposta.Length > 0)
-                    gestor.obRequisicao.XmlResposta = gestor.obRequisicao.XmlResposta.Replace("'", "\"");
-
+                // The response XML is stored as it came; EscapaSql doubles its single quotes.
                 // Both branches give the database's current time, in MSSQL and Firebird syntax.
                 string getDate = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "getDate()" : "Cast('Now' as timestamp)";
 

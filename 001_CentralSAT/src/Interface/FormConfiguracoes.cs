@@ -96,11 +96,11 @@ namespace CentralSAT.Interface
 
         private void BtnSalvar_Click(object sender, EventArgs e)
         {
-            // Mirrors the load mapping, so index 1 ("Ixvinia Web") is saved as 2.
-            Parametros.TipoSistema = CbTipoSistema.SelectedIndex + 1;
-            // These two are written to Parametros before the checks below, so a save those checks
-            // reject still leaves them changed in memory.
-            Parametros.IdEmpresa = Convert.ToInt32(MtxtEmpresa.Text);
+            if (!int.TryParse(MtxtEmpresa.Text, out int idEmpresa))
+            {
+                MessageBox.Show("É obrigatório informar a Empresa!", "Atenção!", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
 
             // Trim makes whitespace-only input count as empty, but the untrimmed text is what gets
             // stored.
@@ -116,6 +116,10 @@ namespace CentralSAT.Interface
                 return;
             }
 
+            // Mirrors the load mapping, so index 1 ("Ixvinia Web") is saved as 2. Written only
+            // once the checks above pass, so a rejected save leaves Parametros as it was.
+            Parametros.TipoSistema = CbTipoSistema.SelectedIndex + 1;
+            Parametros.IdEmpresa = idEmpresa;
             Parametros.NumEquipamento = TxtNumEquipamento.Text;
             Parametros.VersaoLayoutSat = cbVersaoLayoutSat.Text;
 

@@ -36,8 +36,7 @@ using System.Windows.Forms;
             }
 
             /// <summary>
-            /// Runs until some caller puts "[FIM]" into mensagem; a message written between the
-            /// read and the reset in one pass is lost.
+            /// Runs until some caller puts "[FIM]" into mensagem.
             /// </summary>
             public void ComecaMensagem(Object stateInfo)
             {
@@ -60,8 +59,10 @@ using System.Windows.Forms;
                         mostrada = true;
                     }
 
-                    string men = mensagem;
-                    mensagem   = "";
+                    // Taken and emptied in one step, so a message written meanwhile is not lost;
+                    // the end marker taken here ends the loop as the check above would.
+                    string men = Interlocked.Exchange(ref mensagem, "");
+                    if (men.Contains("[FIM]")) break;
                     int     et = etapa;
                     etapa      = 0;
 

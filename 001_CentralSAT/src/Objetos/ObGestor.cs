@@ -162,9 +162,9 @@ namespace CentralSAT.Objetos
             // returns true.
             if(!Parametros.FalhaConexaoWebApi)
             {
-                // Once the system emitter is loaded this returns false. A second Inicializar on
-                // the same instance therefore reports failure instead of reloading.
-                if (obEmitenteSistema != null) return false;
+                // Once the system emitter is loaded it is kept, so a second Inicializar on the same
+                // instance succeeds without reloading.
+                if (obEmitenteSistema != null) return true;
 
                 obEmitenteSistema = ConfiguracaoFactory.GetInstancia(this).GetConfiguracaoEmitenteSistema(Parametros.IdEmpresa, this);
                 if (obEmitenteSistema == null)
@@ -287,8 +287,9 @@ namespace CentralSAT.Objetos
         public void Finalizar()
         {
             // In web mode gerDB is never created, so only the database connection is closed
-            // explicitly.
-            if(!IsWebApi) gerDB.FecharConexao();
+            // explicitly; nor is it when Inicializar found the web API flagged or an unknown
+            // system type.
+            if(!IsWebApi && gerDB != null) gerDB.FecharConexao();
             
             log.Fechar();
             // "[FIM]" closes the alert window; only the manager that opened it writes it, so the
@@ -656,9 +657,11 @@ namespace CentralSAT.Objetos
                 };
 
                 if (!string.IsNullOrEmpty(Parametros.NumEquipamento)) param.Add("@Equipamento", Parametros.NumEquipamento);
-                // When the insert fails, IdTeste receives -1, yet the test is still marked pending
-                // below.
-                TesteFimAFim.IdTeste = InsertReturnId(strInsere, param);
+                // A web insert that reports no success (-1) stored no request, so none is awaited
+                // and the test stays as it was.
+                int idTeste = InsertReturnId(strInsere, param);
+                if (idTeste == -1) return;
+                TesteFimAFim.IdTeste = idTeste;
                 //Dispara o Teste
                 TesteFimAFim.Status = EnumStatusTeste.Pendente;
                 TesteFimAFim.SatBloqueado = false;

@@ -20,6 +20,8 @@ namespace CentralSAT.Objetos
             XmlReader reader = null;
             XmlReaderSettings settings = null;
             MemoryStream src = null;
+            isFalhaValidacao = false;
+            MsgFalhaValidacao = null;
 
             try
             {
@@ -57,9 +59,15 @@ namespace CentralSAT.Objetos
                 MsgFalhaValidacao = "Falha na verificação interna do cupom: " + ex.Message;
                 this.isFalhaValidacao = true;
             }
+            finally
+            {
+                reader?.Close();
+                src?.Dispose();
+                xsd?.Dispose();
+            }
 
-            // True means validation failed. The flag and message are never reset, so a reused
-            // instance keeps reporting earlier failures.
+            // True means validation failed. The flag and message are reset on each call, so a
+            // reused instance reports only this document.
             return isFalhaValidacao;
         }
 
@@ -72,6 +80,8 @@ namespace CentralSAT.Objetos
             XmlReader reader = null;
             XmlReaderSettings settings = null;
             MemoryStream src = null;
+            isFalhaValidacao = false;
+            MsgFalhaValidacao = null;
 
             try
             {
@@ -101,6 +111,12 @@ namespace CentralSAT.Objetos
             {
                 MsgFalhaValidacao = "Falha na verificação interna do cupom: " + ex.Message;
                 this.isFalhaValidacao = true;
+            }
+            finally
+            {
+                reader?.Close();
+                src?.Dispose();
+                xsd?.Dispose();
             }
 
             return isFalhaValidacao;

@@ -195,14 +195,16 @@ namespace CentralSAT.Relatorio
                 string valorFrete = "";
                 decimal valorDescontosOutros = 0;
                 decimal valorDescontosTotal = 0;
+                // Tags that are only logged or summed are read here, so valorFrete keeps vOutro.
+                string valorLido = "";
 
                 string total = corte.ExtraiDado2("<total>", "</total>", false);
                 gestor.log.Write("TOTAL> " + total);
                 if (total.Contains("<vICMS>"))
                 {
                     Cortes cd = new Cortes(total);
-                    valorFrete = cd.ExtraiDado2("<vICMS>", "</vICMS>", false).Replace(".", ",");
-                    gestor.log.Write("vICMS> " + valorFrete);
+                    valorLido = cd.ExtraiDado2("<vICMS>", "</vICMS>", false).Replace(".", ",");
+                    gestor.log.Write("vICMS> " + valorLido);
                 }
                 if (total.Contains("<vProd>"))
                 {
@@ -214,38 +216,37 @@ namespace CentralSAT.Relatorio
                 if (total.Contains("<vDesc>"))
                 {
                     Cortes cd = new Cortes(total);
-                    valorFrete = cd.ExtraiDado2("<vDesc>", "</vDesc>", false).Replace(".", ",");
-                    valorFrete = Funcoes.FormataDinheiro(valorFrete);
-                    valorDescontosTotal += Convert.ToDecimal(valorFrete);
-                    gestor.log.Write("valorDescontos> " + valorFrete);
+                    valorLido = cd.ExtraiDado2("<vDesc>", "</vDesc>", false).Replace(".", ",");
+                    valorLido = Funcoes.FormataDinheiro(valorLido);
+                    valorDescontosTotal += Convert.ToDecimal(valorLido);
+                    gestor.log.Write("valorDescontos> " + valorLido);
                 }
                 if (total.Contains("<vPIS>"))
                 {
                     Cortes cd = new Cortes(total);
-                    valorFrete = cd.ExtraiDado2("<vPIS>", "</vPIS>", false).Replace(".", ",");
-                    valorFrete = Funcoes.FormataDinheiro(valorFrete);
-                    gestor.log.Write("vPIS> " + valorFrete);
+                    valorLido = cd.ExtraiDado2("<vPIS>", "</vPIS>", false).Replace(".", ",");
+                    valorLido = Funcoes.FormataDinheiro(valorLido);
+                    gestor.log.Write("vPIS> " + valorLido);
                 }
                 if (total.Contains("<vCOFINS>"))
                 {
                     Cortes cd = new Cortes(total);
-                    valorFrete = cd.ExtraiDado2("<vCOFINS>", "</vCOFINS>", false).Replace(".", ",");
-                    valorFrete = Funcoes.FormataDinheiro(valorFrete);
-                    gestor.log.Write("vCOFINS> " + valorFrete);
+                    valorLido = cd.ExtraiDado2("<vCOFINS>", "</vCOFINS>", false).Replace(".", ",");
+                    valorLido = Funcoes.FormataDinheiro(valorLido);
+                    gestor.log.Write("vCOFINS> " + valorLido);
                 }
                 if (total.Contains("<vPISST>"))
                 {
                     Cortes cd = new Cortes(total);
-                    valorFrete = cd.ExtraiDado2("<vPISST>", "</vPISST>", false).Replace(".", ",");
-                    valorFrete = Funcoes.FormataDinheiro(valorFrete);
-                    gestor.log.Write("vPISST> " + valorFrete);
+                    valorLido = cd.ExtraiDado2("<vPISST>", "</vPISST>", false).Replace(".", ",");
+                    valorLido = Funcoes.FormataDinheiro(valorLido);
+                    gestor.log.Write("vPISST> " + valorLido);
                 }
                 if (total.Contains("<vOutro>"))
                 {
                     Cortes cd = new Cortes(total);
                     valorFrete = cd.ExtraiDado2("<vOutro>", "</vOutro>", false).Replace(".", ",");
                     valorFrete = Funcoes.FormataDinheiro(valorFrete);
-                    valorDescontosTotal += Convert.ToDecimal(valorFrete);
                     gestor.log.Write("vOutro> " + valorFrete);
                 }
                 if (total.Contains("<vAcresSubtot>"))
@@ -264,7 +265,7 @@ namespace CentralSAT.Relatorio
                     gestor.log.Write("valorTotal> " + valorTotal);
                 }
 
-                valorDescontos = Funcoes.FormataDinheiro(Convert.ToString(valorDescontosOutros));
+                valorDescontos = Funcoes.FormataDinheiro(Convert.ToString(valorDescontosTotal));
 
                 string QRCod = chaveConsulta.Substring(0, 4) + " "
                     + chaveConsulta.Substring(4, 4) + " "
@@ -348,13 +349,13 @@ namespace CentralSAT.Relatorio
                 #endregion
 
                 dtHeaderRodape.Rows.Add(new Object[]{
-                                gestor.ConfiguracaoEmitente.Logo,
-                                gestor.ConfiguracaoEmitente.NomeFantasia,
-                                gestor.ConfiguracaoEmitente.RazaoSocial,
-                                gestor.ConfiguracaoEmitente.Endereco,
-                                Convert.ToUInt64(gestor.ConfiguracaoEmitente.CNPJ_CLI).ToString(@"00\.000\.000\/0000\-00"),
-                                gestor.ConfiguracaoEmitente.IE,
-                                gestor.ConfiguracaoEmitente.IM,
+                                gestor.ConfiguracaoEmitente?.Logo,
+                                gestor.ConfiguracaoEmitente?.NomeFantasia,
+                                gestor.ConfiguracaoEmitente?.RazaoSocial,
+                                gestor.ConfiguracaoEmitente?.Endereco,
+                                Convert.ToUInt64(gestor.ConfiguracaoEmitente?.CNPJ_CLI).ToString(@"00\.000\.000\/0000\-00"),
+                                gestor.ConfiguracaoEmitente?.IE,
+                                gestor.ConfiguracaoEmitente?.IM,
                                 Titulo,
                                 numSat,
                                 Funcoes.FormataDataHoraSat(dEmi,hEmi),
@@ -364,8 +365,8 @@ namespace CentralSAT.Relatorio
                                 numCupom,
                                 valorTotalProduto,
                                 valorTotal,
-                                valorFrete,
                                 valorDescontos,
+                                valorFrete,
                                 documentoAdq,
                                 xInfo,
                                 tpAmb,

@@ -75,8 +75,8 @@ namespace CentralSAT.Relatorio
                     gestor.log.Write("IMPRESSORA DEFINIDA - " + impressoTemp);
 
                 // Background thread, so a slow or stuck printer neither blocks the caller nor
-                // keeps the process alive on exit. Exceptions raised in here are not caught by
-                // IniciaProcesso.
+                // keeps the process alive on exit. ImprimeThread handles its own exceptions, which
+                // IniciaProcesso would not catch.
                 Thread thread = new Thread(() => ImprimeThread(report, impressoTemp)) { IsBackground = true };
                 thread.Start();
 
@@ -96,61 +96,74 @@ namespace CentralSAT.Relatorio
         public void ImprimeThread(XtraReport report, string impressora)
         {
             // Opens its own log because it runs off the caller's thread; it is closed at the end,
-            // but only if printing does not throw.
+            // also when printing throws.
             LogFile log = new LogFile(Parametros.EnderecoLog);
-            if (!Parametros.ConfiguracaoSAT.VerificaImpressao)
+            try
             {
-                log.Write("ENVIANDO IMPRESSAO");
-
-                if (impressora != null)
+                if (!Parametros.ConfiguracaoSAT.VerificaImpressao)
                 {
-                    log.Write("IMPRESSORA DEFINIDA - " + impressora);
+                    log.Write("ENVIANDO IMPRESSAO");
 
-                    report.PrinterName = impressora;
-
-                    report.Print(impressora);
-                    if (NumeroImpressoes > 1)
-                        report.Print(impressora);
-                }
-                else
-                {
-                    log.Write("IMPRESSORA NAO DEFINIDA");
-
-                    if (File.Exists(@"..\impConf.prt"))
+                    if (impressora != null)
                     {
-                        log.Write("ARQUIVO DE CONFIGURAÇÂO DA IMPRESSORA ENCONTRADO");
+                        log.Write("IMPRESSORA DEFINIDA - " + impressora);
 
-                        using (ReportPrintTool tool = new ReportPrintTool(report))
-                        {
-                            // Load the previously saved print settings.
-                            tool.LoadPrinterSettings(@"..\impConf.prt");
-                            tool.Print();
-                            if (NumeroImpressoes > 1)
-                                tool.Print();
-                        }
+                        report.PrinterName = impressora;
+
+                        report.Print(impressora);
+                        if (NumeroImpressoes > 1)
+                            report.Print(impressora);
                     }
                     else
                     {
-                        log.Write("ARQUIVO DE CONFIGURAÇÂO DA IMPRESSORA NÂO ENCONTRADO");
+                        log.Write("IMPRESSORA NAO DEFINIDA");
 
-                        report.Print();
-                        if (NumeroImpressoes > 1)
+                        if (File.Exists(@"..\impConf.prt"))
+                        {
+                            log.Write("ARQUIVO DE CONFIGURAÇÂO DA IMPRESSORA ENCONTRADO");
+
+                            using (ReportPrintTool tool = new ReportPrintTool(report))
+                            {
+                                // Load the previously saved print settings.
+                                tool.LoadPrinterSettings(@"..\impConf.prt");
+                                tool.Print();
+                                if (NumeroImpressoes > 1)
+                                    tool.Print();
+                            }
+                        }
+                        else
+                        {
+                            log.Write("ARQUIVO DE CONFIGURAÇÂO DA IMPRESSORA NÂO ENCONTRADO");
+
                             report.Print();
+                            if (NumeroImpressoes > 1)
+                                report.Print();
+                        }
+                    
+                    }
+                }
+                else
+                {
+                    log.Write("GERANDO VISUALIZAÇÃO DA IMPRESSAO");
+
+                    using (ReportPrintTool tool = new ReportPrintTool(report))
+                    {
+                        JanelaPrincipal.Executa(() => tool.ShowRibbonPreviewDialog());
                     }
                     
                 }
             }
-            else
+            catch (Exception ex)
             {
-                log.Write("GERANDO VISUALIZAÇÃO DA IMPRESSAO");
-
-                using (ReportPrintTool tool = new ReportPrintTool(report))
-                {
-                    JanelaPrincipal.Executa(() => tool.ShowRibbonPreviewDialog());
-                }
-                    
+                // On this thread an exception would end the whole program: the coupon stays
+                // issued, as when the report cannot be built.
+                log.Write("FALHA NA IMPRESSAO DO RELATORIO: " + ex.Message, ex);
+                JanelaPrincipal.Executa(() => MessageBox.Show("Falha na impressão do Cupom [CUPOM EMITIDO COM SUCESSO - SEM IMPRESSÃO]: " + ex.Message, "ATENÇÃO"));
             }
-            log.Fechar();
+            finally
+            {
+                log.Fechar();
+            }
         }
 
         /// <summary>

@@ -76,12 +76,11 @@ namespace CentralSAT.SAT
                     MensagemSEFAZ = camposResp[4];
                 }
 
-                // Data starts at index 5, the same slot as MensagemSEFAZ, so that field also
-                // appears wrapped as the first "<...>" item.
+                // Data follows MensagemSEFAZ, from index 6, each field wrapped as a "<...>" item.
                 if (camposResp.Length > 5)
                 {
                     string dados = "";
-                    for (Int32 i = 5; i < camposResp.Length; i++)
+                    for (Int32 i = 6; i < camposResp.Length; i++)
                     {
                         dados = dados + "<" + camposResp[i] + ">";
                     }

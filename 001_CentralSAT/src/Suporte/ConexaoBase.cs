@@ -8,6 +8,7 @@ using System.Net.Security;
 using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace CentralSAT.Suporte
@@ -108,22 +109,14 @@ namespace CentralSAT.Suporte
                 }
                 while (!continuar);
 
-                // Removes the chunk-size lines of a chunked reply that match one of these fixed
-                // hex sizes, e.g. "\r\n1000\r\n" for a 4096-byte chunk; other sizes stay in the
-                // text.
+                // Removes the chunk-size lines of a chunked reply, whatever the hex size, e.g.
+                // "\r\n1000\r\n" for a 4096-byte chunk.
                 if (useGZIP)
                 {
                     int TamOriginal = Resposta.Length;
 
 
-                    Resposta = Resposta.Replace("\r\n1000\r\n", "");
-                    
-                    Resposta = Resposta.Replace("\r\n586\r\n", "");
-                    Resposta = Resposta.Replace("\r\nDE1\r\n", "");
-                    Resposta = Resposta.Replace("\r\n69A\r\n", "");
-                    Resposta = Resposta.Replace("\r\n57E\r\n", "");
-                    Resposta = Resposta.Replace("\r\n66B\r\n", "");
-                    Resposta = Resposta.Replace("\r\n580\r\n", "");
+                    Resposta = Regex.Replace(Resposta, "\r\n[0-9A-Fa-f]+\r\n", "");
 
                     log.Write("TAMANHOS: " + Resposta.Length + " " + TamOriginal);
 
@@ -468,6 +461,8 @@ namespace CentralSAT.Suporte
                 int available = 520;
                 String resposta = "";
                 Resposta = "";
+                // The bytes as read, for a gzip body, which the UTF-8 text cannot give back.
+                var bruto = new MemoryStream();
 
                 bool continuar = false;
 
@@ -477,6 +472,7 @@ namespace CentralSAT.Suporte
                     var buffer = new byte[available];
                     // A return of 0 means the server closed the stream, which also ends the loop.
                     available = sslStreamxxx.Read(buffer, 0, available);
+                    bruto.Write(buffer, 0, available);
                     resposta = Encoding.UTF8.GetString(buffer, 0, available);
                     Resposta += resposta;
 
@@ -495,11 +491,15 @@ namespace CentralSAT.Suporte
                 {
                     try
                     {
-                        byte[] data = Encoding.ASCII.GetBytes(Resposta);
-                        var ms = new MemoryStream(data);
-                        var zip = new GZipStream(ms, CompressionMode.Decompress);
-                        var buffer = new byte[BitConverter.ToInt32(data, 0)];
-                        zip.Read(buffer, 0, buffer.Length);
+                        // As in CnxExecutaConexaoGZIP: the headers end at the first blank line,
+                        // the gzip body follows, and Resposta becomes "headers|decoded body".
+                        byte[] data = bruto.ToArray();
+                        string cabecalho = Encoding.ASCII.GetString(data);
+                        int c = cabecalho.IndexOf("\r\n\r\n") + 4;
+                        var zip = new GZipStream(new MemoryStream(data, c, data.Length - c), CompressionMode.Decompress);
+                        var saida = new MemoryStream();
+                        zip.CopyTo(saida);
+                        Resposta = cabecalho.Substring(0, c) + "|" + Encoding.UTF8.GetString(saida.ToArray());
                     }
                     catch (Exception e)
                     {
@@ -549,7 +549,12 @@ namespace CentralSAT.Suporte
                         cookietmp = cookietmp + Cookiex + "; ";
                     }
                     else
-                        cookietmp = Cookiex + "; ";
+                    {
+                        // A repeated name replaces that cookie's earlier value; the others stay.
+                        string nome = Cookiex.Substring(0, Cookiex.IndexOf("=") + 1);
+                        cookietmp = string.Concat(cookietmp.Split(new[] { "; " }, StringSplitOptions.RemoveEmptyEntries)
+                            .Where(c => !c.StartsWith(nome)).Select(c => c + "; ")) + Cookiex + "; ";
+                    }
 
                 }
             } while (Cookiex.Length > 0);

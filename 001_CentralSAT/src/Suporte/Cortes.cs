@@ -30,9 +30,10 @@ namespace CentralSAT.Suporte
             String tmp = "";
             try
             {
-                // A missing start key gives IndexOf -1, so the search starts near the top of the
-                // page instead of failing.
+                // A missing start key or inner key finds nothing and leaves the page as it is.
+                if (_pagina.IndexOf(vk0) == -1) return "";
                 tmp = _pagina.Substring(_pagina.IndexOf(vk0) + vk0.Length);
+                if (tmp.IndexOf(tkI) == -1) return "";
 
                 if (tmp.Length > 0)
                 {
@@ -44,9 +45,8 @@ namespace CentralSAT.Suporte
                     // Any failure here, such as a missing end key, is swallowed and returns "".
                     dado = _pagina.Substring(dadoI, dadoF - dadoI).Trim();
 
-                    // Drops only the first character of the end key; the rest of a longer key
-                    // stays in the remaining text.
-                    _pagina = _pagina.Substring(dadoF + 1).Trim();
+                    // Drops the whole end key, so the next search starts after it.
+                    _pagina = _pagina.Substring(dadoF + tkF.Length).Trim();
                     
                     return dado;
                 }
@@ -92,8 +92,9 @@ namespace CentralSAT.Suporte
                         dado = _pagina.Substring(0, dadoF).Trim();
 
 
+                        // Skips the whole end key, so the next search starts after it.
                         if (!mantemPosicao)
-                            _pagina = _pagina.Substring(dadoF + 1).Trim();
+                            _pagina = _pagina.Substring(dadoF + tkF.Length).Trim();
 
 
 

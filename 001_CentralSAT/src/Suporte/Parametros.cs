@@ -175,8 +175,9 @@ namespace CentralSAT.Suporte
                 /* VersaoLayoutSat */
                 VersaoLayoutSat = strManip.ExtraiDado2("[VersaoLayoutSat]", "[/VersaoLayoutSat]", true);
 
-                /* ModeloImpressao */
-                ModeloImpressao = strManip.ExtraiDado2("[ModeloImpressao]", "[/ModeloImpressao]", true);
+                /* ModeloImpressao: a missing or empty tag keeps the default template */
+                troca = strManip.ExtraiDado2("[ModeloImpressao]", "[/ModeloImpressao]", true);
+                if (troca != "") ModeloImpressao = troca;
 
                 /* MaxTentativasBanco */
                 troca = strManip.ExtraiDado2("[MaxTentativasBanco]", "[/MaxTentativasBanco]", true);
@@ -262,11 +263,12 @@ namespace CentralSAT.Suporte
         {
             try
             {
-                //Critografa Senha
-                EnderecoBanco = TDES.Encrypt(EnderecoBanco, ChavePrivada);
-                UsuarioBanco = TDES.Encrypt(UsuarioBanco, ChavePrivada);
-                SenhaBanco = TDES.Encrypt(SenhaBanco, ChavePrivada);
-                InicialBanco = TDES.Encrypt(InicialBanco, ChavePrivada);
+                //Critografa Senha (only in the file: the static fields keep the plain text the
+                //connections use)
+                string enderecoBanco = TDES.Encrypt(EnderecoBanco, ChavePrivada);
+                string usuarioBanco = TDES.Encrypt(UsuarioBanco, ChavePrivada);
+                string senhaBanco = TDES.Encrypt(SenhaBanco, ChavePrivada);
+                string inicialBanco = TDES.Encrypt(InicialBanco, ChavePrivada);
                 // Written to the file as True so the next load knows to decrypt the four database
                 // fields.
                 IsCriptografado = true;
@@ -277,10 +279,10 @@ namespace CentralSAT.Suporte
                 conf += String.Format("[MAXIMO_REQUISICAO_ETAPA]{0}[/MAXIMO_REQUISICAO_ETAPA]\r\n", MAXIMO_REQUISICAO_ETAPA);
                 conf += String.Format("[TEMPO_PROXIMA_ETAPA]{0}[/TEMPO_PROXIMA_ETAPA]\r\n", TEMPO_PROXIMA_ETAPA);
 
-                conf += "[EnderecoBanco]" + EnderecoBanco + "[/EnderecoBanco]\r\n";
-                conf += "[UsuarioBanco]" + UsuarioBanco + "[/UsuarioBanco]\r\n";
-                conf += "[SenhaBanco]" + SenhaBanco + "[/SenhaBanco]\r\n";
-                conf += "[InicialBanco]" + InicialBanco + "[/InicialBanco]\r\n";
+                conf += "[EnderecoBanco]" + enderecoBanco + "[/EnderecoBanco]\r\n";
+                conf += "[UsuarioBanco]" + usuarioBanco + "[/UsuarioBanco]\r\n";
+                conf += "[SenhaBanco]" + senhaBanco + "[/SenhaBanco]\r\n";
+                conf += "[InicialBanco]" + inicialBanco + "[/InicialBanco]\r\n";
                 conf += "[IdEmpresa]" + IdEmpresa + "[/IdEmpresa]\r\n";
                 conf += "[NumEquipamento]" + NumEquipamento + "[/NumEquipamento]\r\n";
                 conf += "[VersaoLayoutSat]" + VersaoLayoutSat + "[/VersaoLayoutSat]\r\n";

@@ -173,6 +173,8 @@ namespace BrilaNex.Interface
 
             //Executa o comando 
             gestor.ExecuteComando(comando, null);
+            // The row now exists, so a later save on this screen updates it.
+            isUpdate = true;
 
             //Atualiza o valor na variável estática da classe Parametro
             Parametros.SetConfiguracaoSAT(dnConfiguracao);

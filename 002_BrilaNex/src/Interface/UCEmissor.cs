@@ -127,6 +127,8 @@ namespace BrilaNex.Interface
 
         private void BtnCancelar_Click(object sender, EventArgs e)
         {
+            gestor.Finalizar();
+
             UCPrincipal uC = new UCPrincipal();
             FormBrilaNex painel = (FormBrilaNex)Parent;
             painel.Controls.Clear();
@@ -228,6 +230,8 @@ namespace BrilaNex.Interface
                     // Image.FromFile keeps the file open while the image is in use.
                     Image img = Image.FromFile(enderecoLogo);
                     PicLogo.SizeMode = PictureBoxSizeMode.Zoom;
+                    // The image shown before is let go, with the file it holds open.
+                    PicLogo.Image?.Dispose();
                     PicLogo.Image = img;
                 }
             }

@@ -230,7 +230,7 @@ namespace BrilaNex.Interface
                                   NumeroSessao = Funcoes.GetValueInt(row["NumeroSessao"]),
                                   Operacao = Funcoes.GetValueInt(row["Operacao"]),
                                   Status = Funcoes.GetValueInt(row["Status"]),
-                                  CodigoRetorno = Funcoes.GetValueInt(row["CodigoRetorno"]),
+                                  CodigoRetorno = Funcoes.GetValueString(row["CodigoRetorno"]),
                                   MensagemRetorno = Funcoes.GetValueString(row["MensagemRetorno"]),
                                   DataHoraResposta = Funcoes.GetValueString(row["DataHoraResposta"]),
                                   XmlResposta = Convert.ToString(row["XmlResposta"]),
@@ -486,7 +486,7 @@ namespace BrilaNex.Interface
         {
             // Wired to BtnXmlEnvio. Saves the request XML of the loaded row.
             SaveFileDialogXML.Title = "Salvar Arquivo XML de Envio";
-            SaveFileDialogXML.Filter = "XML File|.xml";
+            SaveFileDialogXML.Filter = "XML File|*.xml";
             SaveFileDialogXML.FilterIndex = 0;
             // The suggested file name comes from the receipt number, for example XmlEnvio_Cupom123
             // for receipt 123.
@@ -507,14 +507,16 @@ namespace BrilaNex.Interface
             {
                 // Cancelling the dialog still hands the XML over, through the clipboard.
                 MessageBox.Show("Operação cancelada \r\n Xml enviado para área de transferência", "Xml de Envio", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                Clipboard.SetText(Convert.ToString(dnDados.XmlRequisicao));
+                // SetText refuses an empty text: an empty XML leaves the clipboard empty.
+                if (String.IsNullOrEmpty(Convert.ToString(dnDados.XmlRequisicao))) Clipboard.Clear();
+                else Clipboard.SetText(Convert.ToString(dnDados.XmlRequisicao));
             }
         }
 
         private void BtnXmlResposta_Click(object sender, EventArgs e)
         {
             SaveFileDialogXML.Title = "Salvar Arquivo XML de Resposta";
-            SaveFileDialogXML.Filter = "XML File|.xml";
+            SaveFileDialogXML.Filter = "XML File|*.xml";
             SaveFileDialogXML.FilterIndex = 0;
             // Same flow as the request XML, but for the response XML.
             SaveFileDialogXML.FileName = "XmlResposta_Cupom" + dnDados.NumeroCupom;
@@ -533,7 +535,9 @@ namespace BrilaNex.Interface
             else
             {
                 MessageBox.Show("Operação cancelada \r\n Xml enviado para área de transferência", "Xml de Resposta", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                Clipboard.SetText(Convert.ToString(Convert.ToString(dnDados.XmlResposta)));
+                // SetText refuses an empty text: a failed receipt has no response XML.
+                if (String.IsNullOrEmpty(Convert.ToString(dnDados.XmlResposta))) Clipboard.Clear();
+                else Clipboard.SetText(Convert.ToString(Convert.ToString(dnDados.XmlResposta)));
             }
         }
 

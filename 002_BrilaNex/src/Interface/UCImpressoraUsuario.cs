@@ -157,6 +157,8 @@ namespace BrilaNex.Interface
             // Operacao is 0 for a fresh user selection, 1 when loaded from a grid row and 2 before
             // a delete.
             objetoAtual.Operacao = 0;
+            // The new object is no grid row's assignment, so there is nothing to delete.
+            BtnExcluir.Enabled = false;
             if (objetoAtual.IdEmpresa != 0)
                 TxtIdEmpresa.Text = Convert.ToString(objetoAtual.IdEmpresa).PadLeft(2, '0');
             else
@@ -165,11 +167,11 @@ namespace BrilaNex.Interface
 
         private void DgvSatImpressao_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
-            // Grid rows are added in the same order as listaSatImpressoes, so the row index is
-            // used directly as an index into that list.
-            int linha = e.RowIndex;
-            if (linha < 0)
+            // The table's rows are added in the same order as listaSatImpressoes; the clicked
+            // row's place in that table (not in the grid, which the user may sort) indexes it.
+            if (e.RowIndex < 0)
                 return;
+            int linha = ((DataTable)DgvSatImpressao.DataSource).Rows.IndexOf(((DataRowView)DgvSatImpressao.Rows[e.RowIndex].DataBoundItem).Row);
             TxtIdEmpresa.Text = Convert.ToString(listaSatImpressoes[linha].IdEmpresa).PadLeft(2, '0');
 
             // If no user or printer matches, the combo keeps its current selection.
@@ -260,6 +262,9 @@ namespace BrilaNex.Interface
             BtnExcluir.Enabled = false;
             CbxImpressoras.SelectedIndex = 0;
             CbxUsuario.SelectedIndex = 0;
+            // When the first user was already selected no change event fires; the object is
+            // built for it all the same.
+            CbxUsuario_SelectedIndexChanged(CbxUsuario, EventArgs.Empty);
         }
 
         private void BtnTestarImpressora_Click(object sender, EventArgs e)

@@ -26,11 +26,8 @@ namespace BrilaNex.Interface
         {
             try
             {
-                // Assumes the culture's short date reads day/month/year with '/', so dd/MM/yyyy
-                // becomes yyyyMMdd. Any other format gives a wrong file name or an index error,
-                // which is caught below.
-                string[] data = DateTime.Now.ToShortDateString().Split('/');
-                string anomes = data[2]+data[1]+data[0];
+                // The day's file name, as LogFile writes it, whatever the culture's date format.
+                string anomes = DateTime.Now.ToString("yyyyMMdd");
 
                 string arquivo = Parametros.EnderecoLog + anomes + ".log";
 

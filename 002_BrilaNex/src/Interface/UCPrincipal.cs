@@ -296,10 +296,12 @@ namespace BrilaNex.Interface
 
         private void DgvCupons_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
-            int linha = e.RowIndex;
             // A double-click on the header row gives RowIndex -1, and listaCupons stays null until
             // the first load that returns rows.
-            if (linha < 0 || listaCupons == null || linha >= listaCupons.Count) return;
+            if (e.RowIndex < 0 || listaCupons == null) return;
+            // listaCupons follows the table's row order; the grid's may differ once the user sorts it.
+            int linha = ((DataTable)DgvCupons.DataSource).Rows.IndexOf(((DataRowView)DgvCupons.Rows[e.RowIndex].DataBoundItem).Row);
+            if (linha < 0 || linha >= listaCupons.Count) return;
 
             // Only statuses 2, 3 and 4 open the printing screen. Status 5 and every other status
             // show a message instead.

@@ -420,9 +420,8 @@ namespace CentralSAT.DataBase.Ixvinia2003
                 FbDataAdapter da = new FbDataAdapter(cmd);
                 System.Data.DataTable dt = new System.Data.DataTable();
                 da.Fill(dt);
-                // An empty result makes Rows[0] throw, which counts as a failed attempt, so an
-                // empty query is retried until the limit is reached.
-                String resultado = dt.Rows[0][0].ToString();
+                // An empty result gives null, as ExecuteScalar does; it is not a failed attempt.
+                String resultado = dt.Rows.Count > 0 ? dt.Rows[0][0].ToString() : null;
                 falhou = false;
                 return resultado;
             }
@@ -435,8 +434,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
         }
 
         /// <summary>
-        /// Returns the falhou flag rather than the affected row count. After a successful
-        /// reconnect, retry sets it to false, so a normal success returns false.
+        /// Returns the falhou flag rather than the affected row count, so a success returns false.
         /// </summary>
         protected override bool ExecuteComando(String sql, Dictionary<string, object> parametros, int Tentativas)
         {
@@ -477,6 +475,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
                     }
                 }
                 int linha = cmd.ExecuteNonQuery();
+                falhou = false;
                 return falhou;
             }
             catch (System.Exception e)

@@ -321,11 +321,12 @@ namespace CentralSAT.DataBase.Ixvinia2003
         // The identity query is appended to the caller's statement so the insert and the id lookup
         // run in one batch on the same connection. SCOPE_IDENTITY returns the id made by that
         // insert, not one made by a trigger.
-        sql += "; SELECT CAST(SCOPE_IDENTITY() as int)";
+        // Kept apart from sql, so a retry runs the caller's statement and not one already extended.
+        string sqlRetorno = sql + "; SELECT CAST(SCOPE_IDENTITY() as int)";
 
         if (cn.State != ConnectionState.Open)
           cn.Open();
-        SqlCommand cmd = new SqlCommand(sql, cn);
+        SqlCommand cmd = new SqlCommand(sqlRetorno, cn);
 
         if (parametros != null)
         {
@@ -447,9 +448,9 @@ namespace CentralSAT.DataBase.Ixvinia2003
         SqlDataAdapter da = new SqlDataAdapter(cmd);
         DataTable table = new DataTable();
         da.Fill(table);
-        // Only the first cell of the first row is returned. An empty result throws here, and that
-        // failure goes through the same retry path as a connection error.
-        retorno = table.Rows[0][0].ToString();
+        // Only the first cell of the first row is returned; an empty result gives null, as
+        // ExecuteScalar does, and is not retried.
+        retorno = table.Rows.Count > 0 ? table.Rows[0][0].ToString() : null;
         falhou = false;
 
         return retorno;
@@ -505,9 +506,9 @@ namespace CentralSAT.DataBase.Ixvinia2003
           }
         }
         // Returns true when at least one row was affected. Zero affected rows returns false
-        // without retrying.
-        falhou = (cmd.ExecuteNonQuery() > 0);
-        return falhou;
+        // without retrying; either way the command did not fail.
+        falhou = false;
+        return cmd.ExecuteNonQuery() > 0;
       }
       catch (Exception ex)
       {

@@ -164,16 +164,12 @@ namespace CentralSAT.DataBase.IxviniaWeb
                     byte[] buffer = new Byte[test];
                     int index = 0, bytesread = 0;
 
-                    // test never changes, so the loop ends only through the break, on end of
-                    // stream or on a read error.
+                    // test never changes, so the loop ends only through the break, at end of
+                    // stream. A read error is a failure: it reaches the outer catch, so a partial
+                    // body is not taken as the reply.
                     while (test > 0)
                     {
-                        bytesread = 0;
-                        try
-                        {
-                            bytesread = sr.Read(buffer, 0, test);
-                        }
-                        catch(Exception ex) { bytesread = 0; }
+                        bytesread = sr.Read(buffer, 0, test);
                         if (bytesread <= 0)
                             break;
 
@@ -189,6 +185,7 @@ namespace CentralSAT.DataBase.IxviniaWeb
 
                     Resposta = System.Text.Encoding.UTF8.GetString(bufTotal);
                     resposta = true;
+                    response.Close();
                 }
             }
             catch (Exception ex)

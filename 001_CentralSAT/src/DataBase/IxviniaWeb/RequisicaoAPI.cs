@@ -44,9 +44,9 @@ namespace CentralSAT.DataBase.IxviniaWeb
                         sql.AppendLine("                       AND st.IdEmpresa = nf.IdEmpresa ");
                         sql.AppendLine("  JOIN SatImpressao si ON si.CodUsuario = nf.IdUsuario AND si.Empresa = nf.IdEmpresa ");
                         // Quotes in the receipt number and Id are doubled so they stay inside the
-                        // SQL string literals. A null value becomes an empty string, and an empty
-                        // Id turns the LIKE into '%%', which matches every row.
-                        sql.AppendLine("WHERE (st.NumeroCupom = '" + (numCupom ?? "").Replace("'", "''") + "' OR st.XmlResposta LIKE '%" + (oId ?? "").Replace("'", "''") +"%')");
+                        // SQL string literals. A null value becomes an empty string; an empty Id
+                        // adds no LIKE, which would match every row.
+                        sql.AppendLine("WHERE (st.NumeroCupom = '" + (numCupom ?? "").Replace("'", "''") + "'" + (String.IsNullOrEmpty(oId) ? "" : " OR st.XmlResposta LIKE '%" + oId.Replace("'", "''") + "%'") + ")");
                         sql.AppendLine("  AND st.IdEmpresa = " + Parametros.IdEmpresa);
                         if (!String.IsNullOrEmpty(Parametros.NumEquipamento))
                         {

@@ -302,8 +302,8 @@ namespace CentralSAT.SAT.Comunicadores
 		}
 
 		/// <summary>
-		/// Reads the reply as UTF-8 instead of ANSI. The ANSI read only supplies the length, so the
-		/// copy takes that length plus 10 bytes. For example, a 20-character reply copies 30 bytes.
+		/// Reads the reply as UTF-8 instead of ANSI: the copy takes the reply's bytes up to and
+		/// including its terminating NUL, and no byte past it.
 		/// </summary>
 		private string GetMensagemPTR(System.IntPtr ptr)
 		{
@@ -311,12 +311,12 @@ namespace CentralSAT.SAT.Comunicadores
 
 			try
 			{
-				int num = text.Length + 10;
+				int num = 1;
+				while (System.Runtime.InteropServices.Marshal.ReadByte(ptr, num - 1) != 0) num++;
 				byte[] array = new byte[num];
 				System.Runtime.InteropServices.Marshal.Copy(ptr, array, 0, num);
 				string text2 = System.Text.Encoding.UTF8.GetString(array);
-				// Keeps everything up to and including the first NUL. If no NUL falls within the
-				// copied bytes, IndexOf returns -1 and the result is an empty string.
+				// Keeps everything up to and including the first NUL, the last byte copied.
 				text2 = text2.Substring(0, text2.IndexOf('\0') + 1);
 				return text2;
 			}

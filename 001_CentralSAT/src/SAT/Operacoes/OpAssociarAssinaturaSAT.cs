@@ -54,14 +54,15 @@ namespace CentralSAT.SAT.Operacoes
             // Each attempt draws a new session number.
             this.gestor.obRequisicao.NumeroSessao = Funcoes.RandomNumber();
             string str1 = (string)null;
-            // A failure reading the software house CNPJ is swallowed, leaving the value null and
+            // A failure reading the software house CNPJ is logged, leaving the value null and
             // letting the device reject it through its reply code instead of aborting here.
             try
             {
                 str1 = ConfiguracaoSAT.CNPJ_SH;
             }
-            catch
+            catch (Exception ex)
             {
+                this.gestor.log.Write("FALHA LENDO O CNPJ DA SOFTWARE HOUSE", ex);
             }
             string str2 = this.gestor.ConfiguracaoEmitente.CNPJ_CLI;
             if (!this.gestor.fcomSAT.GetAssociarAssinatura(this.gestor.obRequisicao.NumeroSessao, str1, str2))

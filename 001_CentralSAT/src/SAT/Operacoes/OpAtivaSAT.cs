@@ -51,14 +51,15 @@ namespace CentralSAT.SAT.Operacoes
             // Each attempt uses a new session number.
             this.gestor.obRequisicao.NumeroSessao = Funcoes.RandomNumber();
             string CNPJ_SH = (string)null;
-            // An exception reading the software house CNPJ is ignored and null is sent, so the
+            // An exception reading the software house CNPJ is logged and null is sent, so the
             // device's reply decides the outcome.
             try
             {
                 CNPJ_SH = ConfiguracaoSAT.CNPJ_SH;
             }
-            catch
+            catch (Exception ex)
             {
+                this.gestor.log.Write("FALHA LENDO O CNPJ DA SOFTWARE HOUSE", ex);
             }
             if (!this.gestor.fcomSAT.GetAtivaSAT(this.gestor.obRequisicao.NumeroSessao, 1, CNPJ_SH, ConfiguracaoSAT.UF))
                 return this.ExecNovaTentativa(3, tentativa);

@@ -50,11 +50,10 @@ namespace CentralSAT.SAT.Operacoes
                 ProximaEtapa.DefineRetorno(ProximaEtapa.FALHA_TENTE_NOVAMENTE, this.gestor);
                 return false;
             }
-            // A new session number is drawn on every attempt, so a retried call never reuses the
-            // previous one.
-            this.gestor.obRequisicao.NumeroSessao = Funcoes.RandomNumber();
-            // A failed call counts as a retry rather than a final failure.
-            if (!this.gestor.fcomSAT.GetConsultarNumeroSessao(this.gestor.obRequisicao.NumeroSessao, this.gestor.obRequisicao.NumeroSessao))
+            // The request's NumeroSessao is the session asked about; each attempt is sent under a
+            // new session number of its own. A failed call counts as a retry rather than a final
+            // failure.
+            if (!this.gestor.fcomSAT.GetConsultarNumeroSessao(Funcoes.RandomNumber(), this.gestor.obRequisicao.NumeroSessao))
                 return this.ExecNovaTentativa(3, tentativa);
             switch (Convert.ToInt32(this.gestor.fcomSAT.retornoSAT.CodigoRetornoOperacao))
             {

@@ -38,8 +38,8 @@ namespace CentralSAT.SAT.Operacoes
         }
 
         /// <summary>
-        /// Four attempts at most; here the retry code is 17099, while 17098 is treated as a data
-        /// failure, the reverse of the other operations.
+        /// Four attempts at most; as in the other operations, the busy code 17098 is retried and
+        /// 17099 is a data failure.
         /// </summary>
         protected override Boolean ExecutarFP(Int32 tentativa)
         {
@@ -73,11 +73,11 @@ namespace CentralSAT.SAT.Operacoes
                         DefineRetornoFalha();
                         ProximaEtapa.DefineRetorno(ProximaEtapa.FALHA_VERIFIQUE_CONFIGURACAO, gestor);
                         break;
-                    case 17098:
+                    case 17099:
                         DefineRetornoFalha();
                         ProximaEtapa.DefineRetorno(ProximaEtapa.FALHA_VERIFIQUE_DADOS, gestor);
                         break;
-                    case 17099:
+                    case 17098:
                         return ExecNovaTentativa(3, tentativa);
                 }
             }

@@ -63,7 +63,8 @@ namespace CentralSAT.SAT.Operacoes
             }
             // A new session number is drawn per attempt.
             this.gestor.obRequisicao.NumeroSessao = Funcoes.RandomNumber();
-            // A failed call returns false with no outcome set and is not retried.
+            // A failed call returns false with no outcome set and is not retried: the sale may
+            // have reached the device.
             if (this.gestor.fcomSAT.GetEnviarDadosVenda(this.gestor.obRequisicao.NumeroSessao, this.gestor.obRequisicao.XmlRequisicao))
             {
                 switch (Convert.ToInt32(this.gestor.fcomSAT.retornoSAT.CodigoRetornoOperacao))
@@ -107,9 +108,9 @@ namespace CentralSAT.SAT.Operacoes
                         this.gestor.SetMensagemAlert("Dados Inválidos [FALHA]", -1, false);
                         ProximaEtapa.DefineRetorno(ProximaEtapa.FALHA_VERIFIQUE_DADOS, this.gestor);
                         break;
-                    // 6098 is not retried here; it returns false with no outcome set.
+                    // 6098: the device is busy and did not take the sale; it is tried again.
                     case 6098:
-                        break;
+                        return this.ExecNovaTentativa(3, tentativa);
                 }
             }
             return false;

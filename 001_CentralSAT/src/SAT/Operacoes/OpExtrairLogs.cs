@@ -56,10 +56,8 @@ namespace CentralSAT.SAT.Operacoes
             {
                 switch (Convert.ToInt32(gestor.fcomSAT.retornoSAT.CodigoRetornoOperacao))
                 {
-                    // 15000 and 15002 are both handled as success, and both need the Base64 log in
-                    // field index 5.
+                    // Only 15000 carries the Base64 log, in field index 5.
                     case 15000:
-                    case 15002:
                         gestor.log.Write("\r\n\r\nTAMANHO DA RESPOSTA: " + gestor.fcomSAT.retornoSAT.camposResp.Length);
                         ProximaEtapa.DefineRetorno(ProximaEtapa.SUCESSO_EMISSAO_CUPOM, gestor);
                         // The log is decoded from Base64 as UTF-8 into XmlResposta; bad Base64
@@ -70,6 +68,11 @@ namespace CentralSAT.SAT.Operacoes
                         gestor.obRequisicao.CodigoRetornoSEFAZ = gestor.fcomSAT.retornoSAT.camposResp[3];
                         gestor.obRequisicao.MensagemRetornoSEFAZ = gestor.fcomSAT.retornoSAT.camposResp[4];
                         return true;
+                    // 15002: the device could not communicate; there is no log to read.
+                    case 15002:
+                        DefineRetornoFalha();
+                        ProximaEtapa.DefineRetorno(ProximaEtapa.FALHA_TENTE_NOVAMENTE, gestor);
+                        break;
                     case 15001:
                         DefineRetornoFalha();
                         ProximaEtapa.DefineRetorno(ProximaEtapa.FALHA_VERIFIQUE_CONFIGURACAO, gestor);

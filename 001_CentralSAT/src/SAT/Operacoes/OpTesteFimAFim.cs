@@ -95,8 +95,9 @@ namespace CentralSAT.SAT.Operacoes
                         break;
                 }
             } 
-            // Casting 2 or 3 maps success or failure onto EnumStatusTeste; this runs even when the
-            // send failed, using whatever code the last reply left.
+            // A failed send is retried, as in the other operations.
+            else return ExecNovaTentativa(3, tentativa);
+            // Casting 2 or 3 maps success or failure onto EnumStatusTeste.
             if(Convert.ToInt32(gestor.fcomSAT.retornoSAT.CodigoRetornoOperacao) != 9098)
                 TesteFimAFim.Status = ( EnumStatusTeste )( ( retorno ) ? 2 : 3 );
             return retorno;

@@ -328,7 +328,8 @@ namespace BrilaNex.DataBase.CupomFiscal
             bool retorno = false;
             try
             {
-                String query = "UPDATE SatTransacoes SET Status=0 WHERE Identificador='" + EscapaSql(obr.Identificador) + "' AND IdEmpresa=" + Parametros.IdEmpresa;
+                // Status 1 marks the request as being executed, so it is not picked up again.
+                String query = "UPDATE SatTransacoes SET Status=1 WHERE Identificador='" + EscapaSql(obr.Identificador) + "' AND IdEmpresa=" + Parametros.IdEmpresa;
                 gestor.ExecuteQuery1(query);
                 retorno = true;
             }

@@ -24,9 +24,6 @@ namespace BrilaNex.Objetos.CupomFiscal
         /// </summary>
         public string GetDados() {
 
-            // Calling this also resets Expirado to false, so it changes state as well as reading
-            // it.
-            Expirado = false;
             string dados = "\r\nIdEmpresa: " + this.IdEmpresa;
             dados += "\r\nEmpresaMestre: " + this.EmpresaMestre;
             dados += "\r\nCodControle: " + this.CodControle;

@@ -26,8 +26,9 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                 SQL.AppendLine("Select Mov.NumLancamento, Mov.CodProduto, Mov.Descricao, Mov.NumCFOP,");
                 SQL.AppendLine(" Case Mov.CodProduto When 8888888 Then 'UN' Else Mov.Unidade End as Unidade,");
                 SQL.AppendLine(" Mov.QuantAtendida, Mov.ValorUnitario, Mov.ValorTotal,");
+                // The approximate tax rates (percent) applied to the item's total give its amount.
                 SQL.AppendLine(" (COALESCE(MovImp.AliqAproxFederal, 0) + COALESCE(MovImp.AliqAproxEstadual,0)");
-                SQL.AppendLine(" + COALESCE(MovImp.AliqAproxMunicipal,0) )as ValorAproxTributos,");
+                SQL.AppendLine(" + COALESCE(MovImp.AliqAproxMunicipal,0) ) * Mov.ValorTotal / 100.00 as ValorAproxTributos,");
                 SQL.AppendLine(" Pro.Origem, Cla.NumClassificacao, MovImp.ValorDesconto,");
                 SQL.AppendLine(" (MovImp.ValorSeguro + MovImp.ValorDespesas) as ValorDespesas, ");
                 if (satModel.InfoEmitente.CodigoRegimeTributario.Equals("1"))
@@ -163,7 +164,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                             //verifica se o campo que traz o cst tem 2 char acrescenta zero a esquerda
                             if (NumCST_ICM != null)
                             {
-                                if (NumCST_ICM.Length < 3)
+                                while (NumCST_ICM.Length < 3)
                                     NumCST_ICM = "0" + NumCST_ICM;
 
                                 item.CstICMS = NumCST_ICM.Length > 0 ? NumCST_ICM.Substring(1, 2) : "0";
@@ -230,10 +231,12 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                         }
                         else if (valorTotItemCalculado < totItemComDesc)
                         {
-                            item.ValorDespesas = decimal.Round(totItemComDesc - valorTotItemCalculado, 2, MidpointRounding.ToEven);
+                            // The difference is added to the item's stored expenses and IPI.
+                            decimal diferenca = decimal.Round(totItemComDesc - valorTotItemCalculado, 2, MidpointRounding.ToEven);
+                            item.ValorDespesas += diferenca;
                             gestor.log.Write(string.Format("VT: {0} VD: {1} VTIC: {2}", item.ValorTotal, item.ValorDesconto, valorTotItemCalculado));
                             gestor.log.Write(string.Format("CALCULANDO DESPESAS: {0}", item.ValorDespesas));
-                            obnf.ValorSeguroDespesas += item.ValorDespesas;
+                            obnf.ValorSeguroDespesas += diferenca;
                         }
 
                         gestor.log.Write("================\r\n");

@@ -332,13 +332,12 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                     {
                     };
 
-                    // Values of zero or one character get "..." appended, so "" becomes "..." and
-                    // "A" becomes "A...". As a result, the blank-check fallbacks below only
-                    // replace values of two or more whitespace characters.
-                    satModel.InfoEntrega.Logradouro = Funcoes.GetValueString(drEntrega["EnderecoEntrega"]).Length <= 1 ? Funcoes.GetValueString(drEntrega["EnderecoEntrega"]) + "..." : Funcoes.GetValueString(drEntrega["EnderecoEntrega"]);
-                    satModel.InfoEntrega.Bairro = Funcoes.GetValueString(drEntrega["BairroEntrega"]).Length <= 1 ? Funcoes.GetValueString(drEntrega["BairroEntrega"]) + "..." : Funcoes.GetValueString(drEntrega["BairroEntrega"]);
-                    satModel.InfoEntrega.NomeMunicipio = Funcoes.GetValueString(drEntrega["CidadeEntrega"]).Length <= 1 ? Funcoes.GetValueString(drEntrega["CidadeEntrega"]) + "..." : Funcoes.GetValueString(drEntrega["CidadeEntrega"]);
-                    satModel.InfoEntrega.UF = Funcoes.GetValueString(drEntrega["EstadoEntrega"]).Length <= 1 ? Funcoes.GetValueString(drEntrega["EstadoEntrega"]) + "..." : Funcoes.GetValueString(drEntrega["EstadoEntrega"]);
+                    // A one-character value gets "..." appended, so "A" becomes "A...". An empty
+                    // value stays empty, so the fallbacks below take the customer's data.
+                    satModel.InfoEntrega.Logradouro = Funcoes.GetValueString(drEntrega["EnderecoEntrega"]).Length == 1 ? Funcoes.GetValueString(drEntrega["EnderecoEntrega"]) + "..." : Funcoes.GetValueString(drEntrega["EnderecoEntrega"]);
+                    satModel.InfoEntrega.Bairro = Funcoes.GetValueString(drEntrega["BairroEntrega"]).Length == 1 ? Funcoes.GetValueString(drEntrega["BairroEntrega"]) + "..." : Funcoes.GetValueString(drEntrega["BairroEntrega"]);
+                    satModel.InfoEntrega.NomeMunicipio = Funcoes.GetValueString(drEntrega["CidadeEntrega"]).Length == 1 ? Funcoes.GetValueString(drEntrega["CidadeEntrega"]) + "..." : Funcoes.GetValueString(drEntrega["CidadeEntrega"]);
+                    satModel.InfoEntrega.UF = Funcoes.GetValueString(drEntrega["EstadoEntrega"]).Length == 1 ? Funcoes.GetValueString(drEntrega["EstadoEntrega"]) + "..." : Funcoes.GetValueString(drEntrega["EstadoEntrega"]);
                     satModel.InfoEntrega.Complemento = " ";
                     satModel.InfoEntrega.Numero = " ";
 

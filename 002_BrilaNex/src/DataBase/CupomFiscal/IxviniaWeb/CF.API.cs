@@ -66,7 +66,7 @@ namespace BrilaNex.DataBase.CupomFiscal.IxviniaWeb
         strSQL.AppendLine("                              and sat.Status = 2 ");
         strSQL.AppendLine("Where NF.IdEmpresa = @IdEmpresa ");              // Empresa
         strSQL.AppendLine("  and NF.TipoMovimento = @TipoControle ");
-        strSQL.AppendLine("  and NF.StatusImpCupom in (0, 5) ");                // Cupom NAO emitido Ainda
+        strSQL.AppendLine("  and CP.StatusImpCupom in (0, 5) ");                // Cupom NAO emitido Ainda
         strSQL.AppendLine("order by NF.DataMovimento Desc");
 
         Dictionary<string, object> parametrosNF = new Dictionary<string, object>
@@ -214,7 +214,7 @@ namespace BrilaNex.DataBase.CupomFiscal.IxviniaWeb
                         "LEFT JOIN fiNotaFiscalObservacao ONF ON ONF.IdNotaFiscal=NF.IdNotaFiscal " +
                         "AND ONF.IdTipoObs = 2 " +
                         "AND ONF.Observacao LIKE 'CNPJ/CPF%' " +
-                        "LEFT JOIN fiEquipamentoCF as EqECF ON eqECF.Empresa = NF.Empresa And " +
+                        "LEFT JOIN fiEquipamentoCF as EqECF ON eqECF.Empresa = NF.IdEmpresa And " +
                         "eqECF.NumSerie=@NumEquipamentoECF " +
                         "Where NF.IdEmpresa = @IdEmpresa " +
                         "AND NF.TipoMovimento = @TipoControle " +

@@ -64,7 +64,7 @@ namespace BrilaNex.DataBase.CupomFiscal.IxviniaWeb
                 // With no matching row the method returns false and leaves InfoEmitente untouched.
                 if (this.dtEmitente.Rows.Count > 0)
                 {
-                    gestor.log.Write("UF EMITENTE: " + this.UfEmitente);
+                    gestor.log.Write("UF EMITENTE: " + Funcoes.GetValueString(this.dtEmitente.Rows[0]["UF"]));
                     // The table name becomes the root element of the XML written to the log.
                     dtEmitente.TableName = "emit";
                     DataRow linhaTabelaEmp = this.dtEmitente.Rows[0];

@@ -35,8 +35,9 @@ namespace BrilaNex.DataBase.CupomFiscal.IxviniaWeb
         // Product 8888888 always gets unit 'UN' rather than the product's sale unit.
         strSQL.AppendLine(" Case FNI.IdProduto When 8888888 Then 'UN' Else Pro.IdUnidadeVenda End as Unidade,");
         strSQL.AppendLine(" FNI.QuantAtendida, FNI.ValorLiquido, FNI.ValorTotal,");
+        // The approximate tax rates (percent) applied to the item's total give its amount.
         strSQL.AppendLine(" (isnull(FNIImp.AliqImpConsFederal, 0) + isnull(FNIImp.AliqImpConsEstadual,0)");
-        strSQL.AppendLine(" + isnull(FNIImp.AliqImpConsMunicipal,0) )as ValorAproxTributos,");
+        strSQL.AppendLine(" + isnull(FNIImp.AliqImpConsMunicipal,0) ) * FNI.ValorTotal / 100 as ValorAproxTributos,");
         strSQL.AppendLine(" Pro.TipoOrigemFiscal, Cla.CodigoNCM, FNI.ValorDescProdutoRateado, FNI.ValorDespesas,");
         // Regime code "1" selects the CSOSN column, anything else selects the ICMS CST; the same
         // test later decides which column is read, so both places must change together.
@@ -135,9 +136,9 @@ namespace BrilaNex.DataBase.CupomFiscal.IxviniaWeb
             // adiciona item a item adicionando o IPI de cada item
             if (Parametros.ForcaAdicaoIPI)
             {
-              // With ForcaAdicaoIPI the item's IPI is added to the unit net value, so it also
-              // enters ValorTotalItens below.
-              item.ValorLiquido += Funcoes.GetValueDecimal(linha["ValorIPI"]);
+              // With ForcaAdicaoIPI the item's IPI, spread over its quantity, is added to the
+              // unit net value, so it also enters ValorTotalItens below.
+              item.ValorLiquido += decimal.Round(Funcoes.GetValueDecimal(linha["ValorIPI"]) / item.QuantAtendida, 2, MidpointRounding.ToEven);
             }
 
             item.Ncm = Funcoes.GetValueString(linha["CodigoNCM"]).Replace(".", "").Replace(" ", "");
