@@ -39,6 +39,8 @@ namespace BrilaNex.Tests
             {
                 Enfileira(3, "");
                 Enfileira(8, "");
+                PastaPrograma.Comando("insert into SatTransacoes (XmlRequisicao, Operacao, Status, IdEmpresa, NumEquipamento, DataHoraCadastro, NumeroSessao) " +
+                                      "values ('', 7, 0, 1, '900001', current_timestamp, 123456)");
                 DuasPassagens();
 
                 Assert.Equal(2, Convert.ToInt32(Linha(3)["Status"]));
@@ -46,6 +48,8 @@ namespace BrilaNex.Tests
                 Assert.Equal(2, Convert.ToInt32(Linha(8)["Status"]));
                 Assert.Equal("16000", Linha(8)["CodigoRetorno"]);
                 Assert.Contains("bloqueado=1", System.IO.File.ReadAllText(System.IO.Path.Combine(pasta.Bin, "sat_estado.txt")));
+                Assert.Equal("11000", Linha(7)["CodigoRetorno"]);
+                Assert.Contains("ConsultarNumeroSessao 123456", System.IO.File.ReadAllText(System.IO.Path.Combine(pasta.Bin, "sat_log.txt")));
             }
         }
 

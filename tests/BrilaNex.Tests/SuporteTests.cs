@@ -1,7 +1,11 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using CentralSAT.Suporte;
 using Xunit;
 
@@ -23,6 +27,10 @@ namespace BrilaNex.Tests
                 Parametros.NumEquipamento = "900001";
                 Parametros.TipoSistema = 1;
                 Parametros.TipoBanco = 1;
+                Assert.True(Parametros.SalvarParametros());
+                // The running program keeps the plain values: its connections use them, and a
+                // second save encrypts them once more, not twice.
+                Assert.Equal("s3nh@", Parametros.SenhaBanco);
                 Assert.True(Parametros.SalvarParametros());
 
                 string gravado = File.ReadAllText(Parametros.EnderecoParam);
@@ -55,10 +63,70 @@ namespace BrilaNex.Tests
                 log.Fechar();
 
                 var tela = new BrilaNex.Interface.UCLogErro();
-                tela.GetConteudoLog();
+                var cultura = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                try
+                {
+                    using (new Avisos()) tela.GetConteudoLog();
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = cultura;
+                }
                 string texto = ((System.Windows.Forms.TextBox)tela.Controls.Find("TxtExecucao", true)[0]).Text;
                 Assert.Contains("LINHA GRAVADA - motivo", texto);
                 Assert.DoesNotContain("DESCARTADA", texto);
+            }
+        }
+
+        [Fact]
+        public void RespostaDoSatSeparaOsDadosDaMensagemSefaz()
+        {
+            using (new PastaPrograma())
+            {
+                var retorno = new CentralSAT.SAT.RetornoSAT();
+                Assert.True(retorno.DecodificaRetorno("123456|06000|0000|Emitido com sucesso|1234|Mensagem da SEFAZ|dado1|dado2", new LogFile(Parametros.EnderecoLog)));
+                Assert.Equal("Mensagem da SEFAZ", retorno.MensagemSEFAZ);
+                Assert.Equal("<dado1><dado2>", retorno.DadosComplementares);
+            }
+        }
+
+        /// <summary>
+        /// A chunked HTTP reply from a local server: the chunk-size lines leave the text whatever
+        /// their size, and a cookie set twice keeps its last value beside the others.
+        /// </summary>
+        [Fact]
+        public void ConexaoTiraOsTamanhosDosPedacosEGuardaOsCookies()
+        {
+            using (new PastaPrograma())
+            {
+                var servidor = new TcpListener(IPAddress.Loopback, 0);
+                servidor.Start();
+                var atende = Task.Run(() =>
+                {
+                    using (var cliente = servidor.AcceptTcpClient())
+                    {
+                        var fluxo = cliente.GetStream();
+                        fluxo.Read(new byte[1024], 0, 1024);
+                        byte[] resposta = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nSet-Cookie: a=1; path=/\r\nSet-Cookie: b=2; path=/\r\n" +
+                            "Set-Cookie: a=3; path=/\r\nTransfer-Encoding: chunked\r\n\r\n5\r\n<html\r\n2\r\n>x\r\n7\r\n</html>\r\n0\r\n\r\n");
+                        fluxo.Write(resposta, 0, resposta.Length);
+                        Thread.Sleep(500);
+                    }
+                });
+                try
+                {
+                    var conexao = new ConexaoBase("127.0.0.1", ((IPEndPoint)servidor.LocalEndpoint).Port) { log = new LogFile(Parametros.EnderecoLog), useGZIP = true };
+                    conexao.CnxExecutaConexao("GET / HTTP/1.1\r\nHost: 127.0.0.1\r\n\r\n");
+                    Assert.Contains("<html>x</html>", conexao.Resposta);
+                    conexao.DefineCookie(false);
+                    Assert.Equal("b=2; a=3; ", conexao.Cookie);
+                }
+                finally
+                {
+                    atende.Wait();
+                    servidor.Stop();
+                }
             }
         }
 

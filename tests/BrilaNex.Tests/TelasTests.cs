@@ -56,6 +56,15 @@ namespace BrilaNex.Tests
                 PastaPrograma.Comando("insert into SatImpressao values (2, 1, 'Caixa1')");
                 Reimprime("1001");
                 Assert.True(VendaTests.Espera(() => pasta.Impressao("Caixa1").Contains("Parafuso")), "user's printer not used");
+
+                // A printer that fails (its spool file cannot be written) is reported; the program goes on.
+                Directory.CreateDirectory(Path.Combine(pasta.Raiz, "Impressoes", "Caixa9.txt"));
+                PastaPrograma.Comando("update SatImpressao set Impressora = 'Caixa9'");
+                using (var avisos = new Avisos())
+                {
+                    Reimprime("1001");
+                    Assert.True(VendaTests.Espera(() => avisos.Textos.Any(t => t.Contains("Falha na impressão do Cupom"))), "print failure not reported");
+                }
             }
         }
 
@@ -96,6 +105,15 @@ namespace BrilaNex.Tests
 
                 principal.GetType().GetMethod("DgvCupons_CellDoubleClick", Privado).Invoke(principal, new object[] { null, new DataGridViewCellEventArgs(0, 0) });
                 Assert.IsType<UCImpressao>(form.Controls[0]);
+
+                // Sorted by the user, the grid's first row is the oldest transaction: that one opens.
+                form.Controls.Clear();
+                form.Controls.Add(principal);
+                principal.MtxtCodigoBusca.Text = "";
+                Chama(principal, "BtnAtualizar_Click");
+                grade.Sort(grade.Columns["Id"], System.ComponentModel.ListSortDirection.Ascending);
+                principal.GetType().GetMethod("DgvCupons_CellDoubleClick", Privado).Invoke(principal, new object[] { null, new DataGridViewCellEventArgs(0, 0) });
+                Assert.Equal(Valor("select min(Identificador) from SatTransacoes"), Campo<int>(Assert.IsType<UCImpressao>(form.Controls[0]), "idCupom"));
             }
         }
 
@@ -184,6 +202,19 @@ namespace BrilaNex.Tests
                 Assert.Equal("Caixa1", PastaPrograma.Consulta("select Impressora from SatImpressao where CodUsuario = 2").Rows[0][0]);
                 Assert.Equal(1, Campo<DataGridView>(tela, "DgvSatImpressao").RowCount - (Campo<DataGridView>(tela, "DgvSatImpressao").AllowUserToAddRows ? 1 : 0));
 
+                // With the grid sorted either way, a double-click loads the assignment of the row clicked.
+                Campo<ComboBox>(tela, "CbxUsuario").SelectedIndex = 1;
+                Chama(tela, "CbxUsuario_SelectedIndexChanged");
+                Campo<BrilaNex.Objetos.ObSatImpressao>(tela, "objetoAtual").Impressora = "Caixa0";
+                Chama(tela, "BtnSalvar_Click");
+                var grade = Campo<DataGridView>(tela, "DgvSatImpressao");
+                foreach (var ordem in new[] { System.ComponentModel.ListSortDirection.Ascending, System.ComponentModel.ListSortDirection.Descending })
+                {
+                    grade.Sort(grade.Columns["CodUsuario"], ordem);
+                    tela.GetType().GetMethod("DgvSatImpressao_CellDoubleClick", Privado).Invoke(tela, new object[] { null, new DataGridViewCellEventArgs(0, 0) });
+                    Assert.Equal(Convert.ToString(grade.Rows[0].Cells["Impressora"].Value), Campo<BrilaNex.Objetos.ObSatImpressao>(tela, "objetoAtual").Impressora);
+                }
+
                 Campo<ComboBox>(tela, "CbxUsuario").SelectedIndex = 2;
                 Chama(tela, "CbxUsuario_SelectedIndexChanged");
                 atual = Campo<BrilaNex.Objetos.ObSatImpressao>(tela, "objetoAtual");
@@ -194,7 +225,7 @@ namespace BrilaNex.Tests
                 Campo<ComboBox>(tela, "CbxUsuario").SelectedIndex = 2;
                 Chama(tela, "CbxUsuario_SelectedIndexChanged");
                 Chama(tela, "BtnExcluir_Click");
-                Assert.Equal(0, Valor("select count(*) from SatImpressao"));
+                Assert.Equal(0, Valor("select count(*) from SatImpressao where CodUsuario = 2"));
             }
         }
 
@@ -292,6 +323,10 @@ namespace BrilaNex.Tests
                         Assert.Contains(avisos.Textos, t => t.Contains("Deseja verificar as configurações?"));
                     }
                     Assert.True(Parametros.FalhaConexaoWebApi);
+                    // A manager that opened no connection is finalized all the same.
+                    var gestor = new ObGestor();
+                    Assert.False(gestor.Inicializar());
+                    gestor.Finalizar();
                 }
                 finally
                 {
@@ -314,6 +349,10 @@ namespace BrilaNex.Tests
                 {
                     Chama(form, "BtnSalvar_Click");
                     Assert.Contains(avisos.Textos, t => t.Contains("Número do Equipamento"));
+                    Campo<TextBox>(form, "TxtNumEquipamento").Text = "900001";
+                    Campo<MaskedTextBox>(form, "MtxtEmpresa").Text = "";
+                    Chama(form, "BtnSalvar_Click");
+                    Assert.Contains(avisos.Textos, t => t.Contains("Empresa"));
                 }
                 Assert.Equal(antes, File.ReadAllText(Path.Combine(pasta.Raiz, "parametros.conf")));
             }

@@ -72,6 +72,31 @@ namespace BrilaNex.Tests
             }
         }
 
+        /// <summary>
+        /// Invoice 1002 with a delivery address without city, a discount, stored expenses and a
+        /// total one cent above its unit price times its quantity.
+        /// </summary>
+        [Fact]
+        public void VendaComEntregaDescontoEDespesasLevaOsValoresAoCupom()
+        {
+            using (var pasta = new PastaPrograma(instalada: true))
+            {
+                PastaPrograma.Comando("update NotasFiscais set StatusImpCupom = 2 where CodControle = '1001'");
+                PastaPrograma.Comando("update NotasFiscais set ValorDespesas = 1.00 where CodControle = '1002'");
+                PastaPrograma.Comando("update MovEstoque set ValorTotal = 53.31 where NumLancamento = 3");
+                PastaPrograma.Comando("update MovEstoqueImposto set ValorDespesas = 1.00, ValorDesconto = 0.30 where NumLancamento = 3");
+                PastaPrograma.Comando("insert into Pedidos values (1, 2, '1002', 'Rua Entrega 5', 'Vila Nova', NULL)");
+                RodaLoops(() => PastaPrograma.Consulta("select 1 from SatTransacoes where Operacao = 1 and Status = 2").Rows.Count == 1);
+
+                string envio = (string)PastaPrograma.Consulta("select XmlRequisicao from SatTransacoes where Operacao = 1").Rows[0][0];
+                Assert.Contains("<vDesc>0.30</vDesc><vOutro>1.01</vOutro>", envio);
+                Assert.Contains("<vItem12741>16.77</vItem12741>", envio);
+                Assert.Contains("<xBairro>Vila Nova</xBairro><xMun>Sertaozinho</xMun><UF>SP</UF>", envio);
+                Assert.True(Espera(() => pasta.Impressao().Contains("Parafuso")), "receipt not printed");
+                Assert.Contains("| 53,30 | 54,01 | 0,30 | 1,01 |", pasta.Impressao());
+            }
+        }
+
         [Fact]
         public void TesteFimAFimComErroBloqueiaEmissao()
         {
@@ -155,6 +180,7 @@ namespace BrilaNex.Tests
             var semItens = new VerificadorXML();
             Assert.True(semItens.VerificarXMLEnvio(new SatXML(Venda(false)).GetXML()));
             Assert.Contains("det", semItens.MsgFalhaValidacao);
+            Assert.False(semItens.VerificarXMLEnvio(boa), semItens.MsgFalhaValidacao);
         }
     }
 }
