@@ -214,6 +214,10 @@ namespace BrilaNex.Tests
                     tela.GetType().GetMethod("DgvSatImpressao_CellDoubleClick", Privado).Invoke(tela, new object[] { null, new DataGridViewCellEventArgs(0, 0) });
                     Assert.Equal(Convert.ToString(grade.Rows[0].Cells["Impressora"].Value), Campo<BrilaNex.Objetos.ObSatImpressao>(tela, "objetoAtual").Impressora);
                 }
+                // Another user chosen after the double-click is no loaded assignment: nothing to delete.
+                Campo<ComboBox>(tela, "CbxUsuario").SelectedIndex = 1;
+                Chama(tela, "CbxUsuario_SelectedIndexChanged");
+                Assert.False(Campo<Button>(tela, "BtnExcluir").Enabled);
 
                 Campo<ComboBox>(tela, "CbxUsuario").SelectedIndex = 2;
                 Chama(tela, "CbxUsuario_SelectedIndexChanged");
