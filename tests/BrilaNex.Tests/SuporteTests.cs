@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using CentralSAT.Suporte;
 using Xunit;
 
@@ -102,7 +101,7 @@ namespace BrilaNex.Tests
             {
                 var servidor = new TcpListener(IPAddress.Loopback, 0);
                 servidor.Start();
-                var atende = Task.Run(() =>
+                var atende = new Thread(() =>
                 {
                     using (var cliente = servidor.AcceptTcpClient())
                     {
@@ -114,6 +113,7 @@ namespace BrilaNex.Tests
                         Thread.Sleep(500);
                     }
                 });
+                atende.Start();
                 try
                 {
                     var conexao = new ConexaoBase("127.0.0.1", ((IPEndPoint)servidor.LocalEndpoint).Port) { log = new LogFile(Parametros.EnderecoLog), useGZIP = true };
@@ -124,7 +124,7 @@ namespace BrilaNex.Tests
                 }
                 finally
                 {
-                    atende.Wait();
+                    atende.Join();
                     servidor.Stop();
                 }
             }
