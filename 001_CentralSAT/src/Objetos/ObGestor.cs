@@ -286,10 +286,9 @@ namespace CentralSAT.Objetos
         /// </summary>
         public void Finalizar()
         {
-            // In web mode gerDB is never created, so only the database connection is closed
-            // explicitly; nor is it when Inicializar found the web API flagged or an unknown
-            // system type.
-            if(!IsWebApi && gerDB != null) gerDB.FecharConexao();
+            // gerDB exists only when Inicializar opened a database connection (not in web mode,
+            // nor with the web API flagged or an unknown system type).
+            if(gerDB != null) gerDB.FecharConexao();
             
             log.Fechar();
             // "[FIM]" closes the alert window; only the manager that opened it writes it, so the

@@ -508,8 +508,9 @@ namespace BrilaNex.Interface
                 // Cancelling the dialog still hands the XML over, through the clipboard.
                 MessageBox.Show("Operação cancelada \r\n Xml enviado para área de transferência", "Xml de Envio", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 // SetText refuses an empty text: an empty XML leaves the clipboard empty.
-                if (String.IsNullOrEmpty(Convert.ToString(dnDados.XmlRequisicao))) Clipboard.Clear();
-                else Clipboard.SetText(Convert.ToString(dnDados.XmlRequisicao));
+                string xml = Convert.ToString(dnDados.XmlRequisicao);
+                if (String.IsNullOrEmpty(xml)) Clipboard.Clear();
+                else Clipboard.SetText(xml);
             }
         }
 
@@ -536,8 +537,9 @@ namespace BrilaNex.Interface
             {
                 MessageBox.Show("Operação cancelada \r\n Xml enviado para área de transferência", "Xml de Resposta", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 // SetText refuses an empty text: a failed receipt has no response XML.
-                if (String.IsNullOrEmpty(Convert.ToString(dnDados.XmlResposta))) Clipboard.Clear();
-                else Clipboard.SetText(Convert.ToString(Convert.ToString(dnDados.XmlResposta)));
+                string xml = Convert.ToString(dnDados.XmlResposta);
+                if (String.IsNullOrEmpty(xml)) Clipboard.Clear();
+                else Clipboard.SetText(xml);
             }
         }
 

@@ -315,9 +315,8 @@ namespace CentralSAT.SAT.Comunicadores
 				while (System.Runtime.InteropServices.Marshal.ReadByte(ptr, num - 1) != 0) num++;
 				byte[] array = new byte[num];
 				System.Runtime.InteropServices.Marshal.Copy(ptr, array, 0, num);
+				// The copy ends at the first NUL, which the text keeps as its last character.
 				string text2 = System.Text.Encoding.UTF8.GetString(array);
-				// Keeps everything up to and including the first NUL, the last byte copied.
-				text2 = text2.Substring(0, text2.IndexOf('\0') + 1);
 				return text2;
 			}
 			catch (System.Exception exception)

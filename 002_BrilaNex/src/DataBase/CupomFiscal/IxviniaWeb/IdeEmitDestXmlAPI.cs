@@ -64,7 +64,6 @@ namespace BrilaNex.DataBase.CupomFiscal.IxviniaWeb
                 // With no matching row the method returns false and leaves InfoEmitente untouched.
                 if (this.dtEmitente.Rows.Count > 0)
                 {
-                    gestor.log.Write("UF EMITENTE: " + Funcoes.GetValueString(this.dtEmitente.Rows[0]["UF"]));
                     // The table name becomes the root element of the XML written to the log.
                     dtEmitente.TableName = "emit";
                     DataRow linhaTabelaEmp = this.dtEmitente.Rows[0];
@@ -83,6 +82,7 @@ namespace BrilaNex.DataBase.CupomFiscal.IxviniaWeb
                         Cep = Funcoes.GetValueInt(Convert.ToString(linhaTabelaEmp["CEP"]).Replace("-", ""))
                     };
                     this.UfEmitente = Funcoes.GetValueString(linhaTabelaEmp["UF"]);
+                    gestor.log.Write("UF EMITENTE: " + this.UfEmitente);
                     satModel.InfoEmitente.UF = this.UfEmitente;
                     // Fixed issuer settings: no ISSQN discount apportionment ("N") and tax regime
                     // code "3", whatever the database holds.
