@@ -9,8 +9,8 @@ namespace CentralSAT.SAT.Comunicadores
 	public abstract class FactoryComSAT : DllPadraoSAT
 	{
 		/// <summary>
-		/// The numeric values match the cases in GetInstancia, starting at 1; changing the order
-		/// here breaks that mapping.
+		/// Values of SistemaComunicador in the SAT configuration, starting at 1; GetInstancia picks
+		/// the driver by them.
 		/// </summary>
 		public enum CodSistema
 		{
@@ -29,17 +29,17 @@ namespace CentralSAT.SAT.Comunicadores
 		{
 			// If reading the application name fails, the name stays null and construction
 			// continues. A failure reading NumeroAtivacao is not caught and aborts construction.
-			string acFemMatutino = null;
+			string nomeAplicativo = null;
 			try
 			{
-				acFemMatutino = ConfiguracaoSAT.NomeAplicativo;
+				nomeAplicativo = ConfiguracaoSAT.NomeAplicativo;
 			}
 			catch { }
 
 			// The activation code is fixed for the instance's lifetime, so a changed code needs a
 			// new instance.
 			NumeroAtivacao = ConfiguracaoSAT.NumeroAtivacao;
-			constNomeAplicativo = acFemMatutino;
+			constNomeAplicativo = nomeAplicativo;
 			retornoSAT = new RetornoSAT();
 			this.log = log;
 		}
@@ -52,21 +52,21 @@ namespace CentralSAT.SAT.Comunicadores
 		{
 			switch (idSistema)
 			{
-				case 1:
+				case (int)CodSistema.SISTEMA_TANCA:
 					log.Write("UTILIZANDO SISTEMA [TANCA]");
 					return new ComunicadorTancaSAT(log);
 
-				case 2:
+				case (int)CodSistema.SISTEMA_GERTEC:
 					log.Write("UTILIZANDO SISTEMA [GERTEC]");
 					return new ComunicadorGertecSAT(log);
 
-				case 3:
+				case (int)CodSistema.SISTEMA_BEMATECH:
 					log.Write("UTILIZANDO SISTEMA [BEMATECH]");
 					return new ComunicadorBematechSAT(log);
 
-				case 4:
+				case (int)CodSistema.SISTEMA_HOMOLOGACAOSEFAZSP:
 					log.Write("UTILIZANDO SISTEMA [HOMOLOGACAOSEFAZSP]");
-					return new ComunicadorHomolofacaoSefazSP_SAT(log);
+					return new ComunicadorHomologacaoSefazSP_SAT(log);
 
 				default:
 					log.Write("SISTEMA NAO REGISTRADO: " + idSistema.ToString());
@@ -316,8 +316,7 @@ namespace CentralSAT.SAT.Comunicadores
 				byte[] array = new byte[num];
 				System.Runtime.InteropServices.Marshal.Copy(ptr, array, 0, num);
 				// The copy ends at the first NUL, which the text keeps as its last character.
-				string text2 = System.Text.Encoding.UTF8.GetString(array);
-				return text2;
+				return System.Text.Encoding.UTF8.GetString(array);
 			}
 			catch (System.Exception exception)
 			{

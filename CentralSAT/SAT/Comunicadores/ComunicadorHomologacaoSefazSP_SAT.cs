@@ -9,7 +9,7 @@ namespace CentralSAT.SAT.Comunicadores
     /// SAT\DLLFabricante\HomologacaoSefazSP_SAT.dll; callers are meant to use the X-prefixed
     /// overrides rather than the native entry points.
     /// </summary>
-    public class ComunicadorHomolofacaoSefazSP_SAT : FactoryComSAT
+    public class ComunicadorHomologacaoSefazSP_SAT : FactoryComSAT
     {
         #region DLLImportas
         /// <summary>
@@ -73,7 +73,7 @@ namespace CentralSAT.SAT.Comunicadores
         /// The log passed here is handed to the base class and is used only by XAtivaSAT in this
         /// adapter.
         /// </summary>
-        public ComunicadorHomolofacaoSefazSP_SAT(LogFile log) : base(log)
+        public ComunicadorHomologacaoSefazSP_SAT(LogFile log) : base(log)
         {
         }
 
