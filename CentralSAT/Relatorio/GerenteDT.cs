@@ -17,7 +17,7 @@ namespace CentralSAT.Relatorio
         public DataSet DsRelatorio;
         public DataTable dtHeaderRodape;
 
-        private DataSet ds0;
+        private DataSet dsCupom;
         ObGestor gestor;
 
         public int NumeroImpressoes;
@@ -36,8 +36,8 @@ namespace CentralSAT.Relatorio
         public void Iniciar()
         {
             //uso um dataset simples
-            ds0 = new DataSet("CUPOM");
-            ds0.ReadXml(
+            dsCupom = new DataSet("CUPOM");
+            dsCupom.ReadXml(
                 new MemoryStream(
                     Encoding.UTF8.GetBytes(
                         gestor.obRequisicao.XmlResposta)));
@@ -61,7 +61,7 @@ namespace CentralSAT.Relatorio
             decimal ValorImpostoAproximado = 0;
             try
             {
-                foreach (DataRow drImpostos in ds0.Tables["imposto"].Rows)
+                foreach (DataRow drImpostos in dsCupom.Tables["imposto"].Rows)
                 {
                     try
                     {
@@ -77,7 +77,7 @@ namespace CentralSAT.Relatorio
 
                 #region VALOR APROXIMADO DE IMPOSTO
 
-                foreach (DataRow drProd in  ds0.Tables["prod"].Rows)
+                foreach (DataRow drProd in  dsCupom.Tables["prod"].Rows)
                 {
                     valoresUnitarios.Add(Convert.ToDouble(drProd.Field<string>("vItem").Replace('.', ',')));
                 }
@@ -111,16 +111,16 @@ namespace CentralSAT.Relatorio
                 string CondicaoPagamento = "";
                 string CondicaoPagamentoDetalhes = "";
                 string codigoPagamento = "xxx";
-                string teste = "xxx";
+                string valorPagamento = "xxx";
                 Cortes cortePagamentos = new Cortes(gestor.obRequisicao.XmlResposta);
                 while (codigoPagamento.Length != 0)
                 {
                     codigoPagamento = cortePagamentos.ExtraiDado2("<cMP>", "</cMP>", false);
-                    teste = cortePagamentos.ExtraiDado2("<vMP>", "</vMP>", false);
+                    valorPagamento = cortePagamentos.ExtraiDado2("<vMP>", "</vMP>", false);
                     gestor.log.Write("CODN: " + codigoPagamento);
                     if (codigoPagamento.Length > 0)
                         CondicaoPagamento += (NomeFormaPagamentoCupom(codigoPagamento,gestor) + ": R$ " +
-                            teste + "\r\n");
+                            valorPagamento + "\r\n");
                     //codigoPagamento - contem o codigo tag <MP>
                 }
                 gestor.log.Write("XML RESP  REPORT: " + xmlResposta);
@@ -404,13 +404,13 @@ namespace CentralSAT.Relatorio
 
                 int cnt = 1;
                 DataRowCollection dtObsFiscoDet = null;
-                if (ds0.Tables["ObsFiscoDet"] != null)
+                if (dsCupom.Tables["ObsFiscoDet"] != null)
                 {
-                    dtObsFiscoDet = ds0.Tables["ObsFiscoDet"].Rows;
+                    dtObsFiscoDet = dsCupom.Tables["ObsFiscoDet"].Rows;
                 }
                 RequisicaoFactory requisicao =  RequisicaoFactory.GetInstancia(gestor);
 
-                foreach (DataRow x in ds0.Tables["prod"].Rows)
+                foreach (DataRow x in dsCupom.Tables["prod"].Rows)
                 {
                     string qCom = x.Field<string>("qCom");
                     if (qCom.Contains("."))

@@ -63,21 +63,21 @@ namespace CentralSAT.Relatorio
                 // thread starts, which reads this field.
                 NumeroImpressoes = dt.NumeroImpressoes;
 
-                gestor.SetMensagemAlert("- Extrato Gerado [OK]\r\n- Imprimindo Extrato...", 1000/10, false);
+                gestor.SetMensagemAlert("- Extrato Gerado [OK]\r\n- Imprimindo Extrato...", 100, false);
 
                 RequisicaoFactory req = RequisicaoFactory.GetInstancia(gestor);
                 // A null result means no user printer is set; the print thread then falls back to
                 // saved settings or the system default.
-                string impressoTemp = req.VerificaImpressoraUsuario();
-                if (impressoTemp == null)
+                string impressora = req.VerificaImpressoraUsuario();
+                if (impressora == null)
                     gestor.log.Write("IMPRESSORA NAO DEFINIDA - IRA IMPRIMIR NA COMUM");
                 else
-                    gestor.log.Write("IMPRESSORA DEFINIDA - " + impressoTemp);
+                    gestor.log.Write("IMPRESSORA DEFINIDA - " + impressora);
 
                 // Background thread, so a slow or stuck printer neither blocks the caller nor
                 // keeps the process alive on exit. ImprimeThread handles its own exceptions, which
                 // IniciaProcesso would not catch.
-                Thread thread = new Thread(() => ImprimeThread(report, impressoTemp)) { IsBackground = true };
+                Thread thread = new Thread(() => ImprimeThread(report, impressora)) { IsBackground = true };
                 thread.Start();
 
 

@@ -308,9 +308,9 @@ namespace CentralSAT.Suporte
                 {
                     var data = Encoding.ASCII.GetBytes(@"" + envio);
                     client.ContentLength = data.Length;
-                    Stream streamx = client.GetRequestStream();
-                    streamx.Write(data, 0, data.Length);
-                    streamx.Close();
+                    Stream stream = client.GetRequestStream();
+                    stream.Write(data, 0, data.Length);
+                    stream.Close();
                 }
 
                 var response = (HttpWebResponse)client.GetResponse();
@@ -450,13 +450,13 @@ namespace CentralSAT.Suporte
                 var tcpclient = new TcpClient();
 
                 tcpclient.Connect(Endereco, 443);
-                NetworkStream networkStreamx = tcpclient.GetStream();
+                NetworkStream networkStream = tcpclient.GetStream();
 
-                var sslStreamxxx = new SslStream(networkStreamx);
-                sslStreamxxx.AuthenticateAsClient(Endereco);
+                var sslStream = new SslStream(networkStream);
+                sslStream.AuthenticateAsClient(Endereco);
 
                 //  Envia a requisição:
-                sslStreamxxx.Write(Encoding.ASCII.GetBytes(envio));
+                sslStream.Write(Encoding.ASCII.GetBytes(envio));
                 //Recebe a resposta:
                 int available = 520;
                 String resposta = "";
@@ -471,7 +471,7 @@ namespace CentralSAT.Suporte
 
                     var buffer = new byte[available];
                     // A return of 0 means the server closed the stream, which also ends the loop.
-                    available = sslStreamxxx.Read(buffer, 0, available);
+                    available = sslStream.Read(buffer, 0, available);
                     bruto.Write(buffer, 0, available);
                     resposta = Encoding.UTF8.GetString(buffer, 0, available);
                     Resposta += resposta;
@@ -536,28 +536,28 @@ namespace CentralSAT.Suporte
         {
             var Corte = new Cortes(Resposta);
             string cookietmp = "";
-            string Cookiex = "";
+            string cookie = "";
             do
             {
-                Cookiex = Corte.ExtraiDado2("Set-Cookie:", ";", false);
+                cookie = Corte.ExtraiDado2("Set-Cookie:", ";", false);
 
-                if (Cookiex.Length > 0)
+                if (cookie.Length > 0)
                 {
                     // A value with no '=' makes Substring throw here.
-                    if (!cookietmp.Contains(Cookiex.Substring(0, Cookiex.IndexOf("="))))
+                    if (!cookietmp.Contains(cookie.Substring(0, cookie.IndexOf("="))))
                     {
-                        cookietmp = cookietmp + Cookiex + "; ";
+                        cookietmp = cookietmp + cookie + "; ";
                     }
                     else
                     {
                         // A repeated name replaces that cookie's earlier value; the others stay.
-                        string nome = Cookiex.Substring(0, Cookiex.IndexOf("=") + 1);
+                        string nome = cookie.Substring(0, cookie.IndexOf("=") + 1);
                         cookietmp = string.Concat(cookietmp.Split(new[] { "; " }, StringSplitOptions.RemoveEmptyEntries)
-                            .Where(c => !c.StartsWith(nome)).Select(c => c + "; ")) + Cookiex + "; ";
+                            .Where(c => !c.StartsWith(nome)).Select(c => c + "; ")) + cookie + "; ";
                     }
 
                 }
-            } while (Cookiex.Length > 0);
+            } while (cookie.Length > 0);
 
             // Append adds to the existing Cookie; otherwise the earlier cookies are replaced.
             if (append)

@@ -36,7 +36,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
 
                 // Any TipoBanco other than 0 is treated as Firebird, whose catalog stores relation
                 // names in upper case, hence 'SATIMPRESSAO'.
-                if(Parametros.TipoBanco != 0)
+                if(Parametros.TipoBanco != (int)Parametros.EnumTipoBanco.MSSQL)
                 {
                     tabelaSatImpressaoExiste = "SELECT COUNT(*) QTDE FROM RDB$RELATIONS " +
                                                "WHERE RDB$FLAGS=1 and RDB$RELATION_NAME='SATIMPRESSAO'";
@@ -104,10 +104,10 @@ namespace CentralSAT.DataBase.Ixvinia2003
             try
             {
                 ///Acerta o TOP
-                string topfirts = (Parametros.TipoBanco == 0) ? "top" : "first";
+                string topOrFirst = (Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL) ? "top" : "first";
 
                 StringBuilder sbSQL = new StringBuilder();
-                sbSQL.AppendLine("SELECT " + topfirts + " 1 cp.Nome, COALESCE(FlagAVista, 0) ");
+                sbSQL.AppendLine("SELECT " + topOrFirst + " 1 cp.Nome, COALESCE(FlagAVista, 0) ");
                 sbSQL.AppendLine("FlagAVista, NF.CodEntidade, et.RazaoSocial, et.NumCNPJ, ");
                 sbSQL.AppendLine("et.Endereco, et.Bairro, cd.Nome NomeCidade, cd.CodEstado ");
                 sbSQL.AppendLine("FROM SatTransacoes ST ");
@@ -194,8 +194,8 @@ namespace CentralSAT.DataBase.Ixvinia2003
                 // yields false.
                 if (dt.Rows.Count > 0)
                 {
-                    string cconctrole = Convert.ToString(dt.Rows[0]["cc"]);
-                    if (cconctrole != "-1")
+                    string codControle = Convert.ToString(dt.Rows[0]["cc"]);
+                    if (codControle != "-1")
                         exists = true;
                 }
             } 
@@ -248,7 +248,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
                     int ident2 = dt.Rows[0]["s2I"] == null ? 0 : Convert.ToInt32(dt.Rows[0]["s2I"]);
                     string chaveSAT = dt.Rows[0]["nfChaveSAT"] == null ? "" : Convert.ToString(dt.Rows[0]["nfChaveSAT"]);
                     int sat1operacao = dt.Rows[0]["s1Operacao"] == null ? 0 : Convert.ToInt32(dt.Rows[0]["s1Operacao"]);
-                    int nsFlagCancelada = dt.Rows[0]["nfFlagCancelada"] == null ? 0 : Convert.ToInt32(dt.Rows[0]["nfFlagCancelada"]);
+                    int nfFlagCancelada = dt.Rows[0]["nfFlagCancelada"] == null ? 0 : Convert.ToInt32(dt.Rows[0]["nfFlagCancelada"]);
                     string strMessage = string.Empty;
 
                     // Operation 1 is a duplicate issue when another finished transaction exists or
@@ -265,7 +265,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
                         retorno = true;
                     }
                     else if (sat1operacao == 2 &&
-                             (ident2 > 0 || nsFlagCancelada == 1))
+                             (ident2 > 0 || nfFlagCancelada == 1))
                     {
                         strMessage = "Foi encontrado um cupom já cancelado anteriormente para o controle [" + obreq.CodControle +
                                      "] O Cupom em duplicidade não será processado, verifique se os dados estão corretos para este controle";

@@ -22,9 +22,9 @@ namespace CentralSAT.DataBase.IxviniaWeb
         {
             try
             {
-                Cortes envio = new Cortes(gestor.obRequisicao.XmlResposta);
-                String oId = envio.ExtraiDado2("Id=\"", "\"", false);
-                string numCupom = envio.ExtraiDado2("<nCFe>", "</nCFe>", false);
+                Cortes cortes = new Cortes(gestor.obRequisicao.XmlResposta);
+                String oId = cortes.ExtraiDado2("Id=\"", "\"", false);
+                string numCupom = cortes.ExtraiDado2("<nCFe>", "</nCFe>", false);
 
                 // Reads SQL Server system tables, so this check works only on that engine. On
                 // other engines the count is not 1 and the method returns null.
@@ -76,12 +76,12 @@ namespace CentralSAT.DataBase.IxviniaWeb
         /// </summary>
         public override bool VerificaCondPagamento(ObCondPagamentoRelatorio ocpr)
         {
-            bool isVenda = false;
+            bool aprazo = false;
             try
             {
                 // Row limiting differs by engine: TipoBanco 0 uses "top 1", and any other value
                 // uses "first 1".
-                string top = Parametros.TipoBanco == 0 ? "top" : "first";
+                string top = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "top" : "first";
                 StringBuilder sql = new StringBuilder();
                 sql.AppendLine("SELECT " + top + " 1 cp.Descricao Nome, case when QuantParcela>0 THEN 0 ELSE 1 END FlagAVista, ");
                 sql.AppendLine("       NF.IdEntidade, et.RazaoSocial, et.NumCNPJ, et.Endereco, et.Bairro, cd.Nome NomeCidade, ");
@@ -124,7 +124,7 @@ namespace CentralSAT.DataBase.IxviniaWeb
                     ocpr.CodEstado = Convert.ToString(dtRetorno.Rows[0]["CodEstado"]);
 
                     if (ocpr.isAVista == 0)
-                        isVenda = true;
+                        aprazo = true;
                 }
                 else
                 {
@@ -137,7 +137,7 @@ namespace CentralSAT.DataBase.IxviniaWeb
                 throw ex;
             }
 
-            return isVenda;
+            return aprazo;
         }
 
         /// <summary>
@@ -166,9 +166,9 @@ namespace CentralSAT.DataBase.IxviniaWeb
                 DataTable dtControleNFE = gestor.ExecuteQuery1(sqlControleNF.ToString());
                 if (dtControleNFE.Rows.Count > 0)
                 {
-                    string numNChave = Convert.ToString(dtControleNFE.Rows[0]["cc"]);
+                    string codControle = Convert.ToString(dtControleNFE.Rows[0]["cc"]);
 
-                    if (numNChave != "-1")
+                    if (codControle != "-1")
                         retorno = true;
                 }
             }

@@ -47,30 +47,30 @@ namespace CentralSAT.SAT.Operacoes
             // outcome.
             if (tentativa >= 4)
             {
-                this.gestor.log.Write(string.Format("Estou Tentativas no enviaCupom [TENTATIVAS: {0}]", (object)tentativa));
+                this.gestor.log.Write(string.Format("Estou Tentativas no enviaCupom [TENTATIVAS: {0}]", tentativa));
                 ProximaEtapa.DefineRetorno(ProximaEtapa.FALHA_TENTE_NOVAMENTE, this.gestor);
                 return false;
             }
             // Each attempt draws a new session number.
             this.gestor.obRequisicao.NumeroSessao = Funcoes.RandomNumber();
-            string str1 = (string)null;
+            string CNPJ_SH = null;
             // A failure reading the software house CNPJ is logged, leaving the value null and
             // letting the device reject it through its reply code instead of aborting here.
             try
             {
-                str1 = ConfiguracaoSAT.CNPJ_SH;
+                CNPJ_SH = ConfiguracaoSAT.CNPJ_SH;
             }
             catch (Exception ex)
             {
                 this.gestor.log.Write("FALHA LENDO O CNPJ DA SOFTWARE HOUSE", ex);
             }
-            string str2 = this.gestor.ConfiguracaoEmitente.CNPJ_CLI;
-            if (!this.gestor.fcomSAT.GetAssociarAssinatura(this.gestor.obRequisicao.NumeroSessao, str1, str2))
+            string CNPJ_CLI = this.gestor.ConfiguracaoEmitente.CNPJ_CLI;
+            if (!this.gestor.fcomSAT.GetAssociarAssinatura(this.gestor.obRequisicao.NumeroSessao, CNPJ_SH, CNPJ_CLI))
                 return this.ExecNovaTentativa(3, tentativa);
             switch (Convert.ToInt32(this.gestor.fcomSAT.retornoSAT.CodigoRetornoOperacao))
             {
                 case 13000:
-                    this.gestor.log.Write("\r\n\r\nTAMANHO DA RESPOSTA: " + (object)this.gestor.fcomSAT.retornoSAT.camposResp.Length);
+                    this.gestor.log.Write("\r\n\r\nTAMANHO DA RESPOSTA: " + this.gestor.fcomSAT.retornoSAT.camposResp.Length);
                     ProximaEtapa.DefineRetorno(ProximaEtapa.SUCESSO_EMISSAO_CUPOM, this.gestor);
                     // Fields 1 to 4 of the reply are required; a shorter reply throws and is
                     // reported as an internal failure.
