@@ -250,7 +250,6 @@ namespace CentralSAT.Objetos
                     ConfiguracaoEmitente.Telefone = obEmitenteSistema.Telefone;
                     ConfiguracaoEmitente.Logo = obEmitenteSistema.Logo;
 
-                    string strAux = Funcoes.EncodeJSON(ConfiguracaoEmitente);
                     // Atualiza a configuração no banco de dados
                     ConfiguracaoFactory.AtualizaConfiguracaoEmitente(Funcoes.EncodeJSON(ConfiguracaoEmitente), this);
 
@@ -352,7 +351,7 @@ namespace CentralSAT.Objetos
         /// <param name="msg"></param>
         public void DisparaWarning(string msg)
         {
-            DialogResult nResult = JanelaPrincipal.Executa(() => MessageBox.Show(msg, "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning));
+            JanelaPrincipal.Executa(() => MessageBox.Show(msg, "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning));
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace CentralSAT.Objetos
                 // lowercase-encoding declaration stays in the string.
                 xml = xml.Replace("<?xml version=\"1.0\" encoding=\"UTF-8\"?>", "");
 
-                String arquivo = String.Format("CentralSAT.Objetos.XSD.V0008.CfeRecepcao_0008Copy.xsd");
+                String arquivo = "CentralSAT.Objetos.XSD.V0008.CfeRecepcao_0008Copy.xsd";
                 xsd = Assembly.GetExecutingAssembly().GetManifestResourceStream(arquivo);
 
                 settings = new XmlReaderSettings();
@@ -50,8 +50,7 @@ namespace CentralSAT.Objetos
                 // The handler has already collected each error line, so this only prefixes them.
                 if (this.isFalhaValidacao)
                 {
-                    String aux = this.MsgFalhaValidacao;
-                    MsgFalhaValidacao = "Falha nos dados do cupom: " + aux;
+                    MsgFalhaValidacao = "Falha nos dados do cupom: " + MsgFalhaValidacao;
                 }
             }
             catch (Exception ex)
@@ -87,7 +86,7 @@ namespace CentralSAT.Objetos
             {
                 xml = xml.Replace("<?xml version=\"1.0\" encoding=\"UTF-8\"?>", "");
 
-                String arquivo = String.Format("CentralSAT.Objetos.XSD.V0007.CfeCancelamento_0007.xsd");
+                String arquivo = "CentralSAT.Objetos.XSD.V0007.CfeCancelamento_0007.xsd";
                 xsd = Assembly.GetExecutingAssembly().GetManifestResourceStream(arquivo);
 
                 settings = new XmlReaderSettings();
@@ -103,8 +102,7 @@ namespace CentralSAT.Objetos
 
                 if (this.isFalhaValidacao)
                 {
-                    String aux = this.MsgFalhaValidacao;
-                    MsgFalhaValidacao = "Falha nos dados do cupom: " + aux;
+                    MsgFalhaValidacao = "Falha nos dados do cupom: " + MsgFalhaValidacao;
                 }
             }
             catch (Exception ex)

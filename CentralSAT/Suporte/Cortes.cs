@@ -23,16 +23,13 @@ namespace CentralSAT.Suporte
         public String ExtraiDado(String tk0, String tkI, String tkF)
         {
 
-            String vk0 = tk0;
-            String vkI = tkI;
-            String vkF = tkF;
             String dado = "";
             String tmp = "";
             try
             {
                 // A missing start key or inner key finds nothing and leaves the page as it is.
-                if (_pagina.IndexOf(vk0) == -1) return "";
-                tmp = _pagina.Substring(_pagina.IndexOf(vk0) + vk0.Length);
+                if (_pagina.IndexOf(tk0) == -1) return "";
+                tmp = _pagina.Substring(_pagina.IndexOf(tk0) + tk0.Length);
                 if (tmp.IndexOf(tkI) == -1) return "";
 
                 if (tmp.Length > 0)
@@ -62,20 +59,18 @@ namespace CentralSAT.Suporte
         /// </summary>
         public String ExtraiDado2(String tkI, String tkF, bool mantemPosicao = false)
         {
-            String vkI = tkI;
-            String vkF = tkF;
             String dado = "";
             String tmp = "";
             
             try
             {
-                int pos = _pagina.IndexOf(vkI);
+                int pos = _pagina.IndexOf(tkI);
 
 
                 if (pos != -1)
                 {
 
-                    tmp = _pagina.Substring(_pagina.IndexOf(vkI) + vkI.Length);
+                    tmp = _pagina.Substring(_pagina.IndexOf(tkI) + tkI.Length);
 
 
 

@@ -441,7 +441,7 @@ namespace CentralSAT.Suporte
         /// </summary>
         public static bool IsWebApi()
         {
-            if (Suporte.Parametros.TipoSistema == (int)Suporte.Parametros.EnumTipoSistema.SISTEMA_RSYSWEB)
+            if (TipoSistema == (int)EnumTipoSistema.SISTEMA_RSYSWEB)
             {
                 return true;
             }

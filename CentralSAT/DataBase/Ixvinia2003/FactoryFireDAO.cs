@@ -52,7 +52,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
     "Packet Size = 8192; ",
     "ServerType = 0; ");
 
-            FbConnection conexao = new FbConnection(ConnectString.ToString());
+            FbConnection conexao = new FbConnection(ConnectString);
             return conexao;
         }
 

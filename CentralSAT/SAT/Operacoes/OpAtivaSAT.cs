@@ -44,13 +44,13 @@ namespace CentralSAT.SAT.Operacoes
             // At most four attempts (0 to 3); the fifth entry ends with a retry-later outcome.
             if (tentativa >= 4)
             {
-                this.gestor.log.Write(string.Format("Estou Tentativas no enviaCupom [TENTATIVAS: {0}]", (object)tentativa));
+                this.gestor.log.Write(string.Format("Estou Tentativas no enviaCupom [TENTATIVAS: {0}]", tentativa));
                 ProximaEtapa.DefineRetorno(ProximaEtapa.FALHA_TENTE_NOVAMENTE, this.gestor);
                 return false;
             }
             // Each attempt uses a new session number.
             this.gestor.obRequisicao.NumeroSessao = Funcoes.RandomNumber();
-            string CNPJ_SH = (string)null;
+            string CNPJ_SH = null;
             // An exception reading the software house CNPJ is logged and null is sent, so the
             // device's reply decides the outcome.
             try
@@ -69,7 +69,7 @@ namespace CentralSAT.SAT.Operacoes
                 case 4000:
                 case 4003:
                 case 4006:
-                    this.gestor.log.Write("\r\n\r\nTAMANHO DA RESPOSTA: " + (object)this.gestor.fcomSAT.retornoSAT.camposResp.Length);
+                    this.gestor.log.Write("\r\n\r\nTAMANHO DA RESPOSTA: " + this.gestor.fcomSAT.retornoSAT.camposResp.Length);
                     ProximaEtapa.DefineRetorno(ProximaEtapa.SUCESSO_EMISSAO_CUPOM, this.gestor);
                     // Fields 1 to 4 must exist; a shorter reply throws and is reported as an
                     // internal failure.

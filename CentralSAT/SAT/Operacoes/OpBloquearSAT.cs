@@ -43,7 +43,7 @@ namespace CentralSAT.SAT.Operacoes
             // retry-later outcome.
             if (tentativa >= 4)
             {
-                this.gestor.log.Write(string.Format("Estou Tentativas no enviaCupom [TENTATIVAS: {0}]", (object)tentativa));
+                this.gestor.log.Write(string.Format("Estou Tentativas no enviaCupom [TENTATIVAS: {0}]", tentativa));
                 ProximaEtapa.DefineRetorno(ProximaEtapa.FALHA_TENTE_NOVAMENTE, this.gestor);
                 return false;
             }
@@ -57,7 +57,7 @@ namespace CentralSAT.SAT.Operacoes
                 // returns true.
                 case 16000:
                 case 16002:
-                    this.gestor.log.Write("\r\n\r\nTAMANHO DA RESPOSTA: " + (object)this.gestor.fcomSAT.retornoSAT.camposResp.Length);
+                    this.gestor.log.Write("\r\n\r\nTAMANHO DA RESPOSTA: " + this.gestor.fcomSAT.retornoSAT.camposResp.Length);
                     ProximaEtapa.DefineRetorno(ProximaEtapa.SUCESSO_EMISSAO_CUPOM, this.gestor);
                     // Reads reply fields 1 to 4; fewer than five fields throws and ends as an
                     // internal failure.

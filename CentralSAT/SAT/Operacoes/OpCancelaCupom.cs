@@ -62,7 +62,7 @@ namespace CentralSAT.SAT.Operacoes
             // Up to four attempts (0 to 3); the fifth entry sets a retry-later outcome.
             if (tentativa >= 4)
             {
-                this.gestor.log.Write(string.Format("Estou Tentativas no enviaCupom [TENTATIVAS: {0}]", (object)tentativa));
+                this.gestor.log.Write(string.Format("Estou Tentativas no enviaCupom [TENTATIVAS: {0}]", tentativa));
                 ProximaEtapa.DefineRetorno(ProximaEtapa.FALHA_TENTE_NOVAMENTE, this.gestor);
                 return false;
             }
@@ -72,14 +72,11 @@ namespace CentralSAT.SAT.Operacoes
             if (this.gestor.fcomSAT.GetCancelarUltimaVenda(this.gestor.obRequisicao.NumeroSessao, this.chaveCancelamento, this.gestor.obRequisicao.XmlRequisicao))
             {
                 this.gestor.log.Write("RESPOSTA CANCELAMENTO> " + this.gestor.fcomSAT.retornoSAT.CodigoRetornoOperacao);
-                int result;
-                // The parsed value is never used; Convert.ToInt32 below throws on a non-numeric
-                // code, ending as an internal failure.
-                int.TryParse(this.gestor.fcomSAT.retornoSAT.CodigoRetornoOperacao, out result);
+                // Convert.ToInt32 throws on a non-numeric code, ending as an internal failure.
                 switch (Convert.ToInt32(this.gestor.fcomSAT.retornoSAT.CodigoRetornoOperacao))
                 {
                     case 7000:
-                        this.gestor.log.Write("\r\n\r\nCANCELOU COM SUCESSOOOOOOOOO: " + (object)this.gestor.fcomSAT.retornoSAT.camposResp.Length);
+                        this.gestor.log.Write("\r\n\r\nCANCELOU COM SUCESSOOOOOOOOO: " + this.gestor.fcomSAT.retornoSAT.camposResp.Length);
                         ProximaEtapa.DefineRetorno(ProximaEtapa.SUCESSO_EMISSAO_CUPOM, this.gestor);
                         // Field 6 carries the Base64 receipt XML, decoded as UTF-8; the receipt
                         // number is read from its nCFe element.

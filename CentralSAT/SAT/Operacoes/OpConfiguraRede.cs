@@ -45,7 +45,7 @@ namespace CentralSAT.SAT.Operacoes
             // Attempts 0 to 3 only; the fifth entry stops with a retry-later outcome.
             if (tentativa >= 4)
             {
-                this.gestor.log.Write(string.Format("Estou Tentativas no enviaCupom [TENTATIVAS: {0}]", (object)tentativa));
+                this.gestor.log.Write(string.Format("Estou Tentativas no enviaCupom [TENTATIVAS: {0}]", tentativa));
                 ProximaEtapa.DefineRetorno(ProximaEtapa.FALHA_TENTE_NOVAMENTE, this.gestor);
                 return false;
             }
@@ -56,7 +56,7 @@ namespace CentralSAT.SAT.Operacoes
             switch (Convert.ToInt32(this.gestor.fcomSAT.retornoSAT.CodigoRetornoOperacao))
             {
                 case 12000:
-                    this.gestor.log.Write("\r\n\r\nTAMANHO DA RESPOSTA: " + (object)this.gestor.fcomSAT.retornoSAT.camposResp.Length);
+                    this.gestor.log.Write("\r\n\r\nTAMANHO DA RESPOSTA: " + this.gestor.fcomSAT.retornoSAT.camposResp.Length);
                     ProximaEtapa.DefineRetorno(ProximaEtapa.SUCESSO_EMISSAO_CUPOM, this.gestor);
                     // Fields 1 to 4 are required; a shorter reply throws and ends as an internal
                     // failure.

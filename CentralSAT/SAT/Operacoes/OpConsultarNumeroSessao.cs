@@ -46,7 +46,7 @@ namespace CentralSAT.SAT.Operacoes
             // outcome.
             if (tentativa >= 4)
             {
-                this.gestor.log.Write(string.Format("Estou Tentativas no enviaCupom [TENTATIVAS: {0}]", (object)tentativa));
+                this.gestor.log.Write(string.Format("Estou Tentativas no enviaCupom [TENTATIVAS: {0}]", tentativa));
                 ProximaEtapa.DefineRetorno(ProximaEtapa.FALHA_TENTE_NOVAMENTE, this.gestor);
                 return false;
             }
@@ -58,7 +58,7 @@ namespace CentralSAT.SAT.Operacoes
             switch (Convert.ToInt32(this.gestor.fcomSAT.retornoSAT.CodigoRetornoOperacao))
             {
                 case 11000:
-                    this.gestor.log.Write("\r\n\r\nTAMANHO DA RESPOSTA: " + (object)this.gestor.fcomSAT.retornoSAT.camposResp.Length);
+                    this.gestor.log.Write("\r\n\r\nTAMANHO DA RESPOSTA: " + this.gestor.fcomSAT.retornoSAT.camposResp.Length);
                     ProximaEtapa.DefineRetorno(ProximaEtapa.SUCESSO_EMISSAO_CUPOM, this.gestor);
                     // Reply fields 1 to 4 are copied as code, message, SEFAZ code and SEFAZ
                     // message; a reply shorter than five fields throws and ends in the

@@ -99,7 +99,7 @@ namespace CentralSAT.SAT.Operacoes
             else return ExecNovaTentativa(3, tentativa);
             // Casting 2 or 3 maps success or failure onto EnumStatusTeste.
             if(Convert.ToInt32(gestor.fcomSAT.retornoSAT.CodigoRetornoOperacao) != 9098)
-                TesteFimAFim.Status = ( EnumStatusTeste )( ( retorno ) ? 2 : 3 );
+                TesteFimAFim.Status = retorno ? EnumStatusTeste.Sucesso : EnumStatusTeste.Erro;
             return retorno;
         }
     }
