@@ -7,6 +7,7 @@ using CentralSAT.DataBase;
 using CentralSAT.Objetos;
 using CentralSAT.Suporte;
 using CentralSAT.SAT;
+using CentralSAT.SAT.Operacoes;
 using CentralSAT.Relatorio;
 using System.Text;
 
@@ -129,9 +130,9 @@ namespace CentralSAT
                             // Operation 13 is the end-to-end test; every other operation goes
                             // through this path, and only a sale or a cancellation (1 and 2) is
                             // checked against its control in the management system.
-                            if (Convert.ToInt32(oRequisicao.Operacao) != 13)
+                            if (Convert.ToInt32(oRequisicao.Operacao) != (int)Operacoes.CodOp.TESTE_FIM_A_FIM)
                             {
-                                bool cupom = Convert.ToInt32(oRequisicao.Operacao) <= 2;
+                                bool cupom = Convert.ToInt32(oRequisicao.Operacao) <= (int)Operacoes.CodOp.CANCELA_CUPOM;
                                 etapa = "[VerificaControleExistente]";
                                 gestor.RegistraLogTransacao(oRequisicao, etapa);
                                 // False means the sale record is gone from the management system;

@@ -65,7 +65,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
 
                 // String concatenation differs by engine: TipoBanco 0 uses "+", and any other
                 // value uses "||".
-                string concat = Parametros.TipoBanco == 0 ? "+" : "||";
+                string concat = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "+" : "||";
 
                 sql.AppendLine("SELECT COALESCE(RazaoSocial, '') RazaoSocial, COALESCE(NomeFantasia, '') NomeFantasia,");
                 sql.AppendLine(" COALESCE(cast(NumCNPJ as varchar(30)), '') NumCNPJ, COALESCE(NumInscricao, '') NumInscricao,");

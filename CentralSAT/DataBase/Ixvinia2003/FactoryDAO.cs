@@ -37,7 +37,7 @@ namespace CentralSAT.DataBase.Ixvinia2003
         /// </summary>
         public static FactoryDAO GetInstancia(int tipo, LogFile log)
         {
-            if (tipo == 0) return new FactorySqlDAO(log);
+            if (tipo == (int)Parametros.EnumTipoBanco.MSSQL) return new FactorySqlDAO(log);
             else return new FactoryFireDAO(log);
         }
 
