@@ -5,8 +5,8 @@ using System;
 namespace CentralSAT.SAT.Operacoes
 {
     /// <summary>
-    /// Queries the device by session number; the same freshly drawn number is passed both as the
-    /// call's own session and as the session being looked up.
+    /// Asks the device about the request's session number, each attempt under a new session
+    /// number of its own.
     /// </summary>
     public class OpConsultarNumeroSessao : Operacoes
     {
