@@ -48,7 +48,7 @@ namespace BrilaNex.DataBase.CupomFiscal.IxviniaWeb
         // The effective ICMS rate applies the base reduction; rate 18 with 50% reduction gives 9.
         strSQL.AppendLine(" FNIImp.AliqICMS*(100- FNIImp.PercReducaoBaseICMS) /100 as 'AliqICM',");
         // TipoBanco 1 uses CAST to decimal(12,2), other database types use Round to 2 places.
-        if (Parametros.TipoBanco != 1)
+        if (Parametros.TipoBanco != (int)Parametros.EnumTipoBanco.FIREBIRD)
           strSQL.AppendLine(" Round(FNIImp.ValorBaseICMS * FNIImp.AliqICMS / 100,2) as ValorICM,");
         else
           strSQL.AppendLine(" CAST((FNIImp.ValorBaseICMS * FNIImp.AliqICMS / 100) as decimal(12,2)) as ValorICM,");
@@ -115,15 +115,15 @@ namespace BrilaNex.DataBase.CupomFiscal.IxviniaWeb
 
           foreach (System.Data.DataRow linha in dtItens.Rows)
           {
-            string TempDescricao = Funcoes.GetValueString(linha["NumFabricante"]);
+            string codfabricante = Funcoes.GetValueString(linha["NumFabricante"]);
             // The manufacturer number, when present, prefixes the description; "A12" and
             // "Parafuso" give "A12-Parafuso".
-            string TmpDescricao = (TempDescricao.Length > 0 ? TempDescricao + "-" : "") + Funcoes.GetValueString(linha["Descricao"]);
+            string descprod = (codfabricante.Length > 0 ? codfabricante + "-" : "") + Funcoes.GetValueString(linha["Descricao"]);
 
             InfoItem item = new InfoItem
             {
               CodProduto = Funcoes.GetValueString(linha["IdProduto"]),
-              Descricao = TmpDescricao
+              Descricao = descprod
             };
 
             item.Cfop = Funcoes.GetValueString(linha["IdCFOP"]).Replace(".", "");
