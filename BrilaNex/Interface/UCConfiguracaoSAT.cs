@@ -159,9 +159,7 @@ namespace BrilaNex.Interface
             TxtStatus.Text = "";
 
             ObConfiguracaoRedeSAT rSAT = new ObConfiguracaoRedeSAT();
-            String tlan = CbxInterface.Text;
-
-            rSAT.tipoLan = tlan;
+            rSAT.tipoLan = CbxInterface.Text;
 
             // Index 1 is IP FIXO. With DHCP only tipoLan is sent.
             if (CbxInterface.SelectedIndex == 1)
@@ -169,13 +167,13 @@ namespace BrilaNex.Interface
                 String ip = MtxIP.Text.Replace(separador, "").Replace(",", ".").Replace(" ", "");
                 String gw = MtxGateway.Text.Replace(separador, "").Replace(",", ".").Replace(" ", "");
                 String dns = MtxDNSPrimario.Text.Replace(separador, "").Replace(",", ".").Replace(" ", "");
-                String dns_sconfig = MtxDNSSecundario.Text.Replace(separador, "").Replace(",", ".").Replace(" ", "");
+                String dns2 = MtxDNSSecundario.Text.Replace(separador, "").Replace(",", ".").Replace(" ", "");
                 String mask = MtxMascaraRede.Text.Replace(separador, "").Replace(",", ".").Replace(" ", "");
 
                 if (ip.Length > 0) rSAT.lanIP = ip;
                 if (gw.Length > 0) rSAT.lanGW = gw;
                 if (dns.Length > 0) rSAT.lanDNS1 = dns;
-                if (dns_sconfig.Length > 0) rSAT.lanDNS2 = dns_sconfig;
+                if (dns2.Length > 0) rSAT.lanDNS2 = dns2;
                 if (mask.Length > 0) rSAT.lanMask = mask;
             }
 
@@ -188,13 +186,13 @@ namespace BrilaNex.Interface
                 String ip_proxy = MtxIpProxy.Text.Replace(separador, "").Replace(",", ".").Replace(" ", "");
                 // Each box reaches its matching field: the Senha box feeds proxy_senha and the
                 // Usuario box feeds proxy_user.
-                String usr_proxy = TxtSenhaProxy.Text;
-                String pwd_proxy = TxtUsuarioProxy.Text;
+                String pwd_proxy = TxtSenhaProxy.Text;
+                String usr_proxy = TxtUsuarioProxy.Text;
                 String p_proxy = MtxPortaProxy.Text;
 
                 if (ip_proxy.Length > 0) rSAT.proxy_ip = ip_proxy;
-                if (usr_proxy.Length > 0) rSAT.proxy_senha = usr_proxy;
-                if (pwd_proxy.Length > 0) rSAT.proxy_user = pwd_proxy;
+                if (pwd_proxy.Length > 0) rSAT.proxy_senha = pwd_proxy;
+                if (usr_proxy.Length > 0) rSAT.proxy_user = usr_proxy;
                 if (p_proxy.Length > 0) rSAT.proxy_porta = p_proxy;
             }
 

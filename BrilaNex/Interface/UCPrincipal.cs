@@ -142,7 +142,7 @@ namespace BrilaNex.Interface
                     string cod = MtxtCodigoBusca.Text.Trim().Replace("'", "''");
                     // The row limit keyword depends on the database type: 0 takes "top", any other
                     // value takes "first".
-                    string campoTop = (Parametros.TipoBanco == 0) ? "top" : "first";
+                    string campoTop = (Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL) ? "top" : "first";
                     StringBuilder sql = new StringBuilder();
                     sql.AppendLine("SELECT " + campoTop + " 1000 Identificador, CodControle, NumeroCupom, NumeroSessao, Operacao, Status,");
                     sql.AppendLine("          CodigoRetorno, MensagemRetorno, DataHoraResposta, XmlResposta ");
@@ -156,7 +156,7 @@ namespace BrilaNex.Interface
                     {
                         // The cast target also depends on the database type, so that numeric
                         // columns can be matched with LIKE.
-                        string selCast = (Parametros.TipoBanco == 0) ? "varchar" : "varchar(50)";
+                        string selCast = (Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL) ? "varchar" : "varchar(50)";
                        sql.AppendLine("AND (CAST(Identificador as " + selCast + ") like '%" + cod + "%' OR CAST(CodControle as "+ selCast +") like '%" + cod + "%' OR CAST(NumeroCupom as " + selCast + ") like '%" + cod + "%' OR CAST(NumeroSessao as " + selCast + ") like '%" + cod + "%') ");
                     }
                     sql.AppendLine(" ORDER BY Identificador DESC");
@@ -189,7 +189,7 @@ namespace BrilaNex.Interface
                             String tp_op = Enum.GetName(typeof(Operacoes.CodOp), cod_op);
                             tp_op = Funcoes.ConverteTexto(tp_op.Replace("_", " "));
 
-                            var teste = new
+                            var cupom = new
                             {
                                 Identificador = Funcoes.GetValueInt(row["Identificador"]),
                                 NumeroCupom = Funcoes.GetValueInt(row["NumeroCupom"]),
@@ -203,16 +203,16 @@ namespace BrilaNex.Interface
                                 XmlResposta = Funcoes.GetValueString(row["XmlResposta"])
                             };
 
-                            listaCupons.Add(teste);
+                            listaCupons.Add(cupom);
 
-                            dtCupom.Rows.Add(teste.Identificador,
-                                teste.NumeroCupom,
-                                teste.CodigoControle,
-                                teste.NumeroSessao,
-                                teste.Operacao,
-                                teste.DataHoraResposta,
-                                teste.CodigoRetorno,
-                                teste.MensagemRetorno);
+                            dtCupom.Rows.Add(cupom.Identificador,
+                                cupom.NumeroCupom,
+                                cupom.CodigoControle,
+                                cupom.NumeroSessao,
+                                cupom.Operacao,
+                                cupom.DataHoraResposta,
+                                cupom.CodigoRetorno,
+                                cupom.MensagemRetorno);
                         }
                         DgvCupons.DataSource = dtCupom;
 

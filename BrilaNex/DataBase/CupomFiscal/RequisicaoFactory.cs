@@ -190,7 +190,7 @@ namespace BrilaNex.DataBase.CupomFiscal
             bool retorno = false;
             try
             {
-                String tipoTexto = Parametros.TipoBanco == 0 ? "varchar" : "varchar(50)";
+                String tipoTexto = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "varchar" : "varchar(50)";
                 String query = "SELECT Identificador, XmlRequisicao, Operacao, Status, CAST(DataHoraCadastro as " + tipoTexto + ") FROM SatTransacoes WHERE Status=0 AND IdEmpresa=" + Parametros.IdEmpresa;
                 DataTable dt = gestor.ExecuteQuery1(query);
                 if (dt.Rows.Count > 0)
@@ -243,9 +243,9 @@ namespace BrilaNex.DataBase.CupomFiscal
                  *  - 1 => Emitido;
                  */
 
-                String tipoTexto = Parametros.TipoBanco == 0 ? "CONVERT(varchar(max), DataHoraResposta, 113)" : "CAST(DataHoraResposta as varchar(50))";
-                String tipoTexto2 = Parametros.TipoBanco == 0 ? "CONVERT(datetime, DataHoraResposta, 113)" : "CAST(DataHoraResposta as varchar(50))";
-                String top = Parametros.TipoBanco == 0 ? "top" : "first";
+                String tipoTexto = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "CONVERT(varchar(max), DataHoraResposta, 113)" : "CAST(DataHoraResposta as varchar(50))";
+                String tipoTexto2 = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "CONVERT(datetime, DataHoraResposta, 113)" : "CAST(DataHoraResposta as varchar(50))";
+                String top = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "top" : "first";
                 String query = "SELECT " + top + " 1 XmlResposta, " + tipoTexto + " dtc, " + tipoTexto2 + " dtr, Identificador FROM SatTransacoes WHERE Status=2 AND Operacao=1 AND NumeroCupom='" + EscapaSql(obnf.NumDocumento) + "' AND IdEmpresa=" + Parametros.IdEmpresa + " ORDER BY Identificador DESC";
                 DataTable dt = gestor.ExecuteQuery1(query);
 
@@ -348,7 +348,7 @@ namespace BrilaNex.DataBase.CupomFiscal
             try
             {
                 if (obr.XmlResposta != null && obr.XmlResposta.Length > 0) obr.XmlResposta = obr.XmlResposta.Replace("'", "\""); // Bug-Fix MySQL
-                String settaUltimoSat = Parametros.TipoBanco == 0 ? "getDate()" : "Cast('Now' as timestamp)";
+                String getDate = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "getDate()" : "Cast('Now' as timestamp)";
                 String query = "UPDATE SatTransacoes SET XmlResposta='" + obr.XmlResposta + "' , "
                                     + "Status='" + EscapaSql(obr.Status) + "' , "
                                     + "CodigoRetornoSEFAZ='" + EscapaSql(obr.CodigoRetornoSEFAZ) + "' , "
@@ -358,7 +358,7 @@ namespace BrilaNex.DataBase.CupomFiscal
                                     + "CodigoProximaEtapa='" + EscapaSql(obr.CodigoProximaEtapa) + "' , "
                                     + "MensagemProximaEtapa='" + EscapaSql(obr.MensagemProximaEtapa) + "' , "
                                     + "NumeroSessao='" + EscapaSql(obr.NumeroSessao) + "' , "
-                                    + "DataHoraResposta=" + settaUltimoSat
+                                    + "DataHoraResposta=" + getDate
                                     + " WHERE Identificador='" + EscapaSql(obr.Identificador) + "' AND IdEmpresa=" + Parametros.IdEmpresa;
                 gestor.ExecuteQuery1(query);
                 retorno = true;
@@ -377,9 +377,9 @@ namespace BrilaNex.DataBase.CupomFiscal
             bool retorno = false;
             try
             {
-                String settaUltimoSat = Parametros.TipoBanco == 0 ? "getDate()" : "Cast('Now' as timestamp)";
+                String getDate = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "getDate()" : "Cast('Now' as timestamp)";
                 String sqlInsert = "INSERT INTO SatTransacoes (XmlRequisicao,Operacao,DataHoraCadastro, Status, CodControle, IdEmpresa, NumEquipamento) "
-                                + "VALUES (@XmlRequisicao, '" + EscapaSql(obr.Operacao) + "', " + settaUltimoSat + ", 0, '" + EscapaSql(obnf.CodControle) + "', " + Parametros.IdEmpresa + ", @NumEquipamento)";
+                                + "VALUES (@XmlRequisicao, '" + EscapaSql(obr.Operacao) + "', " + getDate + ", 0, '" + EscapaSql(obnf.CodControle) + "', " + Parametros.IdEmpresa + ", @NumEquipamento)";
                 Dictionary<string, Object> campos = new Dictionary<string, Object>();
                 campos.Add("XmlRequisicao", obr.XmlRequisicao);
                 campos.Add("NumEquipamento", Parametros.NumEquipamento);
@@ -400,9 +400,9 @@ namespace BrilaNex.DataBase.CupomFiscal
             bool retorno = false;
             try
             {
-                String settaUltimoSat = Parametros.TipoBanco == 0 ? "getDate()" : "Cast('Now' as timestamp)";
+                String getDate = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "getDate()" : "Cast('Now' as timestamp)";
                 String sqlInsert = "INSERT INTO SatTransacoes (XmlRequisicao,Operacao,DataHoraCadastro, Status, CodControle, IdEmpresa, NumEquipamento) "
-                                + "VALUES (@XmlRequisicao, '" + EscapaSql(obr.Operacao) + "', " + settaUltimoSat + ", '" + EscapaSql(gestor.obRequisicao.Status) + "', '" + EscapaSql(obnf.CodControle)
+                                + "VALUES (@XmlRequisicao, '" + EscapaSql(obr.Operacao) + "', " + getDate + ", '" + EscapaSql(gestor.obRequisicao.Status) + "', '" + EscapaSql(obnf.CodControle)
                                 + "', " + Parametros.IdEmpresa + ", @NumEquipamento)";
                 Dictionary<string, Object> campos = new Dictionary<string, Object>();
                 campos.Add("XmlRequisicao", obr.XmlRequisicao);

@@ -28,7 +28,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
         /// </summary>
         public override List<ObUsuario> AdquireUsuarios()
         {
-            List<ObUsuario> REtorno = new List<ObUsuario>();
+            List<ObUsuario> retorno = new List<ObUsuario>();
             try
             {
 
@@ -48,7 +48,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                         // Fixed-width label: for example, user 12 in company 1 gives "12-01"
                         // padded to 8, a space, then the nickname padded to 15.
                         us.Descricao = (us.IdUsuario + "-" + Convert.ToString(us.IdEmpresa).PadLeft(2, '0')).PadRight(8) + " " + us.Apelido.PadRight(15);
-                        REtorno.Add(us);
+                        retorno.Add(us);
                     }
 
                 }
@@ -60,7 +60,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
 
             }
 
-            return REtorno;
+            return retorno;
         }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
 
         public override List<ObSatImpressao> AdquireSatImpressao()
         {
-            List<ObSatImpressao> REtorno = new List<ObSatImpressao>();
+            List<ObSatImpressao> retorno = new List<ObSatImpressao>();
             try
             {
 
@@ -146,7 +146,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                         si.NomeUsuario = Convert.ToString(dr["Apelido"]);
                         // Loaded rows count as existing, so saving one back updates it.
                         si.Operacao = 1;
-                        REtorno.Add(si);
+                        retorno.Add(si);
                     }
 
                 }
@@ -158,7 +158,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
 
             }
 
-            return REtorno;
+            return retorno;
         }
     }
 }

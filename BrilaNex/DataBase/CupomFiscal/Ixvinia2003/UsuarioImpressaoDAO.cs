@@ -26,7 +26,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
         /// </summary>
         public override List<ObUsuario> AdquireUsuarios()
         {
-            List<ObUsuario> REtorno = new List<ObUsuario>();
+            List<ObUsuario> retorno = new List<ObUsuario>();
             try
             {
 
@@ -35,7 +35,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                 DataTable dt = gestor.ExecuteQuery(query, Parametros);
                 // A blank ObUsuario is always the first entry when the query succeeds. The API
                 // variant adds none.
-                REtorno.Add(new ObUsuario());
+                retorno.Add(new ObUsuario());
                 if (dt.Rows.Count > 0)
                 {
 
@@ -50,7 +50,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                         // padded to 15. For example, user 7 in company 3 gives "7-03" plus four
                         // spaces. PadRight never truncates longer values.
                         us.Descricao = (us.IdUsuario + "-" + Convert.ToString(us.IdEmpresa).PadLeft(2, '0')).PadRight(8) + " " + us.Apelido.PadRight(15);
-                        REtorno.Add(us);
+                        retorno.Add(us);
                     }
 
                 }
@@ -62,7 +62,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
 
             }
 
-            return REtorno;
+            return retorno;
         }
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
 
               
 
-                query = "SELECT " + (CentralSAT.Suporte.Parametros.TipoBanco == 0 ? "TOP" : "FIRST") + " 1 1 FROM SatImpressao WHERE CodUsuario='" + obsi.CodUsuario + "' AND Empresa='" + obsi.IdEmpresa + "'";
+                query = "SELECT " + (CentralSAT.Suporte.Parametros.TipoBanco == (int)CentralSAT.Suporte.Parametros.EnumTipoBanco.MSSQL ? "TOP" : "FIRST") + " 1 1 FROM SatImpressao WHERE CodUsuario='" + obsi.CodUsuario + "' AND Empresa='" + obsi.IdEmpresa + "'";
                 Dictionary<string, object> Parametros = new Dictionary<string, object>();
                 DataTable dt = gestor.ExecuteQuery(query, Parametros);
                 if (dt.Rows.Count > 0)
@@ -126,7 +126,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
 
         public override List<ObSatImpressao> AdquireSatImpressao()
         {
-            List<ObSatImpressao> REtorno = new List<ObSatImpressao>();
+            List<ObSatImpressao> retorno = new List<ObSatImpressao>();
             try
             {
 
@@ -150,7 +150,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                         // Loaded rows are marked as updates, so saving one back does not insert a
                         // duplicate.
                         si.Operacao = 1;
-                        REtorno.Add(si);
+                        retorno.Add(si);
                     }
 
                 }
@@ -162,7 +162,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
 
             }
 
-            return REtorno;
+            return retorno;
         }
     }
 }

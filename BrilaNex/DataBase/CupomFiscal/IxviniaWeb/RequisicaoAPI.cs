@@ -27,14 +27,14 @@ namespace BrilaNex.DataBase.CupomFiscal.IxviniaWeb
         /// <returns></returns>
         public override bool AtualizaDadosNotaFiscalSucesso(ObRequisicao obr, ObNotaFiscal obnf, ObGestor gestor)
         {
-            bool REtorno = false;
+            bool retorno = false;
             try
             {
                 string query = "";
                 Dictionary<string, object> Parametros = new Dictionary<string, object>();
                 // TipoProcessamento decides whether fiNotaFiscal is touched. 2 rewrites the
                 // invoice as a SAT receipt (model 59, status 4). 1 leaves it unchanged. Any other
-                // value leaves REtorno false, but fiCupomFiscal below is still updated.
+                // value leaves retorno false, but fiCupomFiscal below is still updated.
                 if (obnf.TipoProcessamento == 2)
                 {
                     query = "UPDATE fiNotaFiscal SET NFeCampoChave=@CampoChaveSat, NFeChaveAcesso=@ChaveAcessoSat, Especie='SAT', Modelo=@Modelo, NFeStatusNota=@StatusNota, NumeroDocumento=@NumeroDocumento WHERE IdEmpresa=@IdEmpresa AND IdNotaFiscal=@CodControle";
@@ -53,12 +53,12 @@ namespace BrilaNex.DataBase.CupomFiscal.IxviniaWeb
                     // and "CodControle" would be added twice and Dictionary.Add would throw
                     // ArgumentException.
                     Parametros.Clear();
-                    REtorno = true;
+                    retorno = true;
                 }
                 else if (obnf.TipoProcessamento == 1)
                 {
                     gestor.log.Write("PROCESSAMENTO Nota Fiscal + Cupom Fiscal - NAO ATUALIZA TABELA fiNotaFiscal");
-                    REtorno = true;
+                    retorno = true;
                 }
                 // This runs for every processing type. The row is matched by IdNotaFiscal only,
                 // without IdEmpresa.
@@ -82,7 +82,7 @@ namespace BrilaNex.DataBase.CupomFiscal.IxviniaWeb
                 // false for a database error.
                 throw ex;
             }
-            return REtorno;
+            return retorno;
 
         }
 
@@ -93,7 +93,7 @@ namespace BrilaNex.DataBase.CupomFiscal.IxviniaWeb
         /// </summary>
         public override bool ExecutaProcedureSucesso(ObNotaFiscal obnf, ObRequisicao obr, ObGestor gestor)
         {
-            bool REtorno = false;
+            bool retorno = false;
             try
             {
                 string query = "Select TipoNotaCupom FROM fiNotaFiscal WHERE IdEmpresa=@IdEmpresa AND IdNotaFiscal=@IdNotaFiscal";
@@ -104,7 +104,7 @@ namespace BrilaNex.DataBase.CupomFiscal.IxviniaWeb
                 if (dt.Rows.Count > 0)
                 {
                     obnf.TipoProcessamento = Convert.ToInt32(dt.Rows[0]["TipoNotaCupom"]);
-                    REtorno = true;
+                    retorno = true;
                 }
 
 
@@ -115,7 +115,7 @@ namespace BrilaNex.DataBase.CupomFiscal.IxviniaWeb
                 gestor.DisparaWarning("[ExecutaProcedureSucesso] FALHA Controle[" + obnf.CodControle + "] - Mensagem: " + ex.Message);
                 throw ex;
             }
-            return REtorno;
+            return retorno;
         }
     }
 }
