@@ -45,7 +45,7 @@ namespace BrilaNex.Interface
             principal.BackColor = (Parametros.IsWebApi() ? SystemColors.ActiveCaption : SystemColors.GradientActiveCaption);
             principal.LblTituloLog.Text = "Log de Execução: " + 
                                           (Parametros.IsWebApi() ? "Ixvinia Web" :
-                                          (Parametros.TipoBanco == 0 ? "Ixvinia 2003" : "Ixvinia 2003 Fb"));
+                                          (Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "Ixvinia 2003" : "Ixvinia 2003 Fb"));
             principal.Show();
 
             // MaximumSize is applied after the +50 height and caps it. A 740×413 control ends at
@@ -127,7 +127,7 @@ namespace BrilaNex.Interface
             principal.BackColor = (Parametros.IsWebApi() ? SystemColors.ActiveCaption : SystemColors.GradientActiveCaption);
             principal.LblTituloLog.Text = "Log de Execução: " +
                                          (Parametros.IsWebApi() ? "Ixvinia Web" :
-                                         (Parametros.TipoBanco == 0 ? "Ixvinia 2003" : "Ixvinia 2003 Fb"));
+                                         (Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "Ixvinia 2003" : "Ixvinia 2003 Fb"));
             principal.Show();
 
             parentForm.Width = principal.Width + 15;

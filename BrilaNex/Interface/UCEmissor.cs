@@ -115,7 +115,7 @@ namespace BrilaNex.Interface
             painel.Controls.Clear();
             painel.Controls.Add(uC);
             uC.BackColor = Parametros.IsWebApi() ? SystemColors.ActiveCaption : SystemColors.GradientActiveCaption;
-            uC.LblTituloLog.Text = "Log de Execução: " + (Parametros.IsWebApi() ? "Ixvinia Web" : Parametros.TipoBanco == 0 ? "Ixvinia 2003" : "Ixvinia 2003 Fb");
+            uC.LblTituloLog.Text = "Log de Execução: " + (Parametros.IsWebApi() ? "Ixvinia Web" : Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "Ixvinia 2003" : "Ixvinia 2003 Fb");
             uC.Show();
             painel.Width = uC.Width + 15;
             painel.Height = uC.Height + 50;
@@ -134,7 +134,7 @@ namespace BrilaNex.Interface
             painel.Controls.Clear();
             painel.Controls.Add(uC);
             uC.BackColor = Parametros.IsWebApi() ? SystemColors.ActiveCaption : SystemColors.GradientActiveCaption;
-            uC.LblTituloLog.Text = "Log de Execução: " + (Parametros.IsWebApi() ? "Ixvinia Web" : Parametros.TipoBanco == 0 ? "Ixvinia 2003" : "Ixvinia 2003 Fb");
+            uC.LblTituloLog.Text = "Log de Execução: " + (Parametros.IsWebApi() ? "Ixvinia Web" : Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "Ixvinia 2003" : "Ixvinia 2003 Fb");
             uC.Show();
             painel.Width = uC.Width + 15;
             painel.Height = uC.Height + 50;

@@ -368,7 +368,7 @@ namespace BrilaNex.Interface
             frm.Controls.Add(tela);
 
             tela.BackColor = Parametros.IsWebApi() ? SystemColors.ActiveCaption : SystemColors.GradientActiveCaption;
-            tela.LblTituloLog.Text = "Log de Execução: " + (Parametros.IsWebApi() ? "Ixvinia Web" : Parametros.TipoBanco == 0 ? "Ixvinia 2003" : "Ixvinia 2003 Fb");
+            tela.LblTituloLog.Text = "Log de Execução: " + (Parametros.IsWebApi() ? "Ixvinia Web" : Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "Ixvinia 2003" : "Ixvinia 2003 Fb");
 
             tela.Show();
             frm.Width = tela.Width + 15;
@@ -414,7 +414,7 @@ namespace BrilaNex.Interface
             frm.Controls.Add(tela);
 
             tela.BackColor = Parametros.IsWebApi() ? SystemColors.ActiveCaption : SystemColors.GradientActiveCaption;
-            tela.LblTituloLog.Text = "Log de Execução: " + (Parametros.IsWebApi() ? "Ixvinia Web" : Parametros.TipoBanco == 0 ? "Ixvinia 2003" : "Ixvinia 2003 Fb");
+            tela.LblTituloLog.Text = "Log de Execução: " + (Parametros.IsWebApi() ? "Ixvinia Web" : Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "Ixvinia 2003" : "Ixvinia 2003 Fb");
 
             tela.Show();
             frm.Width = tela.Width + 15;

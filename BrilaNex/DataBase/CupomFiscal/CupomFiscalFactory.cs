@@ -263,7 +263,7 @@ namespace BrilaNex.DataBase.CupomFiscal
             try
             {
                 // TipoBanco 0 uses "top"; any other value uses "first" as the row-limit keyword.
-                String clausulaFirstLimit = Parametros.TipoBanco == 0 ? "top" : "first";
+                String clausulaFirstLimit = Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL ? "top" : "first";
                 obNotaFiscal.TipoControle = "2";
 
                 StringBuilder sb = new StringBuilder();

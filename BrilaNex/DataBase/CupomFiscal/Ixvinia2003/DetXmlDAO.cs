@@ -36,7 +36,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                 else
                     SQL.AppendLine(" MovImp.NumCstICM as NumCST_ICM, ");
                 SQL.AppendLine(" Mov.AliqICM*(100- MovImp.PerReducaoICM)/100.00 as AliqICM , ");
-                if (CentralSAT.Suporte.Parametros.TipoBanco == 1)
+                if (CentralSAT.Suporte.Parametros.TipoBanco == (int)CentralSAT.Suporte.Parametros.EnumTipoBanco.FIREBIRD)
                     SQL.AppendLine("CAST((Mov.ValorBaseICM * Mov.AliqICM  / 100.00) as decimal(12,2)) as ValorICM, ");
                 else
                     SQL.AppendLine(" Round(Mov.ValorBaseICM * Mov.AliqICM  / 100.00,2) as ValorICM, ");

@@ -302,8 +302,8 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
             try
             {
                 // tratamento para verificar o banco.
-                string topOrFirst = (Parametros.TipoBanco == 0) ? "top" : "first";
-                string len = (Parametros.TipoBanco == 0) ? "LEN" : "CHAR_LENGTH";
+                string topOrFirst = (Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL) ? "top" : "first";
+                string len = (Parametros.TipoBanco == (int)Parametros.EnumTipoBanco.MSSQL) ? "LEN" : "CHAR_LENGTH";
 
                 StringBuilder query = new StringBuilder();
                 query.Clear();

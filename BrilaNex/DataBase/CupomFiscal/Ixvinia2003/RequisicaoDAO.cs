@@ -29,7 +29,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
                 // TipoBanco 0 builds the timestamp with SQL Server syntax; any other value uses
                 // the Firebird-style selectable procedure, so both branches must yield the same
                 // digits-only value.
-                if (CentralSAT.Suporte.Parametros.TipoBanco == 0) //SQL
+                if (CentralSAT.Suporte.Parametros.TipoBanco == (int)CentralSAT.Suporte.Parametros.EnumTipoBanco.MSSQL) //SQL
                     para_sqlTimestamp = "cast(dbo.sonumeros(convert(varchar, getdate(), 126)) as varchar(20))";
                 else
                     para_sqlTimestamp = "(Select Numero From Sonumeros(Cast(Current_Timestamp as Varchar(100))))";
@@ -123,7 +123,7 @@ namespace BrilaNex.DataBase.CupomFiscal.Ixvinia2003
 
             try
             {
-                string exec_query = CentralSAT.Suporte.Parametros.TipoBanco == 0 ? "exec" : "execute procedure";
+                string exec_query = CentralSAT.Suporte.Parametros.TipoBanco == (int)CentralSAT.Suporte.Parametros.EnumTipoBanco.MSSQL ? "exec" : "execute procedure";
                 gestor.log.Write("NUMERO SERIE: "+ obr.nserieSAT);
                 gestor.log.Write("QUERY ATUALIZACAO PROC: " + exec_query + " AtualizarCupomFiscal " + obnf.IdEmpresa + ", " + obnf.TipoControle + ", "
                      + obnf.CodControle + ", '" + obr.nCFe + "', '" + obr.nserieSAT + "'");
