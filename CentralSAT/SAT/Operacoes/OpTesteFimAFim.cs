@@ -97,7 +97,7 @@ namespace CentralSAT.SAT.Operacoes
             } 
             // A failed send is retried, as in the other operations.
             else return ExecNovaTentativa(3, tentativa);
-            // Casting 2 or 3 maps success or failure onto EnumStatusTeste.
+            // Except while the device is busy (9098), the outcome becomes the test status.
             if(Convert.ToInt32(gestor.fcomSAT.retornoSAT.CodigoRetornoOperacao) != 9098)
                 TesteFimAFim.Status = retorno ? EnumStatusTeste.Sucesso : EnumStatusTeste.Erro;
             return retorno;
